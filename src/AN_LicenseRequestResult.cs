@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Result codes of a license check; RESULT values are outcomes, ERROR values mean the check itself
+/// failed.
+/// </summary>
+public enum AN_LicenseRequestResult : int {
+    RESULT_LICENSED,
+    RESULT_RETRY,
+    RESULT_NOT_LICENSED,
+    ERROR_CHECK_IN_PROGRESS,
+    ERROR_INVALID_PACKAGE_NAME,
+    ERROR_INVALID_PUBLIC_KEY,
+    ERROR_MISSING_PERMISSION,
+    ERROR_NON_MATCHING_UID,
+    ERROR_NOT_MARKET_MANAGED,
+    ERROR_UNKNOWN
+}

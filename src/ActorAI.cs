@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ActorAI : AIController {
+    public bool destroy = true;
+}

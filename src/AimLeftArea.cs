@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AimLeftArea : PadArea {
+	/// <summary>
+	/// Gets the dead-zoned pad vector, or zero on release.
+	/// </summary>
+	protected override void PadAction(Vector2 inputVector){
+		inputManager.AimLeft(inputVector);
+	}
+}

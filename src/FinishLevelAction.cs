@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FinishLevelAction : TriggerAction {
+
+	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+		// Finds the first FPSController in the scene, regardless of which collider fired.
+		FindObjectOfType<FPSController>().Finish();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FishmanAction : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

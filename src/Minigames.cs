@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Minigames
+/// </summary>
+public class Minigames : MonoBehaviour {
+
+	/// <summary>
+	/// target
+	/// </summary>
+	protected PlayMinigame target;
+
+	/// <summary>
+	/// Request the specified mini
+	/// </summary>
+	public void Request(PlayMinigame t) {
+		target = t;
+	}
+
+	/// <summary>
+	/// Play this instance.
+	/// </summary>
+	public void Play() {
+		// Request must be called first, because target is null until then.
+		target.PlayMiniGame();
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections;
+
+public class TriggerAction : MonoBehaviour {
+	public string name;
+	public float delay;
+
+	/// <summary>
+	/// Every action waits its own delay seconds in scaled time before running.
+	/// </summary>
+	public void StartAction(Collider other, Trigger.TriggerType ttt) {
+		StartCoroutine(DelayAction(other, ttt));
+	}
+
+	protected IEnumerator DelayAction(Collider other, Trigger.TriggerType ttt) {
+		yield return new WaitForSeconds(delay);
+		Action (other, ttt);
+	}
+
+	protected virtual void Action(Collider other, Trigger.TriggerType ttt) {}
+}
