@@ -1,0 +1,197 @@
+// Plain stand-in for the Unity engine: colliders, rigidbodies and the character controller. Every
+// collider is its world axis-aligned box; nothing rotates under physics.
+using System;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		bool enabledFlag = true;
+
+		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
+		public bool isTrigger { get; set; }
+		public Bounds bounds { get { return WorldBox(); } }
+
+		internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }
+
+		internal virtual Bounds WorldBox() { return Physics.Box(transform, LocalBox); }
+
+		internal bool Live { get { return enabledFlag && !destroyed && go.activeInHierarchy && !Host.IsPrefab(go); } }
+
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parentRef)
+				{
+					Rigidbody rb = t.go.GetComponent<Rigidbody>();
+					if (rb != null) return rb;
+				}
+				return null;
+			}
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		internal override Bounds LocalBox { get { return new Bounds(center, size); } }
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		// The engine's default capsule: radius 0.5, height 2, along y.
+		internal override Bounds LocalBox { get { return new Bounds(Vector3.zero, new Vector3(1, 2, 1)); } }
+	}
+
+	[Flags]
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	/// <summary>Moves only through Move: blocked by solid colliders, it steps up to stepOffset; with
+	/// no collider beneath it, the plane y = 0 is the ground.</summary>
+	public class CharacterController : Collider
+	{
+		public float height { get; set; } = 2;
+		public float radius { get; set; } = 0.5f;
+		public float stepOffset { get; set; } = 0.3f;
+		public Vector3 velocity { get; private set; }
+		public bool isGrounded { get; private set; }
+
+		internal override Bounds WorldBox()
+		{
+			Vector3 s = transform.lossyScale;
+			float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+			return new Bounds(transform.position, new Vector3(2 * r, Math.Max(height * Math.Abs(s.y), 2 * r), 2 * r));
+		}
+
+		public CollisionFlags Move(Vector3 motion)
+		{
+			Vector3 start = transform.position;
+			CollisionFlags flags = CollisionFlags.None;
+			var solids = Physics.SolidsAround(this);
+			foreach (int axis in new[] { 1, 0, 2 })
+			{
+				float m = motion[axis];
+				if (m == 0) continue;
+				Bounds before = WorldBox();
+				Vector3 p = transform.position;
+				p[axis] += m;
+				transform.position = p;
+				Bounds after = WorldBox();
+				Collider hit = null;
+				foreach (Collider c in solids)
+				{
+					Bounds b = c.WorldBox();
+					if (Physics.Overlap(after, b) && !Physics.Overlap(before, b)) { hit = c; break; }
+				}
+				if (hit == null)
+				{
+					if (axis == 1 && m < 0 && after.min.y < 0 && before.min.y >= -1e-4f && !Physics.AnyBelow(solids, after))
+					{
+						p.y -= after.min.y;
+						flags |= CollisionFlags.Below;
+						transform.position = p;
+					}
+					continue;
+				}
+				Bounds hb = hit.WorldBox();
+				if (axis == 1)
+				{
+					if (m < 0) { p.y += hb.max.y - after.min.y; flags |= CollisionFlags.Below; }
+					else { p.y -= after.max.y - hb.min.y; flags |= CollisionFlags.Above; }
+				}
+				else
+				{
+					float rise = hb.max.y - after.min.y;
+					Bounds raised = new Bounds(after.center + Vector3.up * (rise + 1e-3f), after.size);
+					bool free = true;
+					foreach (Collider c in solids) if (Physics.Overlap(raised, c.WorldBox())) free = false;
+					if (rise > 0 && rise <= stepOffset && free) p.y += rise + 1e-3f;
+					else { p[axis] -= m; flags |= CollisionFlags.Sides; }
+				}
+				transform.position = p;
+			}
+			velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
+			isGrounded = (flags & CollisionFlags.Below) != 0;
+			return flags;
+		}
+	}
+
+	public class Collider2D : Behaviour { }
+
+	/// <summary>Fits its sprite as the engine does, or is 1 x 1 when there is no sprite; scaled by the
+	/// transform, with no depth.</summary>
+	public class BoxCollider2D : Collider2D
+	{
+		/// <summary>Size in local units; zero (the default) fits the sprite.</summary>
+		public Vector2 size { get; set; }
+
+		internal Bounds WorldBox()
+		{
+			Vector2 s = size;
+			Vector3 c = Vector3.zero;
+			if (s == Vector2.zero)
+			{
+				SpriteRenderer sr = GetComponent<SpriteRenderer>();
+				if (sr != null && sr.sprite) { s = sr.sprite.bounds.size; c = sr.sprite.bounds.center; }
+				else s = new Vector2(1, 1);
+			}
+			return Physics.Box(transform, new Bounds(new Vector3(c.x, c.y, 0), new Vector3(s.x, s.y, 0)));
+		}
+	}
+
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+
+	/// <summary>Moved by the fixed step when not kinematic: gravity, forces, velocity; pushed out of
+	/// solid colliders that have no rigidbody.</summary>
+	public class Rigidbody : Component
+	{
+		Vector3 force;
+
+		public Vector3 velocity { get; set; }
+		public bool useGravity { get; set; } = true;
+		public bool isKinematic { get; set; }
+		public bool freezeRotation { get; set; }
+		public RigidbodyConstraints constraints { get; set; }
+		internal float mass = 1;
+
+		public Vector3 position
+		{
+			get { return transform.position; }
+			set { transform.position = value; }
+		}
+
+		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
+
+		public void AddForce(Vector3 f, ForceMode mode)
+		{
+			if (isKinematic) return;
+			switch (mode)
+			{
+				case ForceMode.Force: force += f / mass; break;
+				case ForceMode.Acceleration: force += f; break;
+				case ForceMode.Impulse: velocity += f / mass; break;
+				default: velocity += f; break;
+			}
+		}
+
+		public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) { AddForce(f, mode); }
+
+		public void MovePosition(Vector3 p) { transform.position = p; }
+
+		internal void Integrate(float dt)
+		{
+			Vector3 f = force;
+			force = Vector3.zero;
+			if (isKinematic) return;
+			if (constraints == RigidbodyConstraints.FreezeAll) { velocity = Vector3.zero; return; }
+			velocity += ((useGravity ? Physics.gravity : Vector3.zero) + f) * dt;
+			transform.position += velocity * dt;
+			Physics.PushOut(this);
+		}
+	}
+}
