@@ -93,8 +93,15 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			Application.loadedLevelName = scene.Key;
 			sceneLoaded = true;
+			if (scene.Value != null) Build(scene.Value);
+		}
+
+		/// <summary>Runs code that makes objects as a scene's builder does: Awake and OnEnable wait until
+		/// it returns, so it can add components and then set their fields.</summary>
+		public static void Build(Action build)
+		{
 			suspended++;
-			try { if (scene.Value != null) scene.Value(); }
+			try { build(); }
 			finally { suspended--; }
 			SyncAll();
 		}

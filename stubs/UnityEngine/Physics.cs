@@ -232,8 +232,8 @@ namespace UnityEngine
 						if (!Overlap(Grow(ba), Grow(bb))) continue;
 						nowTouching.Add(key);
 						if (touching.Contains(key)) continue;
-						SendPair(a, b, "OnCollisionEnter", Hit(ba, bb, b));
-						SendPair(b, a, "OnCollisionEnter", Hit(bb, ba, a));
+						SendPair(a, b, "OnCollisionEnter", Hit(Grow(ba), Grow(bb), b));
+						SendPair(b, a, "OnCollisionEnter", Hit(Grow(bb), Grow(ba), a));
 					}
 				}
 			foreach (KeyValuePair<(int, int), (Collider, Collider)> old in triggers)
