@@ -80,12 +80,9 @@ namespace UnityEngine
 				p[axis] += m;
 				transform.position = p;
 				Bounds after = WorldBox();
-				Collider hit = null;
-				foreach (Collider c in solids)
-				{
-					Bounds b = c.WorldBox();
-					if (Physics.Overlap(after, b) && !Physics.Overlap(before, b)) { hit = c; break; }
-				}
+				Bounds? hit = null;
+				foreach (Bounds b in solids)
+					if (Physics.Overlap(after, b) && !Physics.Overlap(before, b)) { hit = b; break; }
 				if (hit == null)
 				{
 					if (axis == 1 && m < 0 && after.min.y < 0 && before.min.y >= -1e-4f && !Physics.AnyBelow(solids, after))
@@ -96,7 +93,7 @@ namespace UnityEngine
 					}
 					continue;
 				}
-				Bounds hb = hit.WorldBox();
+				Bounds hb = hit.Value;
 				if (axis == 1)
 				{
 					if (m < 0) { p.y += hb.max.y - after.min.y; flags |= CollisionFlags.Below; }
@@ -107,7 +104,7 @@ namespace UnityEngine
 					float rise = hb.max.y - after.min.y;
 					Bounds raised = new Bounds(after.center + Vector3.up * (rise + 1e-3f), after.size);
 					bool free = true;
-					foreach (Collider c in solids) if (Physics.Overlap(raised, c.WorldBox())) free = false;
+					foreach (Bounds b in solids) if (Physics.Overlap(raised, b)) free = false;
 					if (rise > 0 && rise <= stepOffset && free) p.y += rise + 1e-3f;
 					else { p[axis] -= m; flags |= CollisionFlags.Sides; }
 				}
@@ -183,15 +180,16 @@ namespace UnityEngine
 
 		public void MovePosition(Vector3 p) { transform.position = p; }
 
-		internal void Integrate(float dt)
+		/// <summary>One fixed step; true when the body moved.</summary>
+		internal bool Integrate(float dt)
 		{
 			Vector3 f = force;
 			force = Vector3.zero;
-			if (isKinematic) return;
-			if (constraints == RigidbodyConstraints.FreezeAll) { velocity = Vector3.zero; return; }
+			if (isKinematic) return false;
+			if (constraints == RigidbodyConstraints.FreezeAll) { velocity = Vector3.zero; return false; }
 			velocity += ((useGravity ? Physics.gravity : Vector3.zero) + f) * dt;
 			transform.position += velocity * dt;
-			Physics.PushOut(this);
+			return true;
 		}
 	}
 }

@@ -20,6 +20,7 @@ namespace UnityEngine
 			t.go = this;
 			components.Add(t);
 			Host.Register(this);
+			Host.Register(t);
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -313,14 +314,18 @@ namespace UnityEngine
 				result = n;
 				return true;
 			}
-			if (engine)
+			if (engine || t.Assembly == typeof(Object).Assembly)
 			{
-				if (v is IDictionary) result = Activator.CreateInstance(t, v);
+				if (v is IDictionary d)
+				{
+					IDictionary n = (IDictionary)Activator.CreateInstance(t);
+					foreach (DictionaryEntry e in d) n[e.Key] = e.Value;
+					result = n;
+				}
 				return true;
 			}
-			if (!t.IsDefined(typeof(SerializableAttribute), false) || depth > 7 || t.GetConstructor(Type.EmptyTypes) == null)
-				return false;
-			object copy = Activator.CreateInstance(t);
+			if (!t.IsDefined(typeof(SerializableAttribute), false) || depth > 7) return false;
+			object copy = t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : RuntimeHelpers.GetUninitializedObject(t);
 			CopyFields(v, copy, t, map, depth + 1);
 			result = copy;
 			return true;

@@ -108,13 +108,12 @@ namespace UnityEngine
 		/// <summary>The world axis-aligned box around a local box.</summary>
 		internal static Bounds Box(Transform t, Bounds local)
 		{
-			Matrix4x4 m = t.localToWorldMatrix;
 			Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
 			for (int i = 0; i < 8; i++)
 			{
 				Vector3 e = local.extents;
 				Vector3 corner = local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z);
-				Vector3 w = m.MultiplyPoint3x4(corner);
+				Vector3 w = t.TransformPoint(corner);
 				min = Vector3.Min(min, w);
 				max = Vector3.Max(max, w);
 			}
@@ -136,19 +135,18 @@ namespace UnityEngine
 		}
 
 		/// <summary>The enabled solid colliders outside a collider's own hierarchy.</summary>
-		internal static List<Collider> SolidsAround(Collider self)
+		internal static List<Bounds> SolidsAround(Collider self)
 		{
-			var list = new List<Collider>();
+			var list = new List<Bounds>();
 			foreach (Collider c in Host.Live<Collider>())
-				if (c.enabled && !c.isTrigger && !Under(c.transform, self.transform)) list.Add(c);
+				if (c.enabled && !c.isTrigger && !Under(c.transform, self.transform)) list.Add(c.WorldBox());
 			return list;
 		}
 
-		internal static bool AnyBelow(List<Collider> solids, Bounds box)
+		internal static bool AnyBelow(List<Bounds> solids, Bounds box)
 		{
-			foreach (Collider c in solids)
+			foreach (Bounds b in solids)
 			{
-				Bounds b = c.WorldBox();
 				if (b.max.y <= box.min.y + 1e-3f && b.min.x < box.max.x && b.max.x > box.min.x && b.min.z < box.max.z && b.max.z > box.min.z)
 					return true;
 			}
@@ -157,15 +155,14 @@ namespace UnityEngine
 
 		/// <summary>Pushes a body's colliders out of the solid colliders that have no rigidbody, along the
 		/// shallowest axis, and stops its velocity into them.</summary>
-		internal static void PushOut(Rigidbody body)
+		static void PushOut(Rigidbody body, List<Bounds> statics)
 		{
 			foreach (Collider own in body.GetComponentsInChildren<Collider>())
 			{
 				if (own.isTrigger || !own.enabled || own.attachedRigidbody != body) continue;
-				foreach (Collider c in Host.Live<Collider>())
+				foreach (Bounds b in statics)
 				{
-					if (!c.enabled || c.isTrigger || c.attachedRigidbody != null) continue;
-					Bounds a = own.WorldBox(), b = c.WorldBox();
+					Bounds a = own.WorldBox();
 					if (!Overlap(a, b)) continue;
 					Vector3 push = Separation(a, b);
 					body.transform.position += push;
@@ -197,28 +194,44 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody rb in Host.Live<Rigidbody>()) rb.Integrate(dt);
-			Contacts();
+			var cols = Host.Live<Collider>().FindAll(c => c.enabled);
+			var bodies = new Rigidbody[cols.Count];
+			var statics = new List<Bounds>();
+			for (int i = 0; i < cols.Count; i++)
+			{
+				bodies[i] = cols[i].attachedRigidbody;
+				if (bodies[i] == null && !cols[i].isTrigger) statics.Add(cols[i].WorldBox());
+			}
+			foreach (Rigidbody rb in Host.Live<Rigidbody>())
+				if (rb.Integrate(dt)) PushOut(rb, statics);
+			Contacts(cols, bodies);
 		}
 
-		static void Contacts()
+		static void Contacts(List<Collider> cols, Rigidbody[] bodies)
 		{
-			var cols = Host.Live<Collider>().FindAll(c => c.enabled);
+			var boxes = new Bounds[cols.Count];
+			var active = new bool[cols.Count];
+			for (int i = 0; i < cols.Count; i++)
+			{
+				boxes[i] = cols[i].WorldBox();
+				active[i] = cols[i].isTrigger || (bodies[i] != null && !bodies[i].isKinematic);
+			}
 			var nowTriggers = new Dictionary<(int, int), (Collider, Collider)>();
 			var nowTouching = new HashSet<(int, int)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
+					if (!active[i] && !active[j]) continue;
 					Collider a = cols[i], b = cols[j];
 					if (a.gameObject == b.gameObject) continue;
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					if (ra != null && ra == rb) continue;
 					var key = (a.id, b.id);
 					if (a.isTrigger || b.isTrigger)
 					{
 						// The engine needs a body on one side: a rigidbody or a character controller.
 						if (ra == null && rb == null && !(a is CharacterController) && !(b is CharacterController)) continue;
-						if (!Overlap(a.WorldBox(), b.WorldBox())) continue;
+						if (!Overlap(boxes[i], boxes[j])) continue;
 						nowTriggers[key] = (a, b);
 						string message = triggers.ContainsKey(key) ? "OnTriggerStay" : "OnTriggerEnter";
 						SendPair(a, b, message, b);
@@ -228,7 +241,7 @@ namespace UnityEngine
 					{
 						if (!((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
 						if (a.transform.root == b.transform.root) continue;
-						Bounds ba = a.WorldBox(), bb = b.WorldBox();
+						Bounds ba = boxes[i], bb = boxes[j];
 						if (!Overlap(Grow(ba), Grow(bb))) continue;
 						nowTouching.Add(key);
 						if (touching.Contains(key)) continue;
