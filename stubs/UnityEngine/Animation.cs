@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine: Animator and animation data. No clips play: the Animator
-// keeps its parameters, gives bone Transforms, and calls OnAnimatorMove each frame.
+// keeps its parameters, gives bone Transforms, and calls OnAnimatorMove each frame that time runs.
 using System;
 using System.Collections.Generic;
 
@@ -60,8 +60,10 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 
+		// Like the engine's animation update, it does not run while time stands still.
 		internal static void Tick()
 		{
+			if (Time.deltaTime <= 0) return;
 			foreach (Animator a in Host.Live<Animator>())
 				if (a.enabled && !a.destroyed)
 					foreach (MonoBehaviour mb in a.gameObject.GetComponentsList<MonoBehaviour>())
