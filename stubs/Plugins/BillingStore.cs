@@ -5,16 +5,12 @@
 using System;
 using System.Collections.Generic;
 
-public class BillingResult
+public class BillingResult : GooglePlayResult
 {
-	public bool isSuccess;
-	public string message;
 	public string sku;
 
-	public BillingResult(bool isSuccess, string message, string sku)
+	public BillingResult(bool isSuccess, string message, string sku) : base(isSuccess, message)
 	{
-		this.isSuccess = isSuccess;
-		this.message = message;
 		this.sku = sku;
 	}
 }

@@ -12,7 +12,9 @@ public enum AndroidMonth { MARCH }
 
 public class GoogleMobileAdBanner
 {
+#pragma warning disable CS0067 // raised by a tap on the ad
 	public event Action<GoogleMobileAdBanner> OnOpenedAction;
+#pragma warning restore CS0067
 
 	public bool ShowOnLoad = true;
 
@@ -47,7 +49,9 @@ public static class GoogleMobileAd
 	public static event Action OnInterstitialLoaded;
 	public static event Action OnInterstitialOpened;
 	public static event Action OnInterstitialClosed;
+#pragma warning disable CS0414 // raised by a tap on the ad
 	public static event Action OnInterstitialLeftApplication;
+#pragma warning restore CS0414
 
 	static bool interstitialLoaded;
 

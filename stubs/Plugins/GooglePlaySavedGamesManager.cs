@@ -54,7 +54,9 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 
 	public static event Action<GooglePlayResult> ActionAvailableGameSavesLoaded;
 	public static event Action<GP_SpanshotLoadResult> ActionGameSaveLoaded;
+#pragma warning disable CS0414 // one copy a name: no conflict
 	public static event Action<GP_SnapshotConflict> ActionConflict;
+#pragma warning restore CS0414
 	public static event Action<GP_SpanshotLoadResult> ActionGameSaveResult;
 	public static event Action<GP_DeleteSnapshotResult> ActionGameSaveRemoved;
 
