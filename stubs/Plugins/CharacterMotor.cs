@@ -4,6 +4,7 @@
 // gravity, jumps while inputJump is held on the ground, and moves the controller by it.
 using UnityEngine;
 
+[RequireComponent(typeof(CharacterController))]
 public class CharacterMotor : MonoBehaviour
 {
 	public Vector3 inputMoveDirection = Vector3.zero;
@@ -34,7 +35,8 @@ public class CharacterMotor : MonoBehaviour
 
 		Vector3 desired = DesiredVelocity();
 		Vector3 walk = new Vector3(velocity.x, 0, velocity.z);
-		walk = Vector3.MoveTowards(walk, desired, acceleration * dt);
+		Vector3 change = desired - walk;
+		walk = change.magnitude <= acceleration * dt ? desired : walk + change.normalized * acceleration * dt;
 		velocity = new Vector3(walk.x, velocity.y, walk.z);
 
 		if (controller.isGrounded)

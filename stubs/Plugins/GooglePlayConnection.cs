@@ -1,6 +1,5 @@
 // Plain stand-in for the Google Play plugin's sign-in: connect signs a device account in at once and
 // tells the listeners; GooglePlusAPI.ClearDefaultAccount signs it out.
-using UnionAssets.FLE;
 
 public enum GPConnectionState { STATE_DISCONNECTED, STATE_CONNECTED }
 
@@ -11,30 +10,13 @@ public class GooglePlayConnectionResult
 	public GP_ConnectionResultCode code;
 }
 
-public class GooglePlayConnection : EventDispatcher
+public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {
-	public const string PLAYER_CONNECTED = "player_connected";
-	public const string PLAYER_DISCONNECTED = "player_disconnected";
-	public const string CONNECTION_RESULT_RECEIVED = "connection_result_received";
-
-	static GooglePlayConnection _instance;
+	const string PLAYER_CONNECTED = "player_connected";
+	const string PLAYER_DISCONNECTED = "player_disconnected";
+	const string CONNECTION_RESULT_RECEIVED = "connection_result_received";
 
 	public static GPConnectionState state { get; private set; }
-
-	public static GooglePlayConnection instance
-	{
-		get
-		{
-			if (_instance == null)
-				_instance = new GooglePlayConnection();
-			return _instance;
-		}
-	}
-
-	public static bool HasInstance
-	{
-		get { return _instance != null; }
-	}
 
 	internal static bool Connected
 	{
@@ -78,7 +60,7 @@ public class GooglePlayConnection : EventDispatcher
 
 	internal static void Reset()
 	{
-		_instance = null;
+		Drop();
 		state = GPConnectionState.STATE_DISCONNECTED;
 	}
 }

@@ -20,7 +20,6 @@ public class GooglePlayResult
 public class GooglePlayerTemplate
 {
 	public string playerId;
-	public string name;
 	public bool hasIconImage;
 	public Texture2D icon;
 }
@@ -58,7 +57,6 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 			return;
 		player = new GooglePlayerTemplate();
 		player.playerId = "player-" + PluginHost.DeviceAccounts.IndexOf(account);
-		player.name = account;
 		players[player.playerId] = player;
 	}
 

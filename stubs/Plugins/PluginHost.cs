@@ -3,7 +3,6 @@
 // every stand-in back to its starting state.
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 public static class PluginHost
 {
@@ -25,7 +24,7 @@ public static class PluginHost
 	public static void Reset()
 	{
 		DeviceAccounts = Split(Env("PLUGINS_DEVICE_ACCOUNTS", "player@mail.example"), ',');
-		SavedGamesFolder = Env("PLUGINS_SAVED_GAMES", Path.Combine(Path.GetTempPath(), "saved-games"));
+		SavedGamesFolder = Env("PLUGINS_SAVED_GAMES", "SavedGames");
 		StorePrices = new Dictionary<string, string>();
 		foreach (string pair in Split(Env("PLUGINS_STORE_PRICES", "money_pack_1=$0.99;money_pack_2=$2.99;money_pack_3=$4.99;money_pack_4=$9.99"), ';'))
 		{

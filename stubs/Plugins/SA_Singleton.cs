@@ -1,6 +1,8 @@
 // Plain stand-in for the Google Play plugin's singleton base: X.instance makes the one X on first use,
-// X.HasInstance tells whether it was made.
-public abstract class SA_Singleton<T> where T : SA_Singleton<T>, new()
+// X.HasInstance tells whether it was made. Each one can take string-keyed listeners.
+using UnionAssets.FLE;
+
+public abstract class SA_Singleton<T> : EventDispatcher where T : SA_Singleton<T>, new()
 {
 	static T _instance;
 

@@ -7,12 +7,10 @@ namespace UnionAssets.FLE
 {
 	public class CEvent
 	{
-		public string name;
 		public object data;
 
-		public CEvent(string name, object data)
+		public CEvent(object data)
 		{
-			this.name = name;
 			this.data = data;
 		}
 	}
@@ -47,7 +45,7 @@ namespace UnionAssets.FLE
 			List<Delegate> list;
 			if (!listeners.TryGetValue(eventName, out list))
 				return;
-			CEvent e = new CEvent(eventName, data);
+			CEvent e = new CEvent(data);
 			foreach (Delegate handler in list.ToArray())
 			{
 				if (handler is Action plain)
