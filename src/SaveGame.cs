@@ -430,9 +430,9 @@ public class SaveGame
         if (CanDaily())
         {
             GoogleAnalytics.Client.SendEventHit("Savegame", "Money", "UseDaily", -1);
-            AddMoney(DAILY);
-            // The claim time is stored only after the coins are added.
+            // The claim time is set before the coins are added, since AddMoney saves the game.
             daily = System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
+            AddMoney(DAILY);
             return true;
         }
         return false;
