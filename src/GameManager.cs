@@ -220,6 +220,10 @@ public class GameManager : MonoBehaviour {
 			SetGraphics(GetActualSave().GetSelectedGraphics(), true);
 		}
 
+		// Offline nothing signs in, so a first start takes the first device account, as a cancelled sign-in does.
+		if(savedGames.GetActualAccount() == null && GetDeviceAccounts().Length > 0 && Application.internetReachability == NetworkReachability.NotReachable)
+			savedGames.SetActualAccount(GetDeviceAccounts()[0]);
+
 		if(Application.internetReachability != NetworkReachability.NotReachable)	
 			GooglePlayConnection.instance.connect(userName);
 		else			

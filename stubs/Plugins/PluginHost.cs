@@ -16,12 +16,25 @@ public static class PluginHost
 	// The billing store's products and their price text. PLUGINS_STORE_PRICES: "sku=price;sku=price".
 	public static Dictionary<string, string> StorePrices { get; set; }
 
+	// The settings only: the stand-ins' listeners, added before a stand-in first reads a setting, stay.
 	static PluginHost()
 	{
-		Reset();
+		LoadSettings();
 	}
 
 	public static void Reset()
+	{
+		LoadSettings();
+		GooglePlayConnection.Reset();
+		GooglePlayManager.Reset();
+		GooglePlaySavedGamesManager.Reset();
+		GoogleMobileAd.Reset();
+		UnityEngine.Advertisements.Advertisement.Reset();
+		BillingStore.Reset();
+		PluginFrames.Reset();
+	}
+
+	static void LoadSettings()
 	{
 		DeviceAccounts = Split(Env("PLUGINS_DEVICE_ACCOUNTS", "player@mail.example"), ',');
 		SavedGamesFolder = Env("PLUGINS_SAVED_GAMES", "SavedGames");
@@ -32,14 +45,6 @@ public static class PluginHost
 			if (eq > 0)
 				StorePrices[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
 		}
-
-		GooglePlayConnection.Reset();
-		GooglePlayManager.Reset();
-		GooglePlaySavedGamesManager.Reset();
-		GoogleMobileAd.Reset();
-		UnityEngine.Advertisements.Advertisement.Reset();
-		BillingStore.Reset();
-		PluginFrames.Reset();
 	}
 
 	static string Env(string name, string fallback)
