@@ -452,8 +452,8 @@ public class SaveGame
         if (CanGift())
         {
             GoogleAnalytics.Client.SendEventHit("Savegame", "Money", "UseDaily", -1);
-            AddMoney(GIFT);
             gifty = System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
+            AddMoney(GIFT);
             return true;
         }
         return false;

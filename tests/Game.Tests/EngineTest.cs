@@ -20,6 +20,32 @@ public abstract class EngineTest : IDisposable
 		PluginHost.SavedGamesFolder = prefsFile + ".saves";
 	}
 
+	/// <summary>Starts the game as scene 0 does: the GameManager object with its UnityAdsHelper, run for a
+	/// frame, on- or offline.</summary>
+	protected static GameManager Start(bool online = true)
+	{
+		Host.InternetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+		Host.Build(() =>
+		{
+			GameObject go = new GameObject("GameManager");
+			go.AddComponent<UnityAdsHelper>();
+			go.AddComponent<GameManager>();
+		});
+		Host.Step();
+		Assert.Empty(Host.Exceptions);
+		return GameManager.instance;
+	}
+
+	/// <summary>The next start of the game on the same device, from what PlayerPrefs and the cloud kept.</summary>
+	protected GameManager Restart(bool online = false)
+	{
+		Host.Reset();
+		Host.PlayerPrefsPath = prefsFile;
+		PluginHost.Reset();
+		PluginHost.SavedGamesFolder = prefsFile + ".saves";
+		return Start(online);
+	}
+
 	public void Dispose()
 	{
 		File.Delete(prefsFile);

@@ -5,30 +5,6 @@ using Xunit;
 // GameManager hands it out, and the local save round trip through PlayerPrefs DWZ_gplay.
 public class SaveGameTests : EngineTest
 {
-	GameManager Start(bool online = true)
-	{
-		if (online) Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		GameManager gm = null;
-		Host.Build(() => {
-			GameObject go = new GameObject("GameManager");
-			go.AddComponent<UnityAdsHelper>();
-			gm = go.AddComponent<GameManager>();
-		});
-		Host.Step();
-		Assert.Empty(Host.Exceptions);
-		return gm;
-	}
-
-	// The next start of the game on the same device: offline, from what PlayerPrefs kept.
-	GameManager Restart()
-	{
-		Host.Reset();
-		Host.PlayerPrefsPath = prefsFile;
-		PluginHost.Reset();
-		PluginHost.SavedGamesFolder = prefsFile + ".saves";
-		return Start(false);
-	}
-
 	[Fact]
 	public void BuyWeaponNeedsTheMoneyThenChargesThePriceOnce()
 	{
