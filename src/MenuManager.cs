@@ -26,6 +26,8 @@ public class MenuManager : MonoBehaviour {
 		// menuScene chooses the first screen and is reset to 0 right away, so only the next menu
 		// load uses a non-default screen.
 		actual = screens[GameManager.instance.menuScene];
+		// A menu opened on another screen (back from a level) goes Back to the main screen.
+		last = screens[0];
 		GameManager.instance.menuScene = 0;
 		RescaleMenu();
 		foreach(var screen in screens) {

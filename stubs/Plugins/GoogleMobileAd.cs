@@ -1,7 +1,9 @@
 // Plain stand-in for the AdMob plugin: a banner loads on the frame after it is created (and shows then if
 // ShowOnLoad is still set), and Show/Hide put it on or off the screen; an interstitial loads when asked and, shown, opens and closes at once. Nothing
-// is drawn, and no one taps an ad here, so OnOpenedAction and OnInterstitialLeftApplication stay quiet.
+// is drawn. A player's tap on the banner on screen is TapBanner (OnOpenedAction); no one taps an interstitial, so
+// OnInterstitialLeftApplication stays quiet.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public enum GADBannerSize { SMART_BANNER }
@@ -12,9 +14,7 @@ public enum AndroidMonth { MARCH }
 
 public class GoogleMobileAdBanner
 {
-#pragma warning disable CS0067 // raised by a tap on the ad
 	public event Action<GoogleMobileAdBanner> OnOpenedAction;
-#pragma warning restore CS0067
 
 	public bool ShowOnLoad = true;
 
@@ -42,6 +42,12 @@ public class GoogleMobileAdBanner
 	{
 		IsOnScreen = false;
 	}
+
+	internal void Tapped()
+	{
+		if (IsOnScreen && OnOpenedAction != null)
+			OnOpenedAction(this);
+	}
 }
 
 public static class GoogleMobileAd
@@ -54,6 +60,7 @@ public static class GoogleMobileAd
 #pragma warning restore CS0414
 
 	static bool interstitialLoaded;
+	static readonly List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
 
 	// Targeting is only passed on to the ad network, which is not here.
 	public static void Init()
@@ -78,7 +85,16 @@ public static class GoogleMobileAd
 
 	public static GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)
 	{
-		return new GoogleMobileAdBanner();
+		GoogleMobileAdBanner banner = new GoogleMobileAdBanner();
+		banners.Add(banner);
+		return banner;
+	}
+
+	/// <summary>The player taps the banners on screen.</summary>
+	public static void TapBanner()
+	{
+		foreach (GoogleMobileAdBanner banner in banners)
+			banner.Tapped();
 	}
 
 	public static void LoadInterstitialAd()
@@ -109,6 +125,7 @@ public static class GoogleMobileAd
 	internal static void Reset()
 	{
 		interstitialLoaded = false;
+		banners.Clear();
 		OnInterstitialLoaded = null;
 		OnInterstitialOpened = null;
 		OnInterstitialClosed = null;

@@ -1,6 +1,6 @@
 // Plain stand-in for the Google Play plugin's player services: the device's accounts (from
 // PluginHost.DeviceAccounts), the signed-in player, achievements, leaderboards and gift requests.
-// The service keeps what it is told so that it can be read back; its UIs show nothing.
+// The service keeps what it is told, and the screens it shows, so that they can be read back.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,6 +41,8 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	public readonly Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
 	public readonly Dictionary<string, long> leaderboardScores = new Dictionary<string, long>();
 	public readonly List<string> giftRequests = new List<string>();
+	// The Play screens shown ("achievements", "leaderboards"): they open only while a player is signed in.
+	public readonly List<string> shownUIs = new List<string>();
 
 	public void RetrieveDeviceGoogleAccounts()
 	{
@@ -62,10 +64,14 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void showAchievementsUI()
 	{
+		if (GooglePlayConnection.Connected)
+			shownUIs.Add("achievements");
 	}
 
 	public void showLeaderBoardsUI()
 	{
+		if (GooglePlayConnection.Connected)
+			shownUIs.Add("leaderboards");
 	}
 
 	public void LoadAchievements()

@@ -1,0 +1,109 @@
+using UnityEngine;
+using Xunit;
+
+// J15-J20: the "more money" screen's buttons, each a ButtonGeneric sending its name to MoreMoney, on a
+// new save ($400); online the game is signed in to Google Play.
+public class MoneyMenuTests : EngineTest
+{
+	MoreMoney money;
+
+	SaveGame Load(bool online)
+	{
+		MenuScene.Load(m => money = MenuScene.Money(m), online);
+		return GameManager.instance.GetActualSave();
+	}
+
+	void Tap(string button)
+	{
+		MenuScene.Tap(money.transform.Find(button));
+	}
+
+	[Fact]
+	public void TheDailyRewardPaysOnceAndThenLocks()
+	{
+		SaveGame save = Load(false);
+		Tap("Daily");
+		Tap("Daily");
+		Assert.Equal(400 + SaveGame.DAILY, save.GetMoney());
+		Assert.True(money.lockDaily.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheGiftGoesToGooglePlayAndPays()
+	{
+		SaveGame save = Load(true);
+		Tap("Gift");
+		Assert.Single(GooglePlayManager.instance.giftRequests);
+		Assert.Equal(400 + SaveGame.GIFT, save.GetMoney());
+		Assert.True(money.lockGift.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheBannerPaysEachThreeSecondsOnScreenAndForAClickUntilTurnedOff()
+	{
+		SaveGame save = Load(true);
+		Tap("Banner");
+		Host.Step(100);
+		Assert.Equal(400 + SaveGame.BANNER, save.GetMoney());
+		GoogleMobileAd.TapBanner();
+		Assert.Equal(400 + SaveGame.BANNER + SaveGame.CLICK, save.GetMoney());
+
+		Tap("Banner");
+		Assert.False(save.GetBanner());
+		Host.Step(200);
+		GoogleMobileAd.TapBanner();
+		Assert.Equal(400 + SaveGame.BANNER + SaveGame.CLICK, save.GetMoney());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheInterstitialAndTheRewardedVideoPayWhenShown()
+	{
+		SaveGame save = Load(true);
+		Tap("PopUp");
+		Assert.Equal(400 + SaveGame.POPUP, save.GetMoney());
+		Tap("Video");
+		Host.Step();
+		Assert.Equal(400 + SaveGame.POPUP + SaveGame.VIDEO, save.GetMoney());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AnUnpaidMoneyPackAddsNothingAndTheOpenPanelHoldsTheOtherButtonsUntilCancelled()
+	{
+		SaveGame save = Load(true);
+		Tap("Buy");
+		Assert.True(money.inApp.activeSelf);
+		Assert.Equal("$0.99", money.inApp.GetComponent<MoneyPackManager>().price1.Text);
+
+		Tap("InApp/Pack1");
+		Tap("Daily");
+		Assert.Equal(400, save.GetMoney());
+		Assert.True(money.inApp.activeSelf);
+
+		MenuScene.Press(KeyCode.Escape);
+		Assert.False(money.inApp.activeSelf);
+		Tap("Daily");
+		Assert.Equal(400 + SaveGame.DAILY, save.GetMoney());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void OfflineTheAdGiftAndPackButtonsShowTheNoConnectionNotice()
+	{
+		SaveGame save = Load(false);
+		foreach (string button in new[] { "PopUp", "Video", "Gift", "Buy" })
+		{
+			Host.Step(150);
+			Assert.False(money.wifiMessage.gameObject.activeSelf);
+			Tap(button);
+			Assert.True(money.wifiMessage.gameObject.activeSelf, button);
+		}
+		Assert.False(money.inApp.activeSelf);
+		Assert.Equal(400, save.GetMoney());
+		Assert.Empty(Host.Exceptions);
+	}
+}
