@@ -26,9 +26,10 @@ public class BillingManager {
 
 		BillingStore.ActionStoreLoaded -= ActionStoreLoaded;
 
-		if(result.isSuccess)
+		// 10 already means the loading screen is done waiting (offline start).
+		if(result.isSuccess && GameManager.instance.loadedServices < 10)
 			GameManager.instance.loadedServices++;
-		else
+		else if(!result.isSuccess)
 			Debug.Log("BillingManager: " + result.message + " " + result.sku);
 	}
 

@@ -23,6 +23,8 @@ public class ServicesTests : EngineTest
 
 		Assert.Equal(4, GameManager.instance.loadedServices);
 		Assert.Equal(1, Application.loadedLevel);
+		// Offline, the wait ends at once (10), and the store loaded after that doesn't count past it.
+		Assert.Equal(10, Restart().loadedServices);
 	}
 
 	[Fact]
