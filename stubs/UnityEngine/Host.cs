@@ -132,6 +132,13 @@ namespace UnityEngine
 			Input.Set(mousePosition, mouseButton, keys, touches);
 		}
 
+		/// <summary>Calls a function by name, with the event's parameter if any, on the behaviours of an
+		/// object, as an animation clip's event does (the stand-in plays no clips).</summary>
+		public static void AnimationEvent(GameObject target, string function, params object[] args)
+		{
+			SendToObject(target, function, args);
+		}
+
 		/// <summary>Makes a root GameObject an asset (a prefab): outside the scene, no messages,
 		/// kept through loads; Instantiate of it gives a live object. Mark it before adding components.</summary>
 		public static GameObject MarkPrefab(GameObject go)
