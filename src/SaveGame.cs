@@ -658,11 +658,11 @@ public class SaveGame
         return SaveMessage.Buyed;
     }
 
-    public bool RepairWeapon(Weapon.WpnType type)
+    public bool RepairWeapon(Weapon.WpnType type, float discount = 1f)
     {
         GoogleAnalytics.Client.SendEventHit("Savegame", "Repair", type.ToString(), -1);
         Weapon weapon = weapons[(int)type];
-        int cost = GetRepairCost(type);
+        int cost = GetRepairCost(type, discount);
         if (cost > money)
             return false;
         money -= cost;

@@ -354,7 +354,7 @@ public class Trader : MonoBehaviour {
 		else {
 			if(actual.GetWeaponEndurance(selectedWeapon) < 100.0f && actual.GetWeaponEndurance(selectedWeapon) > 0.0f) {
 				// RepairWeapon returns false when the money is not enough.
-				if(actual.RepairWeapon(selectedWeapon)) {
+				if(actual.RepairWeapon(selectedWeapon, discount)) {
 					//Feedback
 					audioSource.PlayOneShot(buyAmmoSound, GameManager.instance.GetVolume());
 					RefreshRepairInfo();

@@ -154,15 +154,16 @@ namespace UnityEngine
 		}
 
 		/// <summary>Pushes a body's colliders out of the solid colliders that have no rigidbody, along the
-		/// shallowest axis, and stops its velocity into them.</summary>
-		static void PushOut(Rigidbody body, List<Bounds> statics)
+		/// shallowest axis, and stops its velocity into them; not out of those under its own root.</summary>
+		static void PushOut(Rigidbody body, List<Collider> statics)
 		{
 			foreach (Collider own in body.GetComponentsInChildren<Collider>())
 			{
 				if (own.isTrigger || !own.enabled || own.attachedRigidbody != body) continue;
-				foreach (Bounds b in statics)
+				foreach (Collider s in statics)
 				{
-					Bounds a = own.WorldBox();
+					if (s.transform.root == body.transform.root) continue;
+					Bounds a = own.WorldBox(), b = s.WorldBox();
 					if (!Overlap(a, b)) continue;
 					Vector3 push = Separation(a, b);
 					body.transform.position += push;
@@ -196,11 +197,11 @@ namespace UnityEngine
 		{
 			var cols = Host.Live<Collider>().FindAll(c => c.enabled);
 			var bodies = new Rigidbody[cols.Count];
-			var statics = new List<Bounds>();
+			var statics = new List<Collider>();
 			for (int i = 0; i < cols.Count; i++)
 			{
 				bodies[i] = cols[i].attachedRigidbody;
-				if (bodies[i] == null && !cols[i].isTrigger) statics.Add(cols[i].WorldBox());
+				if (bodies[i] == null && !cols[i].isTrigger) statics.Add(cols[i]);
 			}
 			foreach (Rigidbody rb in Host.Live<Rigidbody>())
 				if (rb.Integrate(dt)) PushOut(rb, statics);

@@ -8,7 +8,7 @@ using UnityEngine;
 /// windows; a ground. Zombies, survivors and triggers are made on demand. Fingers go in through
 /// Host.SetInput, clip events through Host.AnimationEvent. Dispose leaves the level, so the static
 /// InputManager subscriptions end with it.</summary>
-public class LevelScene : IDisposable
+public partial class LevelScene : IDisposable
 {
 	public const int UI = 5, Zombies = 10, Melee = 11;
 
@@ -54,14 +54,7 @@ public class LevelScene : IDisposable
 	/// is an empty menu.</summary>
 	public static LevelScene Load(int number, params Weapon.WpnType[] loadout)
 	{
-		SaveGame save = GameManager.instance ? GameManager.instance.GetActualSave() : Boot();
-		save.Buy(100000);
-		for (int i = 0; i < loadout.Length; i++)
-		{
-			save.BuyWeapon(loadout[i]);
-			foreach (int kind in save.GetSelectedAmmo(loadout[i])) save.AddAmmo(loadout[i], (Ammo.AmmoType)kind, 90);
-			if (i == 0) save.SetSlotA(loadout[i]); else if (i == 1) save.SetSlotB(loadout[i]); else save.SetSlotM(loadout[i]);
-		}
+		SaveGame save = Equip(loadout);
 		while (save.GetBestLevel() < number) save.NextLevel();
 		save.SetSelectedLevel(number);
 		LevelScene scene = new LevelScene();
@@ -71,6 +64,21 @@ public class LevelScene : IDisposable
 		GameManager.instance.LoadSelectedLevel();
 		Host.Step(3);
 		return scene;
+	}
+
+	/// <summary>A save with $100000 and the loadout in slots A, B and M, each owned and with 90 rounds
+	/// of every ammo kind.</summary>
+	static SaveGame Equip(Weapon.WpnType[] loadout)
+	{
+		SaveGame save = GameManager.instance ? GameManager.instance.GetActualSave() : Boot();
+		save.Buy(100000);
+		for (int i = 0; i < loadout.Length; i++)
+		{
+			save.BuyWeapon(loadout[i]);
+			foreach (int kind in save.GetSelectedAmmo(loadout[i])) save.AddAmmo(loadout[i], (Ammo.AmmoType)kind, 90);
+			if (i == 0) save.SetSlotA(loadout[i]); else if (i == 1) save.SetSlotB(loadout[i]); else save.SetSlotM(loadout[i]);
+		}
+		return save;
 	}
 
 	GameObject[] guns = new GameObject[36];
@@ -239,6 +247,7 @@ public class LevelScene : IDisposable
 		level.zombieLayers = new LevelManager.NavLayers();
 
 		player = new GameObject("Player") { tag = "Player" };
+		player.transform.position = new Vector3(0, 1, 0);
 		player.AddComponent<CharacterController>();
 		fps = player.AddComponent<FPSController>();
 		player.AddComponent<AudioSource>();
@@ -270,6 +279,7 @@ public class LevelScene : IDisposable
 		hud.transform.localPosition = new Vector3(0, 100, 0);
 		fps.gui = gui = hud.AddComponent<GUIManager>();
 		Hud();
+		if (mode != null) mode(this);
 	}
 
 	void Hud()

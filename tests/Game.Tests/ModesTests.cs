@@ -1,0 +1,152 @@
+using UnityEngine;
+using Xunit;
+
+// J51-J53: defense, the zombie launcher and the final boss, each from its manager's start.
+public class ModesTests : EngineTest
+{
+	// J51: the spot is found, the trader opens and the door lets survivors in while the player kills the
+	// zombies; after the round the full shelter wins, the results pay their reward, a tap in the
+	// first 4 s is ignored and a later one goes back to the menu screen set.
+	[Fact]
+	public void ProtectingTheSheltersEndsWithTheRewardAndTheMenu()
+	{
+		Defense defense = null;
+		using (LevelScene scene = LevelScene.Mode(15, s => defense = s.AddDefense(), Weapon.WpnType.M4))
+		{
+			Assert.Equal("Find the spot!", scene.gui.messageText.Text);
+			LevelScene.KillZombies();
+			scene.Walk(defense.points[0].point.transform.position);
+			LevelScene.StepUntil(() => scene.gui.trader.activeSelf);
+			Assert.Equal("Protect the shelters!", scene.gui.messageText.Text);
+			scene.Walk(new Vector3(0, 1, 0));
+			scene.Click(scene.traderExit);
+			DefenseDoorAction door = defense.points[0].doors[0];
+			int money = scene.Save.GetMoney();
+			Host.FrameStep = 0.1f;
+			LevelScene.StepUntil(() => defense.resumePopUp.activeSelf, kill: true);
+			Assert.True(door.isFull());
+			DefenseResume results = defense.resumePopUp.GetComponent<DefenseResume>();
+			Assert.Equal("$" + (scene.Save.GetMoney() - money), results.rewardText.Text);
+			scene.Click(defense.resumePopUp);
+			Assert.Equal(15, Application.loadedLevel);
+			Host.Step(40);
+			scene.Click(defense.resumePopUp);
+			Assert.Equal(1, Application.loadedLevel);
+			Assert.Equal(3, GameManager.instance.menuScene);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	// J52: a hit on the first launched zombie scores and gives two lives back, never more than three;
+	// with no more hits each launch takes one, so four more launches end the run.
+	[Fact]
+	public void LauncherHitsScoreAndGiveLivesAndTheRunEndsAtNoLives()
+	{
+		ZombieLauncher launcher = null;
+		using (LevelScene scene = LevelScene.Mode(16, s => launcher = s.AddLauncher(), Weapon.WpnType.Revolver))
+		{
+			LevelScene.StepUntil(() => Object.FindObjectOfType<HitRagdoll>());
+			Host.Step();
+			float score = scene.level.GetCurrentScore();
+			LevelScene.Tap(scene.shot);
+			Host.AnimationEvent(scene.Gun.weaponPoint.Find("Model").gameObject, "StartShot", 0);
+			Host.Step(2);
+			Assert.True(scene.level.GetCurrentScore() > score);
+			HitRagdoll last = Object.FindObjectOfType<HitRagdoll>();
+			int launches = 0;
+			LevelScene.StepUntil(() =>
+			{
+				HitRagdoll r = Object.FindObjectOfType<HitRagdoll>();
+				if (r && r != last) { last = r; launches++; }
+				return scene.gui.deadWindow.activeSelf;
+			});
+			Assert.Equal(4, launches);
+			Assert.Equal(0.005f, Time.timeScale);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	static GameObject Model(LevelScene scene)
+	{
+		return scene.Gun.weaponPoint.Find("Model").gameObject;
+	}
+
+	/// <summary>A shot as the fire button and the events of the shot clip, and of the reload or bolt
+	/// clip that follows, make it.</summary>
+	internal static void Fire(LevelScene scene)
+	{
+		LevelScene.Tap(scene.shot);
+		Host.AnimationEvent(Model(scene), "StartShot", 0);
+		Host.Step(2);
+		Host.AnimationEvent(Model(scene), "EndShot");
+		if (scene.Gun.isReloading()) Host.AnimationEvent(Model(scene), "EndReload");
+		if (scene.Gun.isBolting()) Host.AnimationEvent(Model(scene), "EndBolt");
+		Host.Step();
+	}
+
+	/// <summary>A swipe up on the melee pad, the attack clip's end event, the finger lifted.</summary>
+	internal static void Swipe(LevelScene scene)
+	{
+		LevelScene.Drag(scene.melee, new Vector2(0, 100), 2);
+		Host.AnimationEvent(Model(scene), "EndAttack");
+		Host.SetInput();
+		Host.Step();
+	}
+
+	/// <summary>The final boss (campaign level 7, scene 8) with life 5, its guns picked up on the way:
+	/// the RPG, then the katana, which the player holds.</summary>
+	internal static LevelScene BossFight(out Fishman boss)
+	{
+		LevelScene.Boot().SetSelectedLevel(7);
+		Fishman f = null;
+		LevelScene scene = LevelScene.Mode(8, s => f = s.AddBoss(5), Weapon.WpnType.RPG, Weapon.WpnType.Katana);
+		Assert.Null(scene.Gun);
+		scene.Walk(new Vector3(-5, 1, 0));
+		scene.Walk(new Vector3(5, 1, 0));
+		scene.Walk(new Vector3(0, 1, 0));
+		LevelScene.StepUntil(() => scene.Gun.isIdle());
+		boss = f;
+		return scene;
+	}
+
+	internal static void Switch(LevelScene scene, Weapon.WpnType to)
+	{
+		LevelScene.Tap(scene.gui.changeWeapon.nextButton);
+		LevelScene.StepUntil(() => scene.Gun.weaponType == to && scene.Gun.isIdle());
+	}
+
+	// J53: katana blows (1 to 15 each) bring the boss's life of 5 below zero, an RPG hit then stuns
+	// it and lets FishmanManager's zombies out, and blows (2 to 5) while it suffers kill it.
+	[Fact]
+	public void TheBossFallsIsStunnedByTheRpgIntoZombieTimeAndDies()
+	{
+		Fishman boss;
+		using (LevelScene scene = BossFight(out boss))
+		{
+			Assert.Equal(Weapon.WpnType.Katana, scene.Gun.weaponType);
+			for (int i = 0; i < 6; i++) Swipe(scene);
+			Switch(scene, Weapon.WpnType.RPG);
+			Fire(scene);
+			Assert.Equal(4, scene.level.GetZombieCount());
+			Switch(scene, Weapon.WpnType.Katana);
+			for (int i = 0; i < 3; i++) Swipe(scene);
+			LevelScene.StepUntil(() => boss == null);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	// J53's check: an RPG hit on a standing boss only raises its guard.
+	[Fact]
+	public void AnRpgHitOnAStandingBossOnlyBlocks()
+	{
+		Fishman boss;
+		using (LevelScene scene = BossFight(out boss))
+		{
+			Switch(scene, Weapon.WpnType.RPG);
+			Fire(scene);
+			Assert.True(boss.GetComponent<Animator>().GetBool("Block"));
+			Assert.Equal(0, scene.level.GetZombieCount());
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+}

@@ -1,0 +1,129 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J48-J50: survival waves, the melee arena and the trader, from the Waves manager's start.
+public class WavesTests : EngineTest
+{
+	static void NoExceptions()
+	{
+		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
+	}
+
+	// J48: wave 1's two zombies come out at the nodes the wall hides (never at the one in the open);
+	// the cleared wave is announced and saved as the map's record, wave 2 follows, and the cash
+	// pickup pays what it shows.
+	[Fact]
+	public void WavesSpawnAtHiddenNodesAndTheClearedWaveIsSaved()
+	{
+		Waves waves = null;
+		using (LevelScene scene = LevelScene.Mode(10, s => waves = s.AddWaves(Waves.WaveType.Normal), Weapon.WpnType.M4))
+		{
+			var seen = new System.Collections.Generic.List<ZombieAI>();
+			for (int n = 1; n <= 2; n++)
+			{
+				LevelScene.StepUntil(() => scene.level.GetZombieCount() == n);
+				ZombieAI z = Object.FindObjectsOfType<ZombieAI>().Single(a => !seen.Contains(a));
+				Assert.Equal(-10, z.transform.position.z, 1);
+				seen.Add(z);
+			}
+			LevelScene.KillZombies();
+			LevelScene.StepUntil(() => scene.gui.messageText.Text == "Wave complete!");
+			Assert.Equal(new[] { 1, (int)scene.level.GetCurrentScore() }, scene.Save.GetWaveData(1));
+			LevelScene.StepUntil(() => waves.waveShow.Text == "2");
+			Assert.Equal("Next wave inbound!", scene.gui.messageText.Text);
+			LevelScene.StepUntil(() => Object.FindObjectOfType<CashAction>(), kill: true);
+			CashAction cash = Object.FindObjectOfType<CashAction>();
+			Host.Step(2);
+			int money = scene.Save.GetMoney();
+			Assert.InRange(cash.cash, 52, 59);
+			scene.Walk(cash.transform.position);
+			Host.Step();
+			Assert.Equal(money + cash.cash, scene.Save.GetMoney());
+			NoExceptions();
+		}
+	}
+
+	// J49: the arena hands out no guns; the trader opens before each wave, from the second one with
+	// the wave's discount; a cleared wave is a victory, not a record; and a melee repair costs the discounted price
+	// it shows.
+	[Fact]
+	public void TheArenaOpensTheTraderBetweenWavesWithItsDiscount()
+	{
+		using (LevelScene scene = LevelScene.Mode(14, s => s.AddWaves(Waves.WaveType.Arena), Weapon.WpnType.M4, Weapon.WpnType.Katana))
+		{
+			Assert.Null(scene.Gun);
+			LevelScene.StepUntil(() => scene.gui.trader.activeSelf);
+			Assert.Equal(1, scene.trader.discount);
+			scene.Click(scene.traderExit);
+			Assert.False(scene.gui.trader.activeSelf);
+			LevelScene.StepUntil(() => scene.level.GetZombieCount() == 2);
+			LevelScene.KillZombies();
+			LevelScene.StepUntil(() => scene.gui.messageText.Text == "Victorious!");
+			LevelScene.StepUntil(() => scene.gui.trader.activeSelf);
+			Assert.Equal(0.005f, Time.timeScale);
+			Assert.Equal(0.99f, scene.trader.discount);
+			Assert.Equal("Prepare yourself!", scene.gui.messageText.Text);
+			for (int i = 0; i < 5; i++) Assert.Equal(new[] { 0, 0 }, scene.Save.GetWaveData(i));
+			scene.Save.DamageWeapon(Weapon.WpnType.Katana, 50);
+			scene.Click(scene.trader.Melee.GetComponentInChildren<TraderRepair>().gameObject);
+			Assert.Equal("Fix", scene.trader.buyText.Text);
+			int money = scene.Save.GetMoney();
+			string price = scene.trader.ammoPrice.Text;
+			scene.Click(scene.traderBuy);
+			Assert.Equal(100, scene.Save.GetWeaponEndurance(Weapon.WpnType.Katana));
+			Assert.Equal(price, "$" + (money - scene.Save.GetMoney()));
+			NoExceptions();
+		}
+	}
+
+	/// <summary>A survival map with an M4 in slot A, the player walked into the trader and the M4's
+	/// first ammo picked.</summary>
+	static LevelScene AtTheTrader()
+	{
+		LevelScene scene = LevelScene.Mode(9, s => s.AddWaves(Waves.WaveType.Normal), Weapon.WpnType.M4);
+		scene.Walk(Object.FindObjectOfType<TraderAction>().transform.position);
+		LevelScene.StepUntil(() => scene.gui.trader.activeSelf);
+		scene.Click(scene.trader.ammoUp[0].gameObject);
+		return scene;
+	}
+
+	// J50: walking into the trader opens it in slow time; a magazine costs the discounted price shown;
+	// more cash swaps to its panel and back; the exit closes it and time runs again.
+	[Fact]
+	public void TheTraderSellsAMagazineAtItsShownPrice()
+	{
+		using (LevelScene scene = AtTheTrader())
+		{
+			Assert.Equal(0.005f, Time.timeScale);
+			int rounds = scene.Save.GetAmmoCount(Weapon.WpnType.M4, 0), money = scene.Save.GetMoney();
+			string price = scene.trader.ammoPrice.Text;
+			scene.Click(scene.traderBuy);
+			Assert.Equal(rounds + new Weapon(Weapon.WpnType.M4).GetMagazineCapacity(), scene.Save.GetAmmoCount(Weapon.WpnType.M4, 0));
+			Assert.Equal(price, "$" + (money - scene.Save.GetMoney()));
+			scene.Click(scene.moreCashOpen);
+			Assert.True(scene.moreCash.activeSelf && !scene.gui.trader.activeSelf);
+			scene.Click(scene.moreCashBack);
+			Assert.True(scene.gui.trader.activeSelf && !scene.moreCash.activeSelf);
+			scene.Click(scene.traderExit);
+			Assert.False(scene.gui.trader.activeSelf);
+			Assert.Equal(1, Time.timeScale);
+			NoExceptions();
+		}
+	}
+
+	// J50's check: a magazine the money can't pay for is refused.
+	[Fact]
+	public void TheTraderRefusesAMagazineTheMoneyCannotPay()
+	{
+		using (LevelScene scene = AtTheTrader())
+		{
+			scene.Save.PlayMiniGame(scene.Save.GetMoney() - 10);
+			int rounds = scene.Save.GetAmmoCount(Weapon.WpnType.M4, 0);
+			scene.Click(scene.traderBuy);
+			Assert.Equal(10, scene.Save.GetMoney());
+			Assert.Equal(rounds, scene.Save.GetAmmoCount(Weapon.WpnType.M4, 0));
+			NoExceptions();
+		}
+	}
+}
