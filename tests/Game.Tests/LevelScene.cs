@@ -34,6 +34,8 @@ public class LevelScene : IDisposable
 
 	public SaveGame Save { get { return GameManager.instance.GetActualSave(); } }
 	public GunController Gun { get { return fps.gun; } }
+	/// <summary>The held gun's animated model, where its clips' events land.</summary>
+	public GameObject GunModel { get { return Gun.weaponPoint.Find("Model").gameObject; } }
 
 	/// <summary>The boot scene's GameManager object (GameManager and UnityAdsHelper), online (a first
 	/// run offline has no account), one frame on so the device account has its save.</summary>
@@ -73,6 +75,16 @@ public class LevelScene : IDisposable
 		return scene;
 	}
 
+	/// <summary>Buys an add-on (booting the game first if need be) and fits it or not: the loadout's
+	/// gun variant follows what is fitted.</summary>
+	public static void Fit(Weapon.WpnType weapon, Addon.AddType addon, bool fitted = true)
+	{
+		SaveGame save = GameManager.instance ? GameManager.instance.GetActualSave() : Boot();
+		save.Buy(10000);
+		save.BuyAddon(weapon, addon);
+		save.SelectedAddon(weapon, addon, fitted);
+	}
+
 	GameObject[] guns = new GameObject[36];
 	GameObject blood;
 
@@ -89,8 +101,8 @@ public class LevelScene : IDisposable
 		gb.filter = ~(1 << UI);
 		gb.particle = blood;
 		for (int i = 0; i < guns.Length; i++) guns[i] = GunPrefab(((PickupAction.WeaponIndex)i).ToString(), bullet, grenade);
-		zombiePrefab = Character<ZombieAI, ZombieController>("Zombie");
-		survivorPrefab = Character<SurvivorAI, SurvivorController>("Survivor");
+		zombiePrefab = Character<ZombieAI, ZombieController>("Zombie", blood);
+		survivorPrefab = Character<SurvivorAI, SurvivorController>("Survivor", blood);
 	}
 
 	/// <summary>A gun variant as its prefab holds it: the weapon of its name's prefix, two magazines,
@@ -109,7 +121,8 @@ public class LevelScene : IDisposable
 		gc.autoShoot = !variant.StartsWith("Revolver");
 		gc.image = new Sprite();
 		gc.range = 20;
-		gc.scopedFOV = new Extended.Range();
+		gc.scopedFOV = new Extended.Range(10, 60);
+		gc.zoomSpeed = 50;
 		gc.shotAnim = new AnimationClip { length = 0.3f };
 		gc.reloadAnim = new AnimationClip { length = 1 };
 		gc.shotSound = Sound();
@@ -173,15 +186,14 @@ public class LevelScene : IDisposable
 		dw.crossair = Sprite(hand);
 		dw.laser = Child(hand, "Laser").AddComponent<Laser>();
 		dw.laser.cylinder = dw.laser.point = Child(dw.laser.gameObject, "Beam").transform;
-		hand.transform.parent.gameObject.SetActive(false);
-		hand.SetActive(true);
+		hand.SetActive(false);
 		return dw;
 	}
 
 	/// <summary>A zombie or survivor prefab: its AI, body controller, agent, animator and the bones the
 	/// scripts use, each with a rigidbody; the spine is the hit box (HitBody, tagged Enemy for a
 	/// zombie) on the Zombie layer.</summary>
-	static GameObject Character<TAI, TBody>(string name) where TAI : AIController where TBody : BodyController
+	static GameObject Character<TAI, TBody>(string name, GameObject blood) where TAI : AIController where TBody : BodyController
 	{
 		GameObject go = Host.MarkPrefab(new GameObject(name));
 		go.AddComponent<NavMeshAgent>().stoppingDistance = 1;
@@ -193,14 +205,18 @@ public class LevelScene : IDisposable
 		Transform spine = Bone(hips, HumanBodyBones.Spine, 1.5f);
 		Child(spine.gameObject, "Floor");
 		Transform head = Bone(spine, HumanBodyBones.Head, 2);
-		Child(head.gameObject, "CanShoot").AddComponent<BoxCollider>().isTrigger = true;
-		Child(hips.gameObject, "CanShoot").AddComponent<BoxCollider>().isTrigger = true;
+		foreach (Transform b in new[] { head, hips })
+		{
+			BoxCollider canShoot = Child(b.gameObject, "CanShoot").AddComponent<BoxCollider>();
+			canShoot.isTrigger = true;
+			canShoot.size = new Vector3(0.2f, 0.2f, 0.2f);
+		}
 		foreach (HumanBodyBones b in new[] { HumanBodyBones.LeftUpperLeg, HumanBodyBones.RightUpperLeg, HumanBodyBones.LeftLowerLeg, HumanBodyBones.RightLowerLeg, HumanBodyBones.Neck, HumanBodyBones.LeftUpperArm, HumanBodyBones.RightUpperArm, HumanBodyBones.LeftLowerArm, HumanBodyBones.RightLowerArm })
 			Bone(hips, b, 1);
 		body.leftFoot = anim.GetBoneTransform(HumanBodyBones.LeftLowerLeg);
 		body.rightFoot = anim.GetBoneTransform(HumanBodyBones.RightLowerLeg);
 		spine.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.4f, 0.6f);
-		spine.gameObject.AddComponent<HitBody>();
+		spine.gameObject.AddComponent<HitBody>().touchParticle = blood;
 		go.AddComponent<TAI>();
 		ZombieController zc = body as ZombieController;
 		if (zc)
@@ -210,6 +226,13 @@ public class LevelScene : IDisposable
 			zc.audioSource = go.AddComponent<AudioSource>();
 			zc.fireParticle = Child(go, "Fire");
 			zc.fireParticle.SetActive(false);
+			zc.particleCutArm = zc.particleCutHead = blood;
+			zc.cuts = new BodyController.BodyCut[3];
+			for (int i = 0; i < 3; i++)
+			{
+				zc.cuts[i] = new BodyController.BodyCut { parent = Child(go, "Cut").transform, pairs = new BodyController.BodyPair[0] };
+				zc.cuts[i].parent.gameObject.SetActive(false);
+			}
 			go.GetComponent<ZombieAI>().audioSource = zc.audioSource;
 		}
 		return go;
@@ -239,6 +262,7 @@ public class LevelScene : IDisposable
 		level.zombieLayers = new LevelManager.NavLayers();
 
 		player = new GameObject("Player") { tag = "Player" };
+		player.transform.position = new Vector3(0, 1, 0);
 		player.AddComponent<CharacterController>();
 		fps = player.AddComponent<FPSController>();
 		player.AddComponent<AudioSource>();
@@ -250,7 +274,7 @@ public class LevelScene : IDisposable
 		fps.playerCamera.cullingMask = ~(1 << UI);
 		fps.gunCamera = Child(fps.playerBody.gameObject, "GunCamera").AddComponent<Camera>();
 		fps.gunCamera.cullingMask = 0;
-		fps.inventory = Child(fps.gunCamera.gameObject, "Inventory").AddComponent<Inventory>();
+		fps.inventory = Child(fps.playerBody.gameObject, "Inventory").AddComponent<Inventory>();
 		fps.inventory.guns = guns;
 		fps.inventory.filter = 1 << Zombies;
 		fps.inventory.aimColor = new Extended.AimColor();
@@ -288,7 +312,7 @@ public class LevelScene : IDisposable
 		move.type = PadArea.AreaType.Joypad;
 		look = Area<LookArea>(new Rect(0.4f, 0, 0.6f, 0.5f), 1);
 		sniper = Area<SniperArea>(new Rect(0, 0, 1, 1), 1);
-		melee = Area<MeleeArea>(new Rect(0.4f, 0, 0.6f, 0.5f), 1);
+		melee = Area<MeleeArea>(new Rect(0.4f, 0, 0.6f, 0.5f), 0);
 		melee.joystick = Child(melee.gameObject, "Joystick").transform;
 		aimLeft = Area<AimLeftArea>(new Rect(0, 0, 0.5f, 0.7f), 1);
 		aimRight = Area<AimRightArea>(new Rect(0.5f, 0, 0.5f, 0.7f), 1);
@@ -337,7 +361,8 @@ public class LevelScene : IDisposable
 		change.hands = new Sprite();
 
 		ResumeWindow finish = Child(hud, "FinishWindow").AddComponent<ResumeWindow>();
-		finish.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
+		finish.transform.localPosition = new Vector3(0, 3, 0);
+		finish.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(4, 2);
 		finish.gameObject.AddComponent<AudioSource>();
 		finish.touchSound = Sound();
 		finish.loading = Child(hud, "Loading");
@@ -351,12 +376,12 @@ public class LevelScene : IDisposable
 
 		gui.deadWindow = Child(hud, "DeadWindow");
 		Text(gui.deadWindow);
-		Replay replay = Clickable(gui.deadWindow, new Vector3(-2, 0, 0)).AddComponent<Replay>();
+		Replay replay = Clickable(gui.deadWindow, new Vector3(-2, 3, 0)).AddComponent<Replay>();
 		replay.audioSource = replay.gameObject.AddComponent<AudioSource>();
 		replay.audioClip = Sound();
 		replay.loading = Child(hud, "Loading");
 		replay.others = new GameObject[0];
-		BackToMenu back = Clickable(gui.deadWindow, new Vector3(2, 0, 0)).AddComponent<BackToMenu>();
+		BackToMenu back = Clickable(gui.deadWindow, new Vector3(2, 3, 0)).AddComponent<BackToMenu>();
 		back.audioSource = back.gameObject.AddComponent<AudioSource>();
 		back.touchSound = Sound();
 		back.loading = replay.loading;
@@ -385,7 +410,7 @@ public class LevelScene : IDisposable
 
 	static void Generic(GameObject parent, GameObject target, string message, float x)
 	{
-		ButtonGeneric b = Clickable(parent, new Vector3(x, -2, 0)).AddComponent<ButtonGeneric>();
+		ButtonGeneric b = Clickable(parent, new Vector3(x, 2, 0)).AddComponent<ButtonGeneric>();
 		b.target = target;
 		b.message = message;
 		b.audioSource = b.gameObject.AddComponent<AudioSource>();
@@ -482,6 +507,13 @@ public class LevelScene : IDisposable
 			Host.SetInput(touches: new[] { Finger(0, from + by * ((float)i / frames)) });
 			Host.Step();
 		}
+	}
+
+	/// <summary>Every finger lifted, a frame.</summary>
+	public static void Release()
+	{
+		Host.SetInput();
+		Host.Step();
 	}
 
 	/// <summary>A mouse click (the tap the engine reports as one) on a HUD object, through the GUI camera.</summary>

@@ -1,0 +1,315 @@
+using UnityEngine;
+using Xunit;
+
+// J26-J33, J35: the player's in-level controls, each from a finger on its HUD control through
+// AreaManager, InputManager and the player's gun, with the clip events the gun's model would send.
+public class LevelControlsTests : EngineTest
+{
+	static void NoExceptions()
+	{
+		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
+	}
+
+	// J26: the move pad walks the player; the gun's weight slows it, and aiming 1.5 times more.
+	[Fact]
+	public void TheMovePadWalksThePlayerSlowerWhileAiming()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
+		{
+			CharacterMotor motor = scene.player.GetComponent<CharacterMotor>();
+			Vector3 start = scene.player.transform.position;
+			LevelScene.Drag(scene.move, new Vector2(0, 300), 20);
+			Assert.Equal(1, motor.inputMoveDirection.magnitude, 3);
+			Assert.True(scene.player.transform.position.z - start.z > 1);
+			LevelScene.Release();
+			LevelScene.Tap(scene.aim);
+			Assert.True(scene.Gun.isAiming());
+			LevelScene.Drag(scene.move, new Vector2(0, 300));
+			Assert.Equal(1 / 1.5f, motor.inputMoveDirection.magnitude, 3);
+			NoExceptions();
+		}
+	}
+
+	// J27: the look pad turns the view; the pitch stops at 75 degrees.
+	[Fact]
+	public void TheLookPadTurnsTheViewWithThePitchClamped()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
+		{
+			Transform body = scene.fps.playerBody;
+			LevelScene.Drag(scene.look, new Vector2(100, 0), 10);
+			Assert.True(Vector3.Angle(Vector3.forward, body.forward) > 10);
+			LevelScene.Drag(scene.look, new Vector2(0, 400), 40);
+			Host.Step(10);
+			float pitch = 90 - Vector3.Angle(Vector3.up, body.forward);
+			Assert.Equal(75, pitch, 0);
+			NoExceptions();
+		}
+	}
+
+	// The shot clip's events, as the gun's model sends them.
+	static void ShotClip(LevelScene scene)
+	{
+		Host.AnimationEvent(scene.GunModel, "StartShot", 0);
+		Host.Step();
+		Host.AnimationEvent(scene.GunModel, "EndShot");
+		Host.Step();
+	}
+
+	// J28: the fire button shoots; the bullet the shot clip launches hurts the zombie in the line of
+	// fire, and the round is spent from the magazine filled from the save's pool.
+	[Fact]
+	public void TheFireButtonShootsAZombieInTheLineOfFireAndSpendsARound()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			ZombieController zombie = scene.Zombie(new Vector3(0, 0, 8)).GetComponent<ZombieController>();
+			Host.Step();
+			Assert.False(scene.aim.gameObject.activeSelf);
+			LevelScene.Tap(scene.shot);
+			Assert.True(scene.Gun.isShooting());
+			ShotClip(scene);
+			Assert.True(zombie.health < 100);
+			Assert.True(scene.Gun.isIdle());
+			Assert.Equal(5, scene.Gun.magazines[0].GetBullets());
+			Assert.Equal(84, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 0));
+			NoExceptions();
+		}
+	}
+
+	// J28's check: with the magazine and the pool empty, the fire button does nothing.
+	[Fact]
+	public void AnEmptyGunDoesNotShoot()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			scene.Save.SpendBullets(Weapon.WpnType.Revolver, 0, 84);
+			for (int i = 0; i < 6; i++)
+			{
+				LevelScene.Tap(scene.shot);
+				ShotClip(scene);
+				if (scene.Gun.isBolting()) Host.AnimationEvent(scene.GunModel, "EndBolt");
+			}
+			Assert.True(scene.Gun.magazines[0].isEmpty());
+			Assert.True(scene.Gun.isIdle());
+			LevelScene.Tap(scene.shot);
+			Assert.True(scene.Gun.isIdle());
+			NoExceptions();
+		}
+	}
+
+	// J29: the aim button raises a scoped gun to the eye and opens the scope, which swaps the pads for
+	// the sniper area; spreading two fingers on it zooms in.
+	[Fact]
+	public void AimingAScopedGunOpensTheScopeAndAPinchZooms()
+	{
+		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Zoom);
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
+		{
+			LevelScene.Tap(scene.aim);
+			Host.Step(60);
+			Assert.True(scene.Gun.isScoped());
+			Assert.True(scene.sniper.gameObject.activeSelf);
+			Assert.False(scene.move.gameObject.activeSelf);
+			float fov = scene.fps.playerCamera.fieldOfView;
+			Vector2 a = new Vector2(400, 200), b = new Vector2(700, 200);
+			Host.SetInput(touches: new[] { LevelScene.Finger(0, a) });
+			Host.Step();
+			Host.SetInput(touches: new[] { LevelScene.Finger(0, a), LevelScene.Finger(1, b) });
+			Host.Step();
+			Host.SetInput(touches: new[] { LevelScene.Finger(0, a), LevelScene.Finger(1, b + new Vector2(200, 0)) });
+			Host.Step();
+			Assert.True(scene.fps.playerCamera.fieldOfView < fov - 1);
+			NoExceptions();
+		}
+	}
+
+	// J30: the reload button refills a part-spent magazine from the pool; an ammo button returns the
+	// loaded rounds to the pool and loads the other kind.
+	[Fact]
+	public void ReloadRefillsTheMagazineAndAnAmmoButtonLoadsAnotherKind()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			LevelScene.Tap(scene.shot);
+			ShotClip(scene);
+			LevelScene.Tap(scene.reload);
+			Assert.True(scene.Gun.isReloading());
+			Host.AnimationEvent(scene.GunModel, "EndReload");
+			Host.AnimationEvent(scene.GunModel, "EndBolt");
+			Assert.Equal(6, scene.Gun.magazines[0].GetBullets());
+			Assert.Equal(83, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 0));
+			LevelScene.Tap(scene.ammo[1]);
+			Assert.Equal(1, scene.Gun.GetSelectedMagazine());
+			Assert.Equal(89, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 0));
+			Host.AnimationEvent(scene.GunModel, "EndReload");
+			Assert.Equal(6, scene.Gun.magazines[1].GetBullets());
+			Assert.Equal(84, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 1));
+			NoExceptions();
+		}
+	}
+
+	// J30's checks: a full magazine is not reloaded, and no ammo switch is taken while reloading.
+	[Fact]
+	public void AFullMagazineIsNotReloadedAndAmmoIsNotSwitchedWhileReloading()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			LevelScene.Tap(scene.reload);
+			Assert.True(scene.Gun.isIdle());
+			LevelScene.Tap(scene.ammo[1]);
+			Assert.True(scene.Gun.isReloading());
+			LevelScene.Tap(scene.ammo[0]);
+			Assert.Equal(1, scene.Gun.GetSelectedMagazine());
+			NoExceptions();
+		}
+	}
+
+	// J31: the weapon wheel's button packs the gun in hand and raises the next one.
+	[Fact]
+	public void TheWeaponButtonSwitchesToTheNextGun()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver, Weapon.WpnType.M4))
+		{
+			LevelScene.Tap(scene.gui.changeWeapon.nextButton);
+			for (int i = 0; i < 200 && !(scene.Gun.weaponType == Weapon.WpnType.M4 && scene.Gun.isIdle()); i++) Host.Step();
+			Assert.Equal(Weapon.WpnType.M4, scene.Gun.weaponType);
+			Assert.True(scene.Gun.isIdle());
+			Assert.True(scene.aim.gameObject.activeSelf);
+			NoExceptions();
+		}
+	}
+
+	// J31's check: a gun that is not idle (here, shooting) is not packed.
+	[Fact]
+	public void TheWeaponIsNotSwitchedWhileShooting()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver, Weapon.WpnType.M4))
+		{
+			LevelScene.Tap(scene.shot);
+			LevelScene.Tap(scene.gui.changeWeapon.nextButton);
+			Host.Step(100);
+			Assert.Equal(Weapon.WpnType.Revolver, scene.Gun.weaponType);
+			Assert.True(scene.Gun.isShooting());
+			NoExceptions();
+		}
+	}
+
+	// J32: the laser button, shown for a gun with the laser fitted, turns its laser on; a gun without
+	// it fitted (even bought) shows no button.
+	[Fact]
+	public void TheLaserButtonTurnsTheFittedLaserOn()
+	{
+		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Laser);
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
+		{
+			Laser laser = scene.Gun.GetComponentInChildren<Laser>();
+			Assert.Null(laser);
+			LevelScene.Tap(scene.laser);
+			Assert.True(scene.Gun.isLaserActive());
+			Assert.NotNull(scene.Gun.GetComponentInChildren<Laser>());
+			NoExceptions();
+		}
+		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Laser, false);
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
+			Assert.False(scene.laser.gameObject.activeSelf);
+	}
+
+	// J33: the grenade launcher fires once its 50 s cooldown is over, and the grenade's blast kills
+	// the zombie where it lands; before that the button does nothing.
+	[Fact]
+	public void TheGrenadeLauncherFiresAfterItsCooldown()
+	{
+		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Launcher);
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
+		{
+			LevelScene.Tap(scene.launcher);
+			Host.Step(30);
+			Assert.Null(Object.FindObjectOfType<GrenadeBullet>());
+			Host.FrameStep = 1;
+			Host.Step(50);
+			Host.FrameStep = 1 / 30f;
+			GameObject zombie = scene.Zombie(new Vector3(0, 0, 16));
+			zombie.GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
+			LevelScene.Tap(scene.launcher);
+			GrenadeBullet grenade = null;
+			for (int i = 0; i < 100 && !grenade; i++) { Host.Step(); grenade = Object.FindObjectOfType<GrenadeBullet>(); }
+			Assert.NotNull(grenade);
+			Host.Step(60);
+			Assert.Null(Object.FindObjectOfType<GrenadeBullet>());
+			Assert.True(zombie.GetComponent<ZombieController>().isDead());
+			NoExceptions();
+		}
+	}
+
+	// J34: a swipe on the melee pad swings the bat, which hurts the zombie the swing carries it into
+	// and wears the bat in the save; worn out, it breaks and leaves the loadout. Holding the swipe in
+	// one direction swings once.
+	[Fact]
+	public void ASwipeSwingsTheBatWhichHurtsAZombieAndBreaksWhenWornOut()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Baseball))
+		{
+			scene.Save.DamageWeapon(Weapon.WpnType.Baseball, 99.9999f);
+			GameObject zombie = scene.Zombie(new Vector3(0, 0, 3));
+			zombie.GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
+			int swings = 0;
+			InputManager.MeleeHandler count = trigger => swings++;
+			InputManager.MeleeEvent += count;
+			LevelScene.Drag(scene.melee, new Vector2(300, 0), 10);
+			InputManager.MeleeEvent -= count;
+			Assert.Equal(1, swings);
+			MeleeWeapon bat = scene.Gun.GetComponentInChildren<MeleeWeapon>();
+			Assert.True(bat.isAttacking());
+			bat.transform.position = zombie.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).position;
+			Host.Step(2);
+			Assert.True(zombie.GetComponent<ZombieController>().health < 100);
+			Assert.False(scene.Save.WeaponBuyed(Weapon.WpnType.Baseball));
+			Assert.Equal((int)Weapon.WpnType.Nothing, scene.Save.GetSlotA());
+			Assert.Equal(bat.damage * 0.1f, bat.GetDamage());
+			Host.AnimationEvent(scene.GunModel, "EndAttack");
+			Assert.False(bat.isAttacking());
+			NoExceptions();
+		}
+	}
+
+	// J35: 30 s into the level the double revolver's aim button shows; it starts double mode (the
+	// aim pads replace move and look, no pause, bullet time), a tap on a zombie queues a shot that a
+	// hand fires at it, and after a quiet spell the mode ends and gives the pads back.
+	[Fact]
+	public void DoubleModeShootsTheTappedZombieThenEnds()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.DoubleRevolver))
+		{
+			Host.Step();
+			Assert.False(scene.aim.gameObject.activeSelf);
+			Host.FrameStep = 1;
+			Host.Step(31);
+			Host.FrameStep = 1 / 30f;
+			Assert.True(scene.aim.gameObject.activeSelf);
+			GameObject zombie = scene.Zombie(new Vector3(0, 0, 6));
+			zombie.GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
+			LevelScene.Tap(scene.aim);
+			Assert.True(scene.Gun.IsDoubleMode());
+			Assert.True(scene.aimLeft.gameObject.activeSelf);
+			Assert.False(scene.move.gameObject.activeSelf);
+			Assert.False(scene.pause.enabled);
+			Vector3 spine = Host.ScreenPoint(zombie.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).gameObject);
+			Host.SetInput(spine, true);
+			Host.Step();
+			Host.SetInput(spine);
+			Host.Step();
+			Assert.True(Time.timeScale < 1);
+			GameObject hand = scene.Gun.doubleWeapon.rightHand.gameObject;
+			for (int i = 0; i < 1000 && !hand.GetComponent<Animator>().GetBool("Shot"); i++) Host.Step();
+			Host.AnimationEvent(hand, "StartShot");
+			Host.Step();
+			Host.AnimationEvent(hand, "EndShot");
+			for (int i = 0; i < 1000 && scene.Gun.IsDoubleMode(); i++) Host.Step();
+			Assert.True(zombie.GetComponent<ZombieController>().health < 100);
+			Assert.False(scene.Gun.IsDoubleMode());
+			Assert.True(scene.move.gameObject.activeSelf);
+			NoExceptions();
+		}
+	}
+}
