@@ -1,0 +1,99 @@
+using UnityEngine;
+using Xunit;
+
+// J36-J38: the fight with the level's zombies: bullet time from the damage dealt, zombies that
+// chase and hit the player (the attack clip's event sent as the clip would), and a survivor whose
+// death fails the level.
+public class LevelFightTests : EngineTest
+{
+	static void NoExceptions()
+	{
+		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
+	}
+
+	// J36: damage dealt charges the level's bullet time; kept over the limit, it slows the game.
+	[Fact]
+	public void DamageDealtStartsBulletTime()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			ZombieController zombie = scene.Zombie(new Vector3(0, 0, 8)).GetComponent<ZombieController>();
+			Host.Step();
+			Transform spine = zombie.GetBone(HumanBodyBones.Spine);
+			for (int i = 0; i < 200 && Time.timeScale == 1; i++)
+			{
+				zombie.Damage(spine, 100, 1, false);
+				Host.Step();
+			}
+			Host.Step(10);
+			Assert.True(Time.timeScale < 1);
+			Assert.Equal(1, scene.gui.stateScreen.color.g);
+			NoExceptions();
+		}
+	}
+
+	// J37: a zombie chases the player and its attack hurts; the extra life revives the player once
+	// (full health, the zombies near thrown off), and the next death shows the dead window.
+	[Fact]
+	public void AZombieHitsThePlayerWhoRevivesOnceThenDies()
+	{
+		LevelScene.Boot();
+		GameManager.instance.ExtraLife(true);
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			GameObject zombie = scene.Zombie(new Vector3(0, 0, 8));
+			Animator anim = zombie.GetComponent<Animator>();
+			for (int i = 0; i < 300 && !anim.GetBool("Attack"); i++) Host.Step();
+			Assert.True(Vector3.Distance(zombie.transform.position, scene.player.transform.position) < 2.9f);
+			Host.Step(15);
+			Host.AnimationEvent(zombie, "ZombieAttack", 0);
+			Host.Step();
+			Assert.True(scene.fps.dyingSource.volume > 0.04f);
+			bool revived = false;
+			for (int i = 0; i < 100 && !scene.gui.deadWindow.activeSelf; i++)
+			{
+				Host.AnimationEvent(zombie, "ZombieAttack", 0);
+				Host.Step(10);
+				if (!revived && Time.timeScale < 1)
+				{
+					revived = true;
+					Assert.Equal(0, scene.fps.dyingSource.volume, 1);
+					Host.Step(60);
+					Assert.False(anim.enabled);
+					zombie = scene.Zombie(scene.player.transform.position + new Vector3(0, -1, 1.5f));
+					Host.Step(15);
+				}
+			}
+			Assert.True(revived);
+			Assert.True(scene.gui.deadWindow.activeSelf);
+			Assert.False(scene.gui.finishWindow.activeSelf);
+			Assert.Equal(0.005f, Time.timeScale);
+			NoExceptions();
+		}
+	}
+
+	// J38: a survivor that must not die is killed by a zombie; a second later the level is failed.
+	[Fact]
+	public void ASurvivorKilledByAZombieFailsTheLevel()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			GameObject survivor = (GameObject)Object.Instantiate(scene.survivorPrefab, new Vector3(0, 0, 20), Quaternion.identity);
+			survivor.GetComponent<SurvivorController>().loseOnDie = true;
+			Host.Step();
+			survivor.GetComponent<SurvivorAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
+			GameObject zombie = (GameObject)Object.Instantiate(scene.zombiePrefab, new Vector3(0, 0, 22), Quaternion.LookRotation(-Vector3.forward));
+			Host.Step(60);
+			for (int i = 0; i < 10 && !survivor.GetComponent<SurvivorController>().isDead(); i++)
+			{
+				Host.AnimationEvent(zombie, "ZombieAttack", 0);
+				Host.Step();
+			}
+			Assert.False(scene.gui.deadWindow.activeSelf);
+			Host.Step(45);
+			Assert.True(scene.gui.deadWindow.activeSelf);
+			Assert.Equal("You fail!", scene.gui.deadWindow.GetComponentInChildren<EffectManager>().Text);
+			NoExceptions();
+		}
+	}
+}
