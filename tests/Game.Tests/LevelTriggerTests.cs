@@ -1,0 +1,281 @@
+using UnityEngine;
+using Xunit;
+
+// J39-J44: the level's triggers, each run by the player (or a zombie) entering its box: pickups,
+// notes, missions, tutorial and messages, a cinematic, and the scripted world's actions.
+public class LevelTriggerTests : EngineTest
+{
+	static void NoExceptions()
+	{
+		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
+	}
+
+	// J39: a weapon pickup adds the gun and raises it; a conditional one gives nothing for a weapon
+	// not owned; bullets go to the save's pool and cash to the save's money.
+	[Fact]
+	public void PickupsGiveAGunAmmoAndCashButNotAWeaponNotOwned()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			scene.Trigger<PickupAction>(new Vector3(0, 1, 10)).pickUp = PickupAction.WeaponIndex.M4;
+			scene.Trigger<PickupConditionalAction>(new Vector3(0, 1, 20)).pickUp = PickupAction.WeaponIndex.DRS50;
+			PickUpBullets bullets = scene.Trigger<PickUpBullets>(new Vector3(0, 1, 30));
+			bullets.weaponType = Weapon.WpnType.Revolver;
+			bullets.ammount = 30;
+			scene.Trigger<CashAction>(new Vector3(0, 1, 40)).cash = 25;
+			Host.Step();
+			int money = scene.Save.GetMoney();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Assert.Equal(Weapon.WpnType.M4, scene.Gun.weaponType);
+			scene.Walk(new Vector3(0, 1, 20));
+			Host.Step();
+			Assert.Equal(Weapon.WpnType.M4, scene.Gun.weaponType);
+			scene.Walk(new Vector3(0, 1, 30));
+			Host.Step();
+			Assert.Equal(84 + 30, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 0));
+			scene.Walk(new Vector3(0, 1, 40));
+			Host.Step();
+			Assert.Equal(money + 25, scene.Save.GetMoney());
+			NoExceptions();
+		}
+	}
+
+	// J40: a note found nearly stops time and shows its first page on the HUD; its arrow turns the
+	// page (the arrows hide at the ends) and its close button brings time back and hides it.
+	[Fact]
+	public void ANoteFoundIsShownPagedAndClosed()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			GameObject note = new GameObject("Note") { layer = LevelScene.UI };
+			note.SetActive(false);
+			NoteManager notes = note.AddComponent<NoteManager>();
+			note.AddComponent<AudioSource>();
+			notes.cycleSound = LevelScene.Sound();
+			CycleNoteText next = Button(note, new Vector3(2, 2, 0)).AddComponent<CycleNoteText>();
+			next.type = CycleNoteText.CycleNoteType.Next;
+			CycleNoteText back = Button(note, new Vector3(-2, 2, 0)).AddComponent<CycleNoteText>();
+			back.type = CycleNoteText.CycleNoteType.Back;
+			CloseNote close = Button(note, new Vector3(0, 3, 0)).AddComponent<CloseNote>();
+			close.manager = notes;
+			for (int page = 0; page < 2; page++)
+			{
+				GameObject text = LevelScene.Child(note, "Page");
+				text.AddComponent<MeshRenderer>();
+				text.AddComponent<EffectManager>();
+			}
+			scene.Trigger<NoteAction>(new Vector3(0, 1, 10)).note = note;
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Assert.True(note.activeSelf);
+			Assert.Equal(0.005f, Time.timeScale);
+			Assert.Equal(1, scene.level.GetFoundedNotes());
+			Assert.False(back.GetComponent<Collider>().enabled);
+			scene.Click(next.gameObject);
+			Assert.False(next.GetComponent<Collider>().enabled);
+			Assert.True(back.GetComponent<Collider>().enabled);
+			scene.Click(close.gameObject);
+			Assert.Equal(1, Time.timeScale);
+			Host.Step(20);
+			Assert.False(note.activeSelf);
+			NoExceptions();
+		}
+	}
+
+	static GameObject Button(GameObject parent, Vector3 at)
+	{
+		GameObject go = LevelScene.Child(parent, "Button");
+		go.transform.localPosition = at;
+		go.AddComponent<SpriteRenderer>();
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	// J41: a mission's start event shows it at the HUD's mission place; its end event shows the
+	// event's message and wipes it away; a start seen before is not taken again. (Nothing in the
+	// game's scripts registers events: the level's event scripts are not among them.)
+	[Fact]
+	public void AMissionIsShownByItsStartEventAndEndedByItsEndEvent()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			GameObject banner = new GameObject("Mission") { layer = LevelScene.UI };
+			banner.AddComponent<SpriteRenderer>();
+			LevelScene.Child(banner, "Text").AddComponent<EffectManager>();
+			MissionAnimation mission = banner.AddComponent<MissionAnimation>();
+			banner.SetActive(false);
+			scene.missions.missions = new[] { new MissionManager.Mission { name = "Escape", startEvent = "DOOR", endEvent = "OUT", mission = mission } };
+			scene.level.RegisterGameEvent("DOOR", "");
+			Assert.True(banner.activeSelf);
+			Assert.True(scene.missions.isActive("Escape"));
+			Assert.Equal(scene.gui.missionPos.position, banner.transform.position);
+			scene.level.RegisterGameEvent("OUT", "Out!");
+			Assert.Equal("Out!", scene.gui.messageText.Text);
+			Assert.False(scene.missions.isActive("Escape"));
+			Host.Step(30);
+			Assert.False(banner.activeSelf);
+			scene.level.RegisterGameEvent("DOOR", "");
+			Assert.False(banner.activeSelf);
+			NoExceptions();
+		}
+	}
+
+	// J42: a tutorial panel nearly stops time for its duration in real seconds; a message trigger
+	// writes its message on the HUD.
+	[Fact]
+	public void ATutorialPanelPausesForItsDurationAndAMessageIsShown()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			TutorialAction tutorial = scene.Trigger<TutorialAction>(new Vector3(0, 1, 10));
+			tutorial.guiPanel = new GameObject("Panel");
+			tutorial.guiPanel.SetActive(false);
+			scene.Trigger<MessageAction>(new Vector3(0, 1, 20)).message = "Run!";
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Assert.True(tutorial.guiPanel.activeSelf);
+			Assert.Equal(0.005f, Time.timeScale);
+			Host.Step(80);
+			Assert.Equal(0.005f, Time.timeScale);
+			Host.Step(20);
+			Assert.Equal(1, Time.timeScale);
+			scene.Walk(new Vector3(0, 1, 20));
+			Host.Step();
+			Assert.Equal("Run!", scene.gui.messageText.Text);
+			NoExceptions();
+		}
+	}
+
+	// J43: a camera trigger plays its movie: the player's cameras and pads stop, the movie camera
+	// follows its path, and at the end goes back and gives the player control again.
+	[Fact]
+	public void ACinematicStopsThePlayerThenGivesControlBack()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			GameObject cam = new GameObject("MovieCamera");
+			Vector3 start = cam.transform.position = new Vector3(0, 5, 25);
+			cam.AddComponent<Camera>();
+			MovieMaker movie = cam.AddComponent<MovieMaker>();
+			Pathway path = new GameObject("Path").AddComponent<Pathway>();
+			path.nodes = new PathNode[2];
+			for (int i = 0; i < 2; i++)
+			{
+				path.nodes[i] = LevelScene.Child(path.gameObject, "Node").AddComponent<PathNode>();
+				path.nodes[i].transform.position = new Vector3(5 * i, 5, 30);
+			}
+			movie.actions = new[] { new MovieMaker.CameraSet { path = path } };
+			scene.Trigger<CameraAction>(new Vector3(0, 1, 10)).director = movie;
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step(15);
+			Assert.True(cam.GetComponent<Camera>().enabled);
+			Assert.False(scene.fps.playerCamera.enabled);
+			Assert.False(scene.move.gameObject.activeSelf);
+			Assert.NotEqual(start, cam.transform.position);
+			Host.Step(150);
+			Assert.False(cam.GetComponent<Camera>().enabled);
+			Assert.Equal(start, cam.transform.position);
+			Assert.True(scene.fps.playerCamera.enabled);
+			Assert.True(scene.move.gameObject.activeSelf);
+			NoExceptions();
+		}
+	}
+
+	// J44, zombies in triggers: a ragdoll trigger throws the zombie down, a fire trigger (a one-sided
+	// die) sets it burning, and an erase trigger stops it and removes it.
+	[Fact]
+	public void ZombiesEnteringTriggersAreRagdolledSetOnFireAndErased()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			scene.Trigger<RagdollAction>(new Vector3(10, 1, 20)).points = new Transform[0];
+			scene.Trigger<FireAction>(new Vector3(0, 1, 20)).dice = 1;
+			scene.Trigger<EraseAction>(new Vector3(-10, 1, 20)).delay = 0.5f;
+			Host.Step();
+			GameObject[] zombies = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				zombies[i] = scene.Zombie(new Vector3(10 - 10 * i, 0, 20));
+				zombies[i].GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
+			}
+			Host.Step(3);
+			Assert.False(zombies[0].GetComponent<Animator>().enabled);
+			Host.Step(42);
+			Assert.True(zombies[1].GetComponent<ZombieController>().health < 100);
+			Assert.True(zombies[2] == null);
+			NoExceptions();
+		}
+	}
+
+	// J44, navigation layers: a nav layer trigger sets the zombies' area mask; a nav layers trigger
+	// turns single layers of the survivors' mask on, keeping the others.
+	[Fact]
+	public void NavLayerTriggersChangeTheAgentsAreaMasks()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			GameObject zombie = scene.Zombie(new Vector3(0, 0, 40));
+			GameObject survivor = (GameObject)Object.Instantiate(scene.survivorPrefab, new Vector3(5, 0, 40), Quaternion.identity);
+			NavLayerAction zombieLayers = scene.Trigger<NavLayerAction>(new Vector3(0, 1, 10));
+			zombieLayers.navLayers = new LevelManager.NavLayers { puerta0 = true };
+			NavLayersAction survivorLayers = scene.Trigger<NavLayersAction>(new Vector3(0, 1, 20));
+			survivorLayers.type = NavLayersAction.CharType.Survivor;
+			survivorLayers.layers = new NavLayersAction.LayerPair { jump = NavLayersAction.LayerPair.LayerPairType.Enable };
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Assert.Equal(1 + 8, zombie.GetComponent<NavMeshAgent>().areaMask);
+			scene.Walk(new Vector3(0, 1, 20));
+			Host.Step();
+			Assert.Equal(1 + 4, survivor.GetComponent<NavMeshAgent>().areaMask);
+			Assert.Equal(1 + 8, zombie.GetComponent<NavMeshAgent>().areaMask);
+			NoExceptions();
+		}
+	}
+
+	// J44, the player's triggers: a transmission trigger runs another trigger, here a teleport; a
+	// trigger with a reset action fires again for the same player (here switching an object on, then
+	// off) and plays its sound; a delete trigger removes its object.
+	[Fact]
+	public void PlayerTriggersTransmitTeleportSwitchResetSoundAndDelete()
+	{
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			TeleportAction teleport = scene.Trigger<TeleportAction>(new Vector3(50, 1, 50));
+			teleport.point = new GameObject("Point").transform;
+			teleport.point.position = new Vector3(-30, 1, 0);
+			scene.Trigger<TransmisionAction>(new Vector3(0, 1, 10)).target = teleport.GetComponent<Trigger>();
+			ActivateAction activate = scene.Trigger<ActivateAction>(new Vector3(0, 1, 20));
+			activate.action = ActivateAction.ActivateState.Switch;
+			activate.go = new GameObject("Lamp");
+			activate.go.SetActive(false);
+			activate.gameObject.AddComponent<ResetTriggerAction>();
+			SoundAction sound = activate.gameObject.AddComponent<SoundAction>();
+			sound.audioSource = activate.gameObject.AddComponent<AudioSource>();
+			sound.sound = LevelScene.Sound();
+			DeleteAction delete = scene.Trigger<DeleteAction>(new Vector3(0, 1, 30));
+			delete.go = new GameObject("Wall");
+			activate.GetComponent<Trigger>().credits = -1;
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step(2);
+			Assert.Equal(new Vector3(-30, 1, 0), scene.player.transform.position);
+			scene.Walk(new Vector3(0, 1, 20));
+			Host.Step();
+			Assert.True(activate.go.activeSelf);
+			Assert.True(sound.audioSource.isPlaying);
+			scene.Walk(new Vector3(0, 1, 0));
+			scene.Walk(new Vector3(0, 1, 20));
+			Host.Step();
+			Assert.False(activate.go.activeSelf);
+			scene.Walk(new Vector3(0, 1, 30));
+			Host.Step();
+			Assert.True(delete.go == null);
+			NoExceptions();
+		}
+	}
+}
