@@ -69,6 +69,8 @@ public class GUIManager : MonoBehaviour
 	}
 	
 	public void CanPause(bool cp) {
+		// The pause itself slows time; its open panel keeps the button, the way to resume.
+		cp = cp || pause.options.activeSelf;
 		pause.sprite.color = new Color(1f, 1f, 1f, cp ? 1f : 0.5f);
 		pause.enabled = cp;
 	}
