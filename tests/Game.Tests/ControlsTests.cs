@@ -15,7 +15,7 @@ public class ControlsTests : EngineTest, IDisposable
 
 	public ControlsTests()
 	{
-		Scenes.Boot();
+		Start();
 		player = Scenes.Level();
 		gun = player.GetComponent<FPSController>().gun;
 		Assert.Empty(Host.Exceptions);

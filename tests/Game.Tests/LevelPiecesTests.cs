@@ -49,7 +49,7 @@ public class LevelPiecesTests : EngineTest, IDisposable
 	[Fact]
 	public void WalkingIntoADoorTriggerOpensTheDoor()
 	{
-		Scenes.Boot();
+		Start();
 		player = Scenes.Level();
 		Door door = null;
 		Host.Build(() => {
@@ -69,7 +69,7 @@ public class LevelPiecesTests : EngineTest, IDisposable
 	[Fact]
 	public void AFactoryTriggerStartsSpawningZombiesThatGoForThePlayer()
 	{
-		Scenes.Boot();
+		Start();
 		player = Scenes.Level();
 		GameObject zombie = Host.MarkPrefab(new GameObject("Zombie"));
 		Factory factory = null;
@@ -98,7 +98,7 @@ public class LevelPiecesTests : EngineTest, IDisposable
 	[Fact]
 	public void AskingForVideoMoneyOfflineShowsTheNoConnectionNotice()
 	{
-		Scenes.Boot();
+		Start();
 		MoreMoney screen = null;
 		WifiMessage notice = null;
 		GameObject video = null;
@@ -144,7 +144,7 @@ public class LevelPiecesTests : EngineTest, IDisposable
 	[Fact]
 	public void GoingOnWithAnEmptyLoadoutWarnsAndFlashesTheNextButton()
 	{
-		Scenes.Boot();
+		Start();
 		GameObject menu = null;
 		SpriteRenderer warning = null, flash = null;
 		Host.Build(() => {

@@ -1,24 +1,10 @@
 using UnityEngine;
 
-/// <summary>The objects the game's scenes hold, made the way a scene builder makes them: the boot
-/// scene's GameManager, and a level with its LevelManager, the player and the player's HUD.</summary>
+/// <summary>The objects a level scene holds, made the way a scene builder makes them: its LevelManager,
+/// the player and the player's HUD.</summary>
 static class Scenes
 {
-	/// <summary>The boot scene's GameManager; online it signs in and loads the save on the first frame.</summary>
-	public static GameManager Boot(bool online = true)
-	{
-		if (online) Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		GameManager gm = null;
-		Host.Build(() => {
-			GameObject go = new GameObject("GameManager");
-			go.AddComponent<UnityAdsHelper>();
-			gm = go.AddComponent<GameManager>();
-		});
-		Host.Step();
-		return gm;
-	}
-
-	/// <summary>A level after Boot: the LevelManager, and the player standing at the origin with a
+	/// <summary>A level, after EngineTest.Start: the LevelManager, and the player standing on the ground at the origin with a
 	/// revolver in slot A (every gun variant of the Inventory is one gun with a fire button) and its
 	/// HUD, whose move pad is the lower left quarter of the screen and fire button the lower right one.
 	/// Answers the player.</summary>
