@@ -1,32 +1,27 @@
 using UnityEngine;
 using Xunit;
 
-// J26-J33, J35: the player's in-level controls, each from a finger on its HUD control through
+// J26-J35: the player's in-level controls, each from a finger on its HUD control through
 // AreaManager, InputManager and the player's gun, with the clip events the gun's model would send.
 public class LevelControlsTests : EngineTest
 {
-	static void NoExceptions()
-	{
-		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
-	}
-
-	// J26: the move pad walks the player; the gun's weight slows it, and aiming 1.5 times more.
+	// J26's check (the walk itself: ControlsTests): the move pad's full push is divided by the gun's
+	// weight, and by 1.5 more while aiming.
 	[Fact]
-	public void TheMovePadWalksThePlayerSlowerWhileAiming()
+	public void AimingSlowsTheMovePad()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
 		{
 			CharacterMotor motor = scene.player.GetComponent<CharacterMotor>();
-			Vector3 start = scene.player.transform.position;
-			LevelScene.Drag(scene.move, new Vector2(0, 300), 20);
+			LevelScene.Drag(scene.move, new Vector2(0, 300));
 			Assert.Equal(1, motor.inputMoveDirection.magnitude, 3);
-			Assert.True(scene.player.transform.position.z - start.z > 1);
 			LevelScene.Release();
 			LevelScene.Tap(scene.aim);
 			Assert.True(scene.Gun.isAiming());
 			LevelScene.Drag(scene.move, new Vector2(0, 300));
 			Assert.Equal(1 / 1.5f, motor.inputMoveDirection.magnitude, 3);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -34,6 +29,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void TheLookPadTurnsTheViewWithThePitchClamped()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
 		{
 			Transform body = scene.fps.playerBody;
@@ -43,7 +39,7 @@ public class LevelControlsTests : EngineTest
 			Host.Step(10);
 			float pitch = 90 - Vector3.Angle(Vector3.up, body.forward);
 			Assert.Equal(75, pitch, 0);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -61,6 +57,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void TheFireButtonShootsAZombieInTheLineOfFireAndSpendsARound()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			ZombieController zombie = scene.Zombie(new Vector3(0, 0, 8)).GetComponent<ZombieController>();
@@ -73,7 +70,7 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.Gun.isIdle());
 			Assert.Equal(5, scene.Gun.magazines[0].GetBullets());
 			Assert.Equal(84, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 0));
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -81,6 +78,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void AnEmptyGunDoesNotShoot()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.Save.SpendBullets(Weapon.WpnType.Revolver, 0, 84);
@@ -94,7 +92,7 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.Gun.isIdle());
 			LevelScene.Tap(scene.shot);
 			Assert.True(scene.Gun.isIdle());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -103,6 +101,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void AimingAScopedGunOpensTheScopeAndAPinchZooms()
 	{
+		Start();
 		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Zoom);
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
 		{
@@ -120,7 +119,7 @@ public class LevelControlsTests : EngineTest
 			Host.SetInput(touches: new[] { LevelScene.Finger(0, a), LevelScene.Finger(1, b + new Vector2(200, 0)) });
 			Host.Step();
 			Assert.True(scene.fps.playerCamera.fieldOfView < fov - 1);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -129,6 +128,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void ReloadRefillsTheMagazineAndAnAmmoButtonLoadsAnotherKind()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			LevelScene.Tap(scene.shot);
@@ -145,7 +145,7 @@ public class LevelControlsTests : EngineTest
 			Host.AnimationEvent(scene.GunModel, "EndReload");
 			Assert.Equal(6, scene.Gun.magazines[1].GetBullets());
 			Assert.Equal(84, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 1));
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -153,6 +153,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void AFullMagazineIsNotReloadedAndAmmoIsNotSwitchedWhileReloading()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			LevelScene.Tap(scene.reload);
@@ -161,7 +162,7 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.Gun.isReloading());
 			LevelScene.Tap(scene.ammo[0]);
 			Assert.Equal(1, scene.Gun.GetSelectedMagazine());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -169,6 +170,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void TheWeaponButtonSwitchesToTheNextGun()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver, Weapon.WpnType.M4))
 		{
 			LevelScene.Tap(scene.gui.changeWeapon.nextButton);
@@ -176,7 +178,7 @@ public class LevelControlsTests : EngineTest
 			Assert.Equal(Weapon.WpnType.M4, scene.Gun.weaponType);
 			Assert.True(scene.Gun.isIdle());
 			Assert.True(scene.aim.gameObject.activeSelf);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -184,6 +186,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void TheWeaponIsNotSwitchedWhileShooting()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver, Weapon.WpnType.M4))
 		{
 			LevelScene.Tap(scene.shot);
@@ -191,7 +194,7 @@ public class LevelControlsTests : EngineTest
 			Host.Step(100);
 			Assert.Equal(Weapon.WpnType.Revolver, scene.Gun.weaponType);
 			Assert.True(scene.Gun.isShooting());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -200,6 +203,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void TheLaserButtonTurnsTheFittedLaserOn()
 	{
+		Start();
 		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Laser);
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
 		{
@@ -208,7 +212,7 @@ public class LevelControlsTests : EngineTest
 			LevelScene.Tap(scene.laser);
 			Assert.True(scene.Gun.isLaserActive());
 			Assert.NotNull(scene.Gun.GetComponentInChildren<Laser>());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Laser, false);
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
@@ -220,6 +224,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void TheGrenadeLauncherFiresAfterItsCooldown()
 	{
+		Start();
 		LevelScene.Fit(Weapon.WpnType.M4, Addon.AddType.Launcher);
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.M4))
 		{
@@ -238,7 +243,7 @@ public class LevelControlsTests : EngineTest
 			Host.Step(60);
 			Assert.Null(Object.FindObjectOfType<GrenadeBullet>());
 			Assert.True(zombie.GetComponent<ZombieController>().isDead());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -248,6 +253,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void ASwipeSwingsTheBatWhichHurtsAZombieAndBreaksWhenWornOut()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Baseball))
 		{
 			scene.Save.DamageWeapon(Weapon.WpnType.Baseball, 99.9999f);
@@ -269,7 +275,7 @@ public class LevelControlsTests : EngineTest
 			Assert.Equal(bat.damage * 0.1f, bat.GetDamage());
 			Host.AnimationEvent(scene.GunModel, "EndAttack");
 			Assert.False(bat.isAttacking());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -279,6 +285,7 @@ public class LevelControlsTests : EngineTest
 	[Fact]
 	public void DoubleModeShootsTheTappedZombieThenEnds()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.DoubleRevolver))
 		{
 			Host.Step();
@@ -309,7 +316,7 @@ public class LevelControlsTests : EngineTest
 			Assert.True(zombie.GetComponent<ZombieController>().health < 100);
 			Assert.False(scene.Gun.IsDoubleMode());
 			Assert.True(scene.move.gameObject.activeSelf);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 }

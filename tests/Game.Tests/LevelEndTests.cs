@@ -5,17 +5,13 @@ using Xunit;
 // window's replay and back-to-menu, and the pause panel with its confirmed exit.
 public class LevelEndTests : EngineTest
 {
-	static void NoExceptions()
-	{
-		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
-	}
-
 	// J45: the finish trigger shows the results: the level's record and the reward are kept; a tap
 	// after 4 s (not before) unlocks the next level, selects it, saves and opens the menu at the
 	// window's screen.
 	[Fact]
 	public void FinishingALevelRecordsItRewardsUnlocksTheNextAndGoesToTheMenu()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			ResumeWindow results = scene.gui.finishWindow.GetComponent<ResumeWindow>();
@@ -42,7 +38,7 @@ public class LevelEndTests : EngineTest
 			Assert.Equal(3, saved.GetBestLevel());
 			Assert.Equal(3, saved.GetSelectedLevel());
 			Assert.Equal(score, saved.GetLevelData(1)[1]);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -50,6 +46,7 @@ public class LevelEndTests : EngineTest
 	[Fact]
 	public void AFailedLevelIsReplayedFromTheDeadWindow()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			GameObject player = scene.player;
@@ -62,7 +59,7 @@ public class LevelEndTests : EngineTest
 			Assert.False(scene.gui.deadWindow.activeSelf);
 			Assert.Equal(1, Time.timeScale);
 			Assert.NotNull(scene.Gun);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -70,6 +67,7 @@ public class LevelEndTests : EngineTest
 	[Fact]
 	public void ADeadPlayerGoesBackToTheMenu()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.fps.OnDamage(200);
@@ -81,7 +79,7 @@ public class LevelEndTests : EngineTest
 			Host.Step(20);
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.Equal(0, GameManager.instance.menuScene);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -91,6 +89,7 @@ public class LevelEndTests : EngineTest
 	[Fact]
 	public void PauseResumesThenExitsToTheMenuOnConfirm()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.exit.scene = 2;
@@ -110,7 +109,7 @@ public class LevelEndTests : EngineTest
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.Equal(2, GameManager.instance.menuScene);
 			Assert.Equal(1, Time.timeScale);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -118,6 +117,7 @@ public class LevelEndTests : EngineTest
 	[Fact]
 	public void PauseIsRefusedDuringBulletTime()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.Trigger<BulletTimeAction>(new Vector3(0, 1, 10));
@@ -128,7 +128,7 @@ public class LevelEndTests : EngineTest
 			LevelScene.Tap(scene.pause);
 			Host.Step(20);
 			Assert.False(scene.pause.options.activeSelf);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 }

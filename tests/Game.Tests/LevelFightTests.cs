@@ -6,15 +6,11 @@ using Xunit;
 // death fails the level.
 public class LevelFightTests : EngineTest
 {
-	static void NoExceptions()
-	{
-		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
-	}
-
 	// J36: damage dealt charges the level's bullet time; kept over the limit, it slows the game.
 	[Fact]
 	public void DamageDealtStartsBulletTime()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			ZombieController zombie = scene.Zombie(new Vector3(0, 0, 8)).GetComponent<ZombieController>();
@@ -28,7 +24,7 @@ public class LevelFightTests : EngineTest
 			Host.Step(10);
 			Assert.True(Time.timeScale < 1);
 			Assert.Equal(1, scene.gui.stateScreen.color.g);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -37,7 +33,7 @@ public class LevelFightTests : EngineTest
 	[Fact]
 	public void AZombieHitsThePlayerWhoRevivesOnceThenDies()
 	{
-		LevelScene.Boot();
+		Start();
 		GameManager.instance.ExtraLife(true);
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
@@ -68,7 +64,7 @@ public class LevelFightTests : EngineTest
 			Assert.True(scene.gui.deadWindow.activeSelf);
 			Assert.False(scene.gui.finishWindow.activeSelf);
 			Assert.Equal(0.005f, Time.timeScale);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -76,6 +72,7 @@ public class LevelFightTests : EngineTest
 	[Fact]
 	public void ASurvivorKilledByAZombieFailsTheLevel()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			GameObject survivor = (GameObject)Object.Instantiate(scene.survivorPrefab, new Vector3(0, 0, 20), Quaternion.identity);
@@ -93,7 +90,7 @@ public class LevelFightTests : EngineTest
 			Host.Step(45);
 			Assert.True(scene.gui.deadWindow.activeSelf);
 			Assert.Equal("You fail!", scene.gui.deadWindow.GetComponentInChildren<EffectManager>().Text);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 }

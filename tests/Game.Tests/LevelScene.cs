@@ -1,8 +1,9 @@
 using System;
 using UnityEngine;
+using Xunit;
 
-/// <summary>A campaign level scene as the game's level scenes hold it, for tests: the boot scene's
-/// GameManager object; a LevelManager with FPSDisplay and MissionManager; the player tagged Player
+/// <summary>A campaign level scene as the game's level scenes hold it, for tests, under the GameManager
+/// of EngineTest.Start: a LevelManager with FPSDisplay and MissionManager; the player tagged Player
 /// (FPSController, CharacterMotor, CharacterController, AudioSource, player, gun and GUI cameras, an
 /// Inventory whose 36 gun variants are prefabs); its GUIManager HUD with the TouchAreas and the end
 /// windows; a ground. Zombies, survivors and triggers are made on demand. Fingers go in through
@@ -37,26 +38,12 @@ public class LevelScene : IDisposable
 	/// <summary>The held gun's animated model, where its clips' events land.</summary>
 	public GameObject GunModel { get { return Gun.weaponPoint.Find("Model").gameObject; } }
 
-	/// <summary>The boot scene's GameManager object (GameManager and UnityAdsHelper), online (a first
-	/// run offline has no account), one frame on so the device account has its save.</summary>
-	public static SaveGame Boot()
-	{
-		Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Host.Build(() => {
-			GameObject go = new GameObject("GameManager");
-			go.AddComponent<UnityAdsHelper>();
-			go.AddComponent<GameManager>();
-		});
-		Host.Step();
-		return GameManager.instance.GetActualSave();
-	}
-
 	/// <summary>Plays campaign level `number` (scene number + LVLADD) from a save that has reached it,
 	/// with the loadout in slots A, B and M, each owned and with 90 rounds of every ammo kind; scene 1
 	/// is an empty menu.</summary>
 	public static LevelScene Load(int number, params Weapon.WpnType[] loadout)
 	{
-		SaveGame save = GameManager.instance ? GameManager.instance.GetActualSave() : Boot();
+		SaveGame save = GameManager.instance.GetActualSave();
 		save.Buy(100000);
 		for (int i = 0; i < loadout.Length; i++)
 		{
@@ -75,11 +62,10 @@ public class LevelScene : IDisposable
 		return scene;
 	}
 
-	/// <summary>Buys an add-on (booting the game first if need be) and fits it or not: the loadout's
-	/// gun variant follows what is fitted.</summary>
+	/// <summary>Buys an add-on and fits it or not: the loadout's gun variant follows what is fitted.</summary>
 	public static void Fit(Weapon.WpnType weapon, Addon.AddType addon, bool fitted = true)
 	{
-		SaveGame save = GameManager.instance ? GameManager.instance.GetActualSave() : Boot();
+		SaveGame save = GameManager.instance.GetActualSave();
 		save.Buy(10000);
 		save.BuyAddon(weapon, addon);
 		save.SelectedAddon(weapon, addon, fitted);
@@ -525,6 +511,12 @@ public class LevelScene : IDisposable
 		Host.Step();
 		Host.SetInput(pixel);
 		Host.Step();
+	}
+
+	/// <summary>Fails with the first exception the game's messages and coroutines threw.</summary>
+	public static void NoExceptions()
+	{
+		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
 	}
 
 	/// <summary>Leaves the level: its objects go with their OnDisable, as on a scene load.</summary>

@@ -5,16 +5,12 @@ using Xunit;
 // notes, missions, tutorial and messages, a cinematic, and the scripted world's actions.
 public class LevelTriggerTests : EngineTest
 {
-	static void NoExceptions()
-	{
-		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
-	}
-
 	// J39: a weapon pickup adds the gun and raises it; a conditional one gives nothing for a weapon
 	// not owned; bullets go to the save's pool and cash to the save's money.
 	[Fact]
 	public void PickupsGiveAGunAmmoAndCashButNotAWeaponNotOwned()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.Trigger<PickupAction>(new Vector3(0, 1, 10)).pickUp = PickupAction.WeaponIndex.M4;
@@ -37,7 +33,7 @@ public class LevelTriggerTests : EngineTest
 			scene.Walk(new Vector3(0, 1, 40));
 			Host.Step();
 			Assert.Equal(money + 25, scene.Save.GetMoney());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -46,6 +42,7 @@ public class LevelTriggerTests : EngineTest
 	[Fact]
 	public void ANoteFoundIsShownPagedAndClosed()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			GameObject note = new GameObject("Note") { layer = LevelScene.UI };
@@ -80,7 +77,7 @@ public class LevelTriggerTests : EngineTest
 			Assert.Equal(1, Time.timeScale);
 			Host.Step(20);
 			Assert.False(note.activeSelf);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -99,6 +96,7 @@ public class LevelTriggerTests : EngineTest
 	[Fact]
 	public void AMissionIsShownByItsStartEventAndEndedByItsEndEvent()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			GameObject banner = new GameObject("Mission") { layer = LevelScene.UI };
@@ -118,7 +116,7 @@ public class LevelTriggerTests : EngineTest
 			Assert.False(banner.activeSelf);
 			scene.level.RegisterGameEvent("DOOR", "");
 			Assert.False(banner.activeSelf);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -127,6 +125,7 @@ public class LevelTriggerTests : EngineTest
 	[Fact]
 	public void ATutorialPanelPausesForItsDurationAndAMessageIsShown()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			TutorialAction tutorial = scene.Trigger<TutorialAction>(new Vector3(0, 1, 10));
@@ -145,7 +144,7 @@ public class LevelTriggerTests : EngineTest
 			scene.Walk(new Vector3(0, 1, 20));
 			Host.Step();
 			Assert.Equal("Run!", scene.gui.messageText.Text);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -154,6 +153,7 @@ public class LevelTriggerTests : EngineTest
 	[Fact]
 	public void ACinematicStopsThePlayerThenGivesControlBack()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			GameObject cam = new GameObject("MovieCamera");
@@ -181,7 +181,7 @@ public class LevelTriggerTests : EngineTest
 			Assert.Equal(start, cam.transform.position);
 			Assert.True(scene.fps.playerCamera.enabled);
 			Assert.True(scene.move.gameObject.activeSelf);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -190,6 +190,7 @@ public class LevelTriggerTests : EngineTest
 	[Fact]
 	public void ZombiesEnteringTriggersAreRagdolledSetOnFireAndErased()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.Trigger<RagdollAction>(new Vector3(10, 1, 20)).points = new Transform[0];
@@ -207,7 +208,7 @@ public class LevelTriggerTests : EngineTest
 			Host.Step(42);
 			Assert.True(zombies[1].GetComponent<ZombieController>().health < 100);
 			Assert.True(zombies[2] == null);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -216,6 +217,7 @@ public class LevelTriggerTests : EngineTest
 	[Fact]
 	public void NavLayerTriggersChangeTheAgentsAreaMasks()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			GameObject zombie = scene.Zombie(new Vector3(0, 0, 40));
@@ -233,7 +235,7 @@ public class LevelTriggerTests : EngineTest
 			Host.Step();
 			Assert.Equal(1 + 4, survivor.GetComponent<NavMeshAgent>().areaMask);
 			Assert.Equal(1 + 8, zombie.GetComponent<NavMeshAgent>().areaMask);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -243,6 +245,7 @@ public class LevelTriggerTests : EngineTest
 	[Fact]
 	public void PlayerTriggersTransmitTeleportSwitchResetSoundAndDelete()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			TeleportAction teleport = scene.Trigger<TeleportAction>(new Vector3(50, 1, 50));
@@ -275,7 +278,7 @@ public class LevelTriggerTests : EngineTest
 			scene.Walk(new Vector3(0, 1, 30));
 			Host.Step();
 			Assert.True(delete.go == null);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 }
