@@ -23,11 +23,11 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return (playing || oneShotLeft > 0) && enabled && gameObject.activeInHierarchy; } }
 
+		/// <summary>Plays from `time`, which Stop and the clip's end put back to 0.</summary>
 		public void Play()
 		{
 			if (!enabled || !gameObject.activeInHierarchy) return;
 			playing = clip;
-			time = 0;
 		}
 
 		public void Stop()

@@ -74,6 +74,13 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static Object[] FindObjectsOfType(Type type) { return Host.FindLive(type).ToArray(); }
+		/// <summary>The array is of the type asked for, so callers may cast it to that type's array.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = Host.FindLive(type);
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
+		}
 	}
 }

@@ -39,11 +39,23 @@ public abstract class EngineTest : IDisposable
 	/// <summary>The next start of the game on the same device, from what PlayerPrefs and the cloud kept.</summary>
 	protected GameManager Restart(bool online = false)
 	{
+		System.Collections.Generic.List<string> accounts = PluginHost.DeviceAccounts;
 		Host.Reset();
 		Host.PlayerPrefsPath = prefsFile;
 		PluginHost.Reset();
 		PluginHost.SavedGamesFolder = prefsFile + ".saves";
+		PluginHost.DeviceAccounts = accounts;
 		return Start(online);
+	}
+
+	/// <summary>A tap on an object's collider: the mouse pressed on it for a frame, then let go.</summary>
+	protected static void Tap(GameObject target)
+	{
+		Vector3 point = Host.ScreenPoint(target);
+		Host.SetInput(point, true);
+		Host.Step();
+		Host.SetInput(point, false);
+		Host.Step();
 	}
 
 	public void Dispose()

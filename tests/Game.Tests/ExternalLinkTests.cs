@@ -28,13 +28,4 @@ public class ExternalLinkTests : EngineTest
 		Tap(link.gameObject);
 		Assert.Single(Host.OpenedUrls);
 	}
-
-	static void Tap(GameObject target)
-	{
-		Vector3 point = Host.ScreenPoint(target);
-		Host.SetInput(point, true);
-		Host.Step();
-		Host.SetInput(point, false);
-		Host.Step();
-	}
 }

@@ -154,4 +154,25 @@ public class SaveGameTests : EngineTest
 		Assert.Equal(new float[] { 90, 5000 }, save.GetLevelData(0));
 		Assert.Equal(new[] { 7, 300 }, save.GetWaveData(0));
 	}
+
+	[Fact]
+	public void EveryAccountsSaveAndThePlayTimeComeBackOnTheNextStart()
+	{
+		PluginHost.DeviceAccounts = new System.Collections.Generic.List<string> { "ana@mail.example", "bea@mail.example" };
+		GameManager gm = Start(false);
+		gm.GetActualSave().AddMoney(1000);
+		gm.Login("bea@mail.example");
+		Host.Step(29);
+		gm.GetActualSave().AddMoney(2000);
+		float played = PlayerPrefs.GetFloat("TIME_PLAYED");
+		Assert.Equal(30 * Host.FrameStep, played, 4);
+
+		gm = Restart();
+		Assert.Equal(2400, gm.GetActualSave().GetMoney());
+		gm.Login("ana@mail.example");
+		Assert.Equal(1400, gm.GetActualSave().GetMoney());
+		Host.Step(9);
+		gm.SaveGame();
+		Assert.Equal(played + 10 * Host.FrameStep, PlayerPrefs.GetFloat("TIME_PLAYED"), 4);
+	}
 }

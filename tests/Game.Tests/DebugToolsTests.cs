@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+// J59: the debug helpers, dropped on the menu: the money and save buttons, the ragdoll key, the katana
+// prototype's mouse and the touch-area viewer. (Screenshots: ScreenshotTests.)
+public class DebugToolsTests : EngineTest
+{
+	[Fact]
+	public void TheDebugButtonsKeyAndMouseDoWhatTheirCodeSays()
+	{
+		Scenes.Register();
+		Host.Run(4);
+		GameObject money = null, save = null;
+		Animator ragdoll = null, katana = null;
+		Host.Build(() =>
+		{
+			money = new GameObject("DarDinero");
+			money.transform.position = new Vector3(3, 3, 0);
+			money.AddComponent<BoxCollider2D>();
+			money.AddComponent<DarDinero>();
+			save = new GameObject("GRabar");
+			save.transform.position = new Vector3(-3, 3, 0);
+			save.AddComponent<BoxCollider2D>();
+			save.AddComponent<GRabar>();
+			ragdoll = new GameObject("Ragdoll").AddComponent<Animator>();
+			ragdoll.gameObject.AddComponent<RagdollPruebas>();
+			katana = new GameObject("Katana").AddComponent<Animator>();
+			katana.gameObject.AddComponent<Katana>();
+			new GameObject("AreaViewer").AddComponent<AreaViewer>();
+			new GameObject("Area").AddComponent<TouchArea>();
+		});
+		Host.Step();
+
+		Tap(money);
+		Assert.Equal(10400, GameManager.instance.GetActualSave().GetMoney());
+		float played = PlayerPrefs.GetFloat("TIME_PLAYED");
+		Host.Step(30);
+		Tap(save);
+		Assert.True(PlayerPrefs.GetFloat("TIME_PLAYED") > played + 1);
+
+		Host.SetInput(keys: new[] { KeyCode.A });
+		Host.Step();
+		Host.SetInput(new Vector3(600, 800, 0));
+		Host.Step();
+		Assert.True(ragdoll.GetBool("Ragdoll"));
+		Assert.Equal(0.1f, katana.speed, 4);
+		Assert.Equal(0.2f, katana.GetFloat("X"), 4);
+		Assert.Equal(0.6f, katana.GetFloat("Y"), 4);
+		Assert.Empty(Host.Exceptions);
+	}
+}
