@@ -94,6 +94,7 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (req.type != null && FindComponent(req.type) == null) AddComponent(req.type);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Host.FillSerialized(c, type, 0);
 			c.go = this;
 			components.Add(c);
 			Host.Register(c);

@@ -146,10 +146,13 @@ namespace UnityEngine
 		/// <summary>The screen pixel of an object's position through Camera.main.</summary>
 		public static Vector3 ScreenPoint(GameObject go) { return ScreenPoint(go.transform.position); }
 
-		/// <summary>Tears everything down: objects (dropped without messages), scenes, coroutines, time,
-		/// input, the quit flag and the records; settings back to their defaults; PlayerPrefs reloaded.</summary>
+		/// <summary>Tears everything down, as leaving play mode does: objects (OnDisable and OnDestroy sent),
+		/// scenes, coroutines, time, input, the quit flag and the records; settings back to their defaults;
+		/// PlayerPrefs reloaded.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && go.transform.parentRef == null) DestroyNow(go);
 			foreach (GameObject go in objects) go.destroyed = true;
 			foreach (Component c in components) c.destroyed = true;
 			objects.Clear();

@@ -286,6 +286,28 @@ namespace UnityEngine
 			}
 		}
 
+		// A new behaviour's serialised fields hold what the engine's serialiser gives them: an empty
+		// string, array or list, and a new instance of a [Serializable] class, never null.
+		internal static void FillSerialized(object o, Type type, int depth)
+		{
+			for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(o) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (ft.IsClass && !ft.IsAbstract && depth < 7 && ft.IsDefined(typeof(SerializableAttribute), false)
+						&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object v = Activator.CreateInstance(ft);
+						FillSerialized(v, ft, depth + 1);
+						f.SetValue(o, v);
+					}
+				}
+		}
+
 		static bool TryClone(object v, Dictionary<object, object> map, bool engine, int depth, out object result)
 		{
 			result = v;
