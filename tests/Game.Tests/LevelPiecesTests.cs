@@ -33,14 +33,6 @@ public class LevelPiecesTests : EngineTest, IDisposable
 		player.GetComponent<CharacterController>().Move(Vector3.forward * 5);
 	}
 
-	static void Tap(GameObject go)
-	{
-		Host.SetInput(Host.ScreenPoint(go), true);
-		Host.Step();
-		Host.SetInput();
-		Host.Step();
-	}
-
 	static void MenuCamera()
 	{
 		new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
