@@ -44,7 +44,7 @@ public static class Scenes
 
 		menu.loading = Child(root, "Loading", false);
 		menu.loading.AddComponent<SpriteRenderer>();
-		menu.loading.AddComponent<RandomSprite>().sprites = Sprites(5);
+		menu.loading.AddComponent<RandomSprite>().sprites = Sprites(6); // PopUpWave shows picture 5
 
 		menu.tips = Child(root, "Tips", false);
 		TipManager tips = menu.tips.AddComponent<TipManager>();
@@ -52,9 +52,12 @@ public static class Scenes
 		tips.ok = Child(menu.tips, "Ok").AddComponent<SpriteRenderer>();
 		tips.tip = Child(menu.tips, "Tip").AddComponent<SpriteRenderer>();
 		tips.tips = Sprites(3);
-		foreach (string message in new[] { "Next", "Back", "Show", "Close" })
+		string[] messages = { "Back", "Next", "Show", "Close" };
+		for (int i = 0; i < messages.Length; i++)
 		{
+			string message = messages[i];
 			ButtonGeneric button = Child(menu.tips, message).AddComponent<ButtonGeneric>();
+			button.transform.localPosition = new Vector3(3 * i - 4.5f, -3, 0);
 			button.gameObject.AddComponent<BoxCollider2D>();
 			button.target = menu.tips;
 			button.message = message;
@@ -120,7 +123,8 @@ public static class Scenes
 		return child;
 	}
 
-	static Sprite[] Sprites(int count)
+	/// <summary>Blank sprites where the scene has art.</summary>
+	public static Sprite[] Sprites(int count)
 	{
 		Sprite[] sprites = new Sprite[count];
 		for (int i = 0; i < count; i++)

@@ -17,9 +17,6 @@ public static class MenuScene
 		Host.RegisterScene(1, "Menu", () =>
 		{
 			menu = Scenes.Menu();
-			string[] tipButtons = { "Back", "Next", "Show", "Close" };
-			for (int i = 0; i < tipButtons.Length; i++)
-				menu.tips.transform.Find(tipButtons[i]).localPosition = new Vector3(3 * i - 4.5f, -3, 0);
 			if (build != null) build(menu);
 			GameManager.instance.menuScene = open < 0 ? menu.screens.Length - 1 : open;
 		});
@@ -103,13 +100,6 @@ public static class MenuScene
 		return new AudioClip { length = 0.5f };
 	}
 
-	static Sprite[] Sprites(int count)
-	{
-		Sprite[] sprites = new Sprite[count];
-		for (int i = 0; i < count; i++) sprites[i] = new Sprite();
-		return sprites;
-	}
-
 	static AudioSource Sounds(GameObject screen)
 	{
 		return screen.transform.root.GetComponent<AudioSource>();
@@ -170,7 +160,7 @@ public static class MenuScene
 		back.GetComponent<BoxCollider2D>().size = new Vector2(18, 10);
 		InventoryMenu inventory = back.AddComponent<InventoryMenu>();
 		inventory.weapons = Weapons();
-		inventory.addons = Sprites(8);
+		inventory.addons = Scenes.Sprites(8);
 		inventory.audioSource = Sounds(screen);
 		inventory.cycleWeapons = inventory.equipAddon = inventory.unequipAddon = inventory.wrongSound = Clip();
 		inventory.money = Text(screen, "Cash");
@@ -222,7 +212,7 @@ public static class MenuScene
 		CampaignManager campaign = screen.AddComponent<CampaignManager>();
 		LevelScreen preview = Scenes.Child(screen, "Preview").AddComponent<LevelScreen>();
 		preview.spriteRenderer = preview.gameObject.AddComponent<SpriteRenderer>();
-		preview.levels = Sprites(SaveGame.LEVELS);
+		preview.levels = Scenes.Sprites(SaveGame.LEVELS);
 		preview.time = Text(preview.gameObject, "Time");
 		preview.score = Text(preview.gameObject, "Score");
 		campaign.lvlScreen = preview;
@@ -250,8 +240,8 @@ public static class MenuScene
 		GameObject screen = Scenes.AddScreen(menu, "Shop");
 		ShopMenu shop = screen.AddComponent<ShopMenu>();
 		shop.weapons = Weapons();
-		shop.addons = Sprites(8);
-		shop.ammos = Sprites(5);
+		shop.addons = Scenes.Sprites(8);
+		shop.ammos = Scenes.Sprites(5);
 		shop.weaponText = Text(screen, "Name");
 		shop.cashText = Text(screen, "Cash");
 		shop.weaponRack = Scenes.Child(screen, "Rack").transform;
@@ -350,8 +340,6 @@ public static class MenuScene
 	/// and the play button that opens the pop-up of the five maps and its Back.</summary>
 	public static PopUpWave Waves(MenuManager menu)
 	{
-		// PopUpWave asks for loading picture 5, one past the five random ones.
-		menu.loading.GetComponent<RandomSprite>().sprites = Sprites(6);
 		GameObject screen = Scenes.AddScreen(menu, "Waves");
 		WaveMap map = screen.AddComponent<WaveMap>();
 		map.maps = new GameObject[5];
