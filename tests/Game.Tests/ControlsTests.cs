@@ -16,14 +16,14 @@ public class ControlsTests : EngineTest, IDisposable
 	public ControlsTests()
 	{
 		Start();
-		player = Scenes.Level();
+		player = PlayerScene.Level();
 		gun = player.GetComponent<FPSController>().gun;
 		Assert.Empty(Host.Exceptions);
 	}
 
 	public new void Dispose()
 	{
-		Scenes.Leave(player);
+		PlayerScene.Leave(player);
 		base.Dispose();
 	}
 

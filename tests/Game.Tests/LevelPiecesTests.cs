@@ -10,7 +10,7 @@ public class LevelPiecesTests : EngineTest, IDisposable
 
 	public new void Dispose()
 	{
-		Scenes.Leave(player);
+		PlayerScene.Leave(player);
 		base.Dispose();
 	}
 
@@ -33,14 +33,6 @@ public class LevelPiecesTests : EngineTest, IDisposable
 		player.GetComponent<CharacterController>().Move(Vector3.forward * 5);
 	}
 
-	static void Tap(GameObject go)
-	{
-		Host.SetInput(Host.ScreenPoint(go), true);
-		Host.Step();
-		Host.SetInput();
-		Host.Step();
-	}
-
 	static void MenuCamera()
 	{
 		new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
@@ -50,7 +42,7 @@ public class LevelPiecesTests : EngineTest, IDisposable
 	public void WalkingIntoADoorTriggerOpensTheDoor()
 	{
 		Start();
-		player = Scenes.Level();
+		player = PlayerScene.Level();
 		Door door = null;
 		Host.Build(() => {
 			door = new GameObject("Door").AddComponent<Door>();
@@ -70,7 +62,7 @@ public class LevelPiecesTests : EngineTest, IDisposable
 	public void AFactoryTriggerStartsSpawningZombiesThatGoForThePlayer()
 	{
 		Start();
-		player = Scenes.Level();
+		player = PlayerScene.Level();
 		GameObject zombie = Host.MarkPrefab(new GameObject("Zombie"));
 		Factory factory = null;
 		Host.Build(() => {
@@ -107,22 +99,22 @@ public class LevelPiecesTests : EngineTest, IDisposable
 			GameObject go = new GameObject("MoreMoney");
 			screen = go.AddComponent<MoreMoney>();
 			screen.audioSource = go.AddComponent<AudioSource>();
-			screen.cash = Scenes.Text(go);
-			screen.bannerText = Scenes.Text(go);
-			screen.popUpText = Scenes.Text(go);
-			screen.videoText = Scenes.Text(go);
-			screen.giftText = Scenes.Text(go);
-			screen.buyText = Scenes.Text(go);
-			screen.dailyText = Scenes.Text(go);
-			screen.lockDaily = Scenes.Child(go, "LockDaily");
-			screen.lockGift = Scenes.Child(go, "LockGift");
-			screen.inApp = Scenes.Child(go, "InApp");
+			screen.cash = PlayerScene.Text(go);
+			screen.bannerText = PlayerScene.Text(go);
+			screen.popUpText = PlayerScene.Text(go);
+			screen.videoText = PlayerScene.Text(go);
+			screen.giftText = PlayerScene.Text(go);
+			screen.buyText = PlayerScene.Text(go);
+			screen.dailyText = PlayerScene.Text(go);
+			screen.lockDaily = PlayerScene.Child(go, "LockDaily");
+			screen.lockGift = PlayerScene.Child(go, "LockGift");
+			screen.inApp = PlayerScene.Child(go, "InApp");
 			screen.inApp.SetActive(false);
-			notice = Scenes.Child(go, "NoConnection").AddComponent<WifiMessage>();
-			Scenes.Sprite(notice.gameObject);
+			notice = PlayerScene.Child(go, "NoConnection").AddComponent<WifiMessage>();
+			PlayerScene.Sprite(notice.gameObject);
 			notice.gameObject.SetActive(false);
 			screen.wifiMessage = notice;
-			video = Scenes.Sprite(go).gameObject;
+			video = PlayerScene.Sprite(go).gameObject;
 			video.AddComponent<BoxCollider2D>();
 			ButtonGeneric button = video.AddComponent<ButtonGeneric>();
 			button.target = go;
@@ -155,18 +147,18 @@ public class LevelPiecesTests : EngineTest, IDisposable
 			InventoryMenu inventory = menu.AddComponent<InventoryMenu>();
 			inventory.slots = new WeaponShow[0];
 			inventory.weapons = new InventoryMenu.WeaponInventory[0];
-			inventory.money = Scenes.Text(menu);
+			inventory.money = PlayerScene.Text(menu);
 			inventory.audioSource = menu.AddComponent<AudioSource>();
 			inventory.wrongSound = new AudioClip { length = 0.3f };
-			inventory.warningPopUp = Scenes.Child(menu, "Warning");
-			warning = Scenes.Sprite(inventory.warningPopUp);
+			inventory.warningPopUp = PlayerScene.Child(menu, "Warning");
+			warning = PlayerScene.Sprite(inventory.warningPopUp);
 			warning.color = new Color(1, 1, 1, 0);
 			warning.gameObject.AddComponent<FadeOut>();
-			inventory.next = Scenes.Child(menu, "Next");
+			inventory.next = PlayerScene.Child(menu, "Next");
 			inventory.next.AddComponent<BoxCollider2D>();
-			flash = Scenes.Sprite(inventory.next);
+			flash = PlayerScene.Sprite(inventory.next);
 			flash.gameObject.AddComponent<FadeIn>();
-			Scenes.Text(inventory.next);
+			PlayerScene.Text(inventory.next);
 		});
 		Host.Step();
 		Tap(menu);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>The objects a level scene holds, made the way a scene builder makes them: its LevelManager,
 /// the player and the player's HUD.</summary>
-static class Scenes
+static class PlayerScene
 {
 	/// <summary>A level, after EngineTest.Start: the LevelManager, and the player standing on the ground at the origin with a
 	/// revolver in slot A (every gun variant of the Inventory is one gun with a fire button) and its
