@@ -301,11 +301,7 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.aimLeft.gameObject.activeSelf);
 			Assert.False(scene.move.gameObject.activeSelf);
 			Assert.False(scene.pause.enabled);
-			Vector3 spine = Host.ScreenPoint(zombie.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).gameObject);
-			Host.SetInput(spine, true);
-			Host.Step();
-			Host.SetInput(spine);
-			Host.Step();
+			Tap(zombie.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).gameObject);
 			Assert.True(Time.timeScale < 1);
 			GameObject hand = scene.Gun.doubleWeapon.rightHand.gameObject;
 			for (int i = 0; i < 1000 && !hand.GetComponent<Animator>().GetBool("Shot"); i++) Host.Step();

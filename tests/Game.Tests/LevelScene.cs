@@ -242,10 +242,7 @@ public class LevelScene : IDisposable
 		GameObject lvl = new GameObject("LevelManager");
 		lvl.AddComponent<FPSDisplay>();
 		missions = lvl.AddComponent<MissionManager>();
-		missions.missions = new MissionManager.Mission[0];
 		level = lvl.AddComponent<LevelManager>();
-		level.survivorLayers = new LevelManager.NavLayers();
-		level.zombieLayers = new LevelManager.NavLayers();
 
 		player = new GameObject("Player") { tag = "Player" };
 		player.transform.position = new Vector3(0, 1, 0);
@@ -263,10 +260,7 @@ public class LevelScene : IDisposable
 		fps.inventory = Child(fps.playerBody.gameObject, "Inventory").AddComponent<Inventory>();
 		fps.inventory.guns = guns;
 		fps.inventory.filter = 1 << Zombies;
-		fps.inventory.aimColor = new Extended.AimColor();
 		fps.swayHeight = fps.swayWidth = fps.swayRotation = new AnimationCurve(new Keyframe(0, 0));
-		fps.moveGunRotation = new Extended.ControlledValue();
-		fps.lookGunRotation = new Extended.ControlledValue();
 		fps.bloodParticle = blood;
 		fps.respawnParticle = player.AddComponent<ParticleSystem>();
 		fps.hurtSound = Sound();
@@ -366,7 +360,6 @@ public class LevelScene : IDisposable
 		replay.audioSource = replay.gameObject.AddComponent<AudioSource>();
 		replay.audioClip = Sound();
 		replay.loading = Child(hud, "Loading");
-		replay.others = new GameObject[0];
 		BackToMenu back = Clickable(gui.deadWindow, new Vector3(2, 3, 0)).AddComponent<BackToMenu>();
 		back.audioSource = back.gameObject.AddComponent<AudioSource>();
 		back.touchSound = Sound();
@@ -449,7 +442,6 @@ public class LevelScene : IDisposable
 		Trigger t = go.AddComponent<Trigger>();
 		t.interact = ~0;
 		t.type = type;
-		t.actions = new TriggerAction[0];
 		return go.AddComponent<T>();
 	}
 

@@ -48,6 +48,7 @@ public class MusicTests : EngineTest
 	[Fact]
 	public void TheLevelMusicTakesTheHordeLoopWhenZombiesComeNearAndEndsWithTheDeathClip()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			MusicManager music = Music(scene);
@@ -70,6 +71,7 @@ public class MusicTests : EngineTest
 	[Fact]
 	public void TheVictoryClipPlaysFromItsHighPoint()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			MusicManager music = Music(scene);
