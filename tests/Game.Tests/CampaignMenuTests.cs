@@ -82,12 +82,17 @@ public class CampaignMenuTests : EngineTest
 	}
 
 	[Fact]
-	public void AnEmptyLoadoutBlocksPlayAndShowsTheWarning()
+	public void AnEmptyLoadoutBlocksPlayAndShowsTheWarningAndFlashesPlay()
 	{
 		Load(false);
 		Tap("Play");
 		Assert.Equal(1, Application.loadedLevel);
-		Assert.Equal(1f, inventory.warningPopUp.GetComponentInChildren<SpriteRenderer>().color.a);
+		SpriteRenderer warning = inventory.warningPopUp.GetComponentInChildren<SpriteRenderer>(), flash = inventory.next.GetComponentInChildren<SpriteRenderer>();
+		Assert.Equal(1f, warning.color.a);
+		Assert.True(flash.color.a < 0.5f);
+		Host.Step(150);
+		Assert.Equal(0f, warning.color.a);
+		Assert.Equal(1f, flash.color.a);
 
 		Tap("Next 2");
 		Tap("Play");

@@ -8,20 +8,12 @@ public class DebugToolsTests : EngineTest
 	[Fact]
 	public void TheDebugButtonsKeyAndMouseDoWhatTheirCodeSays()
 	{
-		Scenes.Register();
-		Host.Run(4);
 		GameObject money = null, save = null;
 		Animator ragdoll = null, katana = null;
-		Host.Build(() =>
+		MenuScene.Load(m =>
 		{
-			money = new GameObject("DarDinero");
-			money.transform.position = new Vector3(3, 3, 0);
-			money.AddComponent<BoxCollider2D>();
-			money.AddComponent<DarDinero>();
-			save = new GameObject("GRabar");
-			save.transform.position = new Vector3(-3, 3, 0);
-			save.AddComponent<BoxCollider2D>();
-			save.AddComponent<GRabar>();
+			(money = MenuScene.Put(m.gameObject, "DarDinero", 3, 3)).AddComponent<DarDinero>();
+			(save = MenuScene.Put(m.gameObject, "GRabar", -3, 3)).AddComponent<GRabar>();
 			ragdoll = new GameObject("Ragdoll").AddComponent<Animator>();
 			ragdoll.gameObject.AddComponent<RagdollPruebas>();
 			katana = new GameObject("Katana").AddComponent<Animator>();
@@ -29,7 +21,6 @@ public class DebugToolsTests : EngineTest
 			new GameObject("AreaViewer").AddComponent<AreaViewer>();
 			new GameObject("Area").AddComponent<TouchArea>();
 		});
-		Host.Step();
 
 		Tap(money);
 		Assert.Equal(10400, GameManager.instance.GetActualSave().GetMoney());

@@ -5,8 +5,32 @@ using Xunit;
 // AreaManager, InputManager and the player's gun, with the clip events the gun's model would send.
 public class LevelControlsTests : EngineTest
 {
-	// J26's check (the walk itself: ControlsTests): the move pad's full push is divided by the gun's
-	// weight, and by 1.5 more while aiming.
+	// J26: a finger dragged on the move pad walks the player; held by the pad, it steers on as it slides
+	// onto the fire button, which does not fire; lifted, the player stops.
+	[Fact]
+	public void AFingerDraggedOnTheMovePadWalksThePlayerAndDoesNotFireOnTheButtonItCrosses()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			Vector3 start = scene.player.transform.position;
+			LevelScene.Drag(scene.move, new Vector2(0, 200));
+			Host.Step(30);
+			Assert.True(scene.player.transform.position.z - start.z > 1);
+			Host.SetInput(touches: new[] { LevelScene.Finger(0, LevelScene.On(scene.shot)) });
+			Host.Step(2);
+			Assert.True(scene.player.GetComponent<CharacterMotor>().inputMoveDirection.x > 0);
+			LevelScene.Release();
+			Host.Step(30);
+			Vector3 stopped = scene.player.transform.position;
+			Host.Step(10);
+			Assert.Equal(stopped, scene.player.transform.position);
+			Assert.True(scene.Gun.isIdle());
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J26's check: the move pad's full push is divided by the gun's weight, and by 1.5 more while aiming.
 	[Fact]
 	public void AimingSlowsTheMovePad()
 	{
@@ -65,6 +89,7 @@ public class LevelControlsTests : EngineTest
 			Assert.False(scene.aim.gameObject.activeSelf);
 			LevelScene.Tap(scene.shot);
 			Assert.True(scene.Gun.isShooting());
+			Assert.True(scene.GunModel.GetComponent<Animator>().GetBool("Shot"));
 			ShotClip(scene);
 			Assert.True(zombie.health < 100);
 			Assert.True(scene.Gun.isIdle());

@@ -281,4 +281,32 @@ public class LevelTriggerTests : EngineTest
 			LevelScene.NoExceptions();
 		}
 	}
+
+	// J44, doors and factories: the player's trigger opens its door and starts its factory, whose
+	// zombies come for the player.
+	[Fact]
+	public void ATriggerOpensADoorAndStartsAFactorysZombies()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			DoorAction door = scene.Trigger<DoorAction>(new Vector3(0, 1, 5));
+			door.door = new GameObject("Door").AddComponent<Door>();
+			Factory factory = new GameObject("Factory").AddComponent<Factory>();
+			factory.transform.position = new Vector3(0, 0, 60);
+			factory.characters = new[] { scene.zombiePrefab };
+			door.gameObject.AddComponent<FactoryAction>().factory = factory;
+			Host.Step(10);
+			Assert.False(door.door.open);
+			Assert.Equal(0, scene.level.GetZombieCount());
+			scene.Walk(new Vector3(0, 1, 5));
+			Host.Step(90);
+			Assert.True(door.door.open);
+			Assert.True(Quaternion.Angle(door.door.transform.rotation, Quaternion.Euler(0, 90, 0)) < 1);
+			Assert.True(factory.isStarted());
+			Assert.True(scene.level.GetZombieCount() > 1);
+			Assert.True(Object.FindObjectOfType<ZombieAI>().transform.position.z < 60);
+			LevelScene.NoExceptions();
+		}
+	}
 }

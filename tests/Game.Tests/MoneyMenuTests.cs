@@ -101,6 +101,7 @@ public class MoneyMenuTests : EngineTest
 			Assert.False(money.wifiMessage.gameObject.activeSelf);
 			Tap(button);
 			Assert.True(money.wifiMessage.gameObject.activeSelf, button);
+			Assert.Equal(1f, money.wifiMessage.GetComponentInChildren<SpriteRenderer>().color.a);
 		}
 		Assert.False(money.inApp.activeSelf);
 		Assert.Equal(400, save.GetMoney());
