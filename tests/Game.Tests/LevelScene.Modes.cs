@@ -230,7 +230,6 @@ public partial class LevelScene
 		b.layerMask = 1 << Zombies;
 		b.explosive = true;
 		foreach (Magazine m in guns[(int)PickupAction.WeaponIndex.RPG].GetComponent<GunController>().magazines) m.bullets = new[] { rocket };
-		melee.order = 0; // the swipe pad goes before the look pad it covers
 		Trigger<PickupAction>(new Vector3(-5, 1, 0)).pickUp = PickupAction.WeaponIndex.RPG;
 		Trigger<PickupAction>(new Vector3(5, 1, 0)).pickUp = PickupAction.WeaponIndex.Katana;
 		return f;

@@ -1,8 +1,9 @@
 using System;
 using UnityEngine;
+using Xunit;
 
-/// <summary>A campaign level scene as the game's level scenes hold it, for tests: the boot scene's
-/// GameManager object; a LevelManager with FPSDisplay and MissionManager; the player tagged Player
+/// <summary>A campaign level scene as the game's level scenes hold it, for tests, under the GameManager
+/// of EngineTest.Start: a LevelManager with FPSDisplay and MissionManager; the player tagged Player
 /// (FPSController, CharacterMotor, CharacterController, AudioSource, player, gun and GUI cameras, an
 /// Inventory whose 36 gun variants are prefabs); its GUIManager HUD with the TouchAreas and the end
 /// windows; a ground. Zombies, survivors and triggers are made on demand. Fingers go in through
@@ -34,20 +35,8 @@ public partial class LevelScene : IDisposable
 
 	public SaveGame Save { get { return GameManager.instance.GetActualSave(); } }
 	public GunController Gun { get { return fps.gun; } }
-
-	/// <summary>The boot scene's GameManager object (GameManager and UnityAdsHelper), online (a first
-	/// run offline has no account), one frame on so the device account has its save.</summary>
-	public static SaveGame Boot()
-	{
-		Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Host.Build(() => {
-			GameObject go = new GameObject("GameManager");
-			go.AddComponent<UnityAdsHelper>();
-			go.AddComponent<GameManager>();
-		});
-		Host.Step();
-		return GameManager.instance.GetActualSave();
-	}
+	/// <summary>The held gun's animated model, where its clips' events land.</summary>
+	public GameObject GunModel { get { return Gun.weaponPoint.Find("Model").gameObject; } }
 
 	/// <summary>Plays campaign level `number` (scene number + LVLADD) from a save that has reached it,
 	/// with the loadout in slots A, B and M, each owned and with 90 rounds of every ammo kind; scene 1
@@ -66,11 +55,11 @@ public partial class LevelScene : IDisposable
 		return scene;
 	}
 
-	/// <summary>A save with $100000 and the loadout in slots A, B and M, each owned and with 90 rounds
-	/// of every ammo kind.</summary>
+	/// <summary>The save with $100000 more and the loadout in slots A, B and M, each owned and with 90
+	/// rounds of every ammo kind.</summary>
 	static SaveGame Equip(Weapon.WpnType[] loadout)
 	{
-		SaveGame save = GameManager.instance ? GameManager.instance.GetActualSave() : Boot();
+		SaveGame save = GameManager.instance.GetActualSave();
 		save.Buy(100000);
 		for (int i = 0; i < loadout.Length; i++)
 		{
@@ -79,6 +68,15 @@ public partial class LevelScene : IDisposable
 			if (i == 0) save.SetSlotA(loadout[i]); else if (i == 1) save.SetSlotB(loadout[i]); else save.SetSlotM(loadout[i]);
 		}
 		return save;
+	}
+
+	/// <summary>Buys an add-on and fits it or not: the loadout's gun variant follows what is fitted.</summary>
+	public static void Fit(Weapon.WpnType weapon, Addon.AddType addon, bool fitted = true)
+	{
+		SaveGame save = GameManager.instance.GetActualSave();
+		save.Buy(10000);
+		save.BuyAddon(weapon, addon);
+		save.SelectedAddon(weapon, addon, fitted);
 	}
 
 	GameObject[] guns = new GameObject[36];
@@ -97,8 +95,8 @@ public partial class LevelScene : IDisposable
 		gb.filter = ~(1 << UI);
 		gb.particle = blood;
 		for (int i = 0; i < guns.Length; i++) guns[i] = GunPrefab(((PickupAction.WeaponIndex)i).ToString(), bullet, grenade);
-		zombiePrefab = Character<ZombieAI, ZombieController>("Zombie");
-		survivorPrefab = Character<SurvivorAI, SurvivorController>("Survivor");
+		zombiePrefab = Character<ZombieAI, ZombieController>("Zombie", blood);
+		survivorPrefab = Character<SurvivorAI, SurvivorController>("Survivor", blood);
 	}
 
 	/// <summary>A gun variant as its prefab holds it: the weapon of its name's prefix, two magazines,
@@ -117,7 +115,8 @@ public partial class LevelScene : IDisposable
 		gc.autoShoot = !variant.StartsWith("Revolver");
 		gc.image = new Sprite();
 		gc.range = 20;
-		gc.scopedFOV = new Extended.Range();
+		gc.scopedFOV = new Extended.Range(10, 60);
+		gc.zoomSpeed = 50;
 		gc.shotAnim = new AnimationClip { length = 0.3f };
 		gc.reloadAnim = new AnimationClip { length = 1 };
 		gc.shotSound = Sound();
@@ -181,15 +180,14 @@ public partial class LevelScene : IDisposable
 		dw.crossair = Sprite(hand);
 		dw.laser = Child(hand, "Laser").AddComponent<Laser>();
 		dw.laser.cylinder = dw.laser.point = Child(dw.laser.gameObject, "Beam").transform;
-		hand.transform.parent.gameObject.SetActive(false);
-		hand.SetActive(true);
+		hand.SetActive(false);
 		return dw;
 	}
 
 	/// <summary>A zombie or survivor prefab: its AI, body controller, agent, animator and the bones the
 	/// scripts use, each with a rigidbody; the spine is the hit box (HitBody, tagged Enemy for a
 	/// zombie) on the Zombie layer.</summary>
-	static GameObject Character<TAI, TBody>(string name) where TAI : AIController where TBody : BodyController
+	static GameObject Character<TAI, TBody>(string name, GameObject blood) where TAI : AIController where TBody : BodyController
 	{
 		GameObject go = Host.MarkPrefab(new GameObject(name));
 		go.AddComponent<NavMeshAgent>().stoppingDistance = 1;
@@ -201,14 +199,18 @@ public partial class LevelScene : IDisposable
 		Transform spine = Bone(hips, HumanBodyBones.Spine, 1.5f);
 		Child(spine.gameObject, "Floor");
 		Transform head = Bone(spine, HumanBodyBones.Head, 2);
-		Child(head.gameObject, "CanShoot").AddComponent<BoxCollider>().isTrigger = true;
-		Child(hips.gameObject, "CanShoot").AddComponent<BoxCollider>().isTrigger = true;
+		foreach (Transform b in new[] { head, hips })
+		{
+			BoxCollider canShoot = Child(b.gameObject, "CanShoot").AddComponent<BoxCollider>();
+			canShoot.isTrigger = true;
+			canShoot.size = new Vector3(0.2f, 0.2f, 0.2f);
+		}
 		foreach (HumanBodyBones b in new[] { HumanBodyBones.LeftUpperLeg, HumanBodyBones.RightUpperLeg, HumanBodyBones.LeftLowerLeg, HumanBodyBones.RightLowerLeg, HumanBodyBones.Neck, HumanBodyBones.LeftUpperArm, HumanBodyBones.RightUpperArm, HumanBodyBones.LeftLowerArm, HumanBodyBones.RightLowerArm })
 			Bone(hips, b, 1);
 		body.leftFoot = anim.GetBoneTransform(HumanBodyBones.LeftLowerLeg);
 		body.rightFoot = anim.GetBoneTransform(HumanBodyBones.RightLowerLeg);
 		spine.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.4f, 0.6f);
-		spine.gameObject.AddComponent<HitBody>();
+		spine.gameObject.AddComponent<HitBody>().touchParticle = blood;
 		go.AddComponent<TAI>();
 		ZombieController zc = body as ZombieController;
 		if (zc)
@@ -218,6 +220,13 @@ public partial class LevelScene : IDisposable
 			zc.audioSource = go.AddComponent<AudioSource>();
 			zc.fireParticle = Child(go, "Fire");
 			zc.fireParticle.SetActive(false);
+			zc.particleCutArm = zc.particleCutHead = blood;
+			zc.cuts = new BodyController.BodyCut[3];
+			for (int i = 0; i < 3; i++)
+			{
+				zc.cuts[i] = new BodyController.BodyCut { parent = Child(go, "Cut").transform, pairs = new BodyController.BodyPair[0] };
+				zc.cuts[i].parent.gameObject.SetActive(false);
+			}
 			go.GetComponent<ZombieAI>().audioSource = zc.audioSource;
 		}
 		return go;
@@ -241,10 +250,7 @@ public partial class LevelScene : IDisposable
 		GameObject lvl = new GameObject("LevelManager");
 		lvl.AddComponent<FPSDisplay>();
 		missions = lvl.AddComponent<MissionManager>();
-		missions.missions = new MissionManager.Mission[0];
 		level = lvl.AddComponent<LevelManager>();
-		level.survivorLayers = new LevelManager.NavLayers();
-		level.zombieLayers = new LevelManager.NavLayers();
 
 		player = new GameObject("Player") { tag = "Player" };
 		player.transform.position = new Vector3(0, 1, 0);
@@ -259,13 +265,10 @@ public partial class LevelScene : IDisposable
 		fps.playerCamera.cullingMask = ~(1 << UI);
 		fps.gunCamera = Child(fps.playerBody.gameObject, "GunCamera").AddComponent<Camera>();
 		fps.gunCamera.cullingMask = 0;
-		fps.inventory = Child(fps.gunCamera.gameObject, "Inventory").AddComponent<Inventory>();
+		fps.inventory = Child(fps.playerBody.gameObject, "Inventory").AddComponent<Inventory>();
 		fps.inventory.guns = guns;
 		fps.inventory.filter = 1 << Zombies;
-		fps.inventory.aimColor = new Extended.AimColor();
 		fps.swayHeight = fps.swayWidth = fps.swayRotation = new AnimationCurve(new Keyframe(0, 0));
-		fps.moveGunRotation = new Extended.ControlledValue();
-		fps.lookGunRotation = new Extended.ControlledValue();
 		fps.bloodParticle = blood;
 		fps.respawnParticle = player.AddComponent<ParticleSystem>();
 		fps.hurtSound = Sound();
@@ -298,7 +301,7 @@ public partial class LevelScene : IDisposable
 		move.type = PadArea.AreaType.Joypad;
 		look = Area<LookArea>(new Rect(0.4f, 0, 0.6f, 0.5f), 1);
 		sniper = Area<SniperArea>(new Rect(0, 0, 1, 1), 1);
-		melee = Area<MeleeArea>(new Rect(0.4f, 0, 0.6f, 0.5f), 1);
+		melee = Area<MeleeArea>(new Rect(0.4f, 0, 0.6f, 0.5f), 0);
 		melee.joystick = Child(melee.gameObject, "Joystick").transform;
 		aimLeft = Area<AimLeftArea>(new Rect(0, 0, 0.5f, 0.7f), 1);
 		aimRight = Area<AimRightArea>(new Rect(0.5f, 0, 0.5f, 0.7f), 1);
@@ -347,7 +350,8 @@ public partial class LevelScene : IDisposable
 		change.hands = new Sprite();
 
 		ResumeWindow finish = Child(hud, "FinishWindow").AddComponent<ResumeWindow>();
-		finish.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
+		finish.transform.localPosition = new Vector3(0, 3, 0);
+		finish.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(4, 2);
 		finish.gameObject.AddComponent<AudioSource>();
 		finish.touchSound = Sound();
 		finish.loading = Child(hud, "Loading");
@@ -361,12 +365,11 @@ public partial class LevelScene : IDisposable
 
 		gui.deadWindow = Child(hud, "DeadWindow");
 		Text(gui.deadWindow);
-		Replay replay = Clickable(gui.deadWindow, new Vector3(-2, 0, 0)).AddComponent<Replay>();
+		Replay replay = Clickable(gui.deadWindow, new Vector3(-2, 3, 0)).AddComponent<Replay>();
 		replay.audioSource = replay.gameObject.AddComponent<AudioSource>();
 		replay.audioClip = Sound();
 		replay.loading = Child(hud, "Loading");
-		replay.others = new GameObject[0];
-		BackToMenu back = Clickable(gui.deadWindow, new Vector3(2, 0, 0)).AddComponent<BackToMenu>();
+		BackToMenu back = Clickable(gui.deadWindow, new Vector3(2, 3, 0)).AddComponent<BackToMenu>();
 		back.audioSource = back.gameObject.AddComponent<AudioSource>();
 		back.touchSound = Sound();
 		back.loading = replay.loading;
@@ -395,7 +398,7 @@ public partial class LevelScene : IDisposable
 
 	static void Generic(GameObject parent, GameObject target, string message, float x)
 	{
-		ButtonGeneric b = Clickable(parent, new Vector3(x, -2, 0)).AddComponent<ButtonGeneric>();
+		ButtonGeneric b = Clickable(parent, new Vector3(x, 2, 0)).AddComponent<ButtonGeneric>();
 		b.target = target;
 		b.message = message;
 		b.audioSource = b.gameObject.AddComponent<AudioSource>();
@@ -448,7 +451,6 @@ public partial class LevelScene : IDisposable
 		Trigger t = go.AddComponent<Trigger>();
 		t.interact = ~0;
 		t.type = type;
-		t.actions = new TriggerAction[0];
 		return go.AddComponent<T>();
 	}
 
@@ -494,6 +496,13 @@ public partial class LevelScene : IDisposable
 		}
 	}
 
+	/// <summary>Every finger lifted, a frame.</summary>
+	public static void Release()
+	{
+		Host.SetInput();
+		Host.Step();
+	}
+
 	/// <summary>A mouse click (the tap the engine reports as one) on a HUD object, through the GUI camera.</summary>
 	public void Click(GameObject hudObject)
 	{
@@ -503,6 +512,12 @@ public partial class LevelScene : IDisposable
 		Host.Step();
 		Host.SetInput(pixel);
 		Host.Step();
+	}
+
+	/// <summary>Fails with the first exception the game's messages and coroutines threw.</summary>
+	public static void NoExceptions()
+	{
+		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
 	}
 
 	/// <summary>Leaves the level: its objects go with their OnDisable, as on a scene load.</summary>

@@ -11,6 +11,7 @@ public class ModesTests : EngineTest
 	public void ProtectingTheSheltersEndsWithTheRewardAndTheMenu()
 	{
 		Defense defense = null;
+		Start();
 		using (LevelScene scene = LevelScene.Mode(15, s => defense = s.AddDefense(), Weapon.WpnType.M4))
 		{
 			Assert.Equal("Find the spot!", scene.gui.messageText.Text);
@@ -33,7 +34,7 @@ public class ModesTests : EngineTest
 			scene.Click(defense.resumePopUp);
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.Equal(3, GameManager.instance.menuScene);
-			Assert.Empty(Host.Exceptions);
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -43,13 +44,14 @@ public class ModesTests : EngineTest
 	public void LauncherHitsScoreAndGiveLivesAndTheRunEndsAtNoLives()
 	{
 		ZombieLauncher launcher = null;
+		Start();
 		using (LevelScene scene = LevelScene.Mode(16, s => launcher = s.AddLauncher(), Weapon.WpnType.Revolver))
 		{
 			LevelScene.StepUntil(() => Object.FindObjectOfType<HitRagdoll>());
 			Host.Step();
 			float score = scene.level.GetCurrentScore();
 			LevelScene.Tap(scene.shot);
-			Host.AnimationEvent(scene.Gun.weaponPoint.Find("Model").gameObject, "StartShot", 0);
+			Host.AnimationEvent(scene.GunModel, "StartShot", 0);
 			Host.Step(2);
 			Assert.True(scene.level.GetCurrentScore() > score);
 			HitRagdoll last = Object.FindObjectOfType<HitRagdoll>();
@@ -62,13 +64,8 @@ public class ModesTests : EngineTest
 			});
 			Assert.Equal(4, launches);
 			Assert.Equal(0.005f, Time.timeScale);
-			Assert.Empty(Host.Exceptions);
+			LevelScene.NoExceptions();
 		}
-	}
-
-	static GameObject Model(LevelScene scene)
-	{
-		return scene.Gun.weaponPoint.Find("Model").gameObject;
 	}
 
 	/// <summary>A shot as the fire button and the events of the shot clip, and of the reload or bolt
@@ -76,11 +73,11 @@ public class ModesTests : EngineTest
 	internal static void Fire(LevelScene scene)
 	{
 		LevelScene.Tap(scene.shot);
-		Host.AnimationEvent(Model(scene), "StartShot", 0);
+		Host.AnimationEvent(scene.GunModel, "StartShot", 0);
 		Host.Step(2);
-		Host.AnimationEvent(Model(scene), "EndShot");
-		if (scene.Gun.isReloading()) Host.AnimationEvent(Model(scene), "EndReload");
-		if (scene.Gun.isBolting()) Host.AnimationEvent(Model(scene), "EndBolt");
+		Host.AnimationEvent(scene.GunModel, "EndShot");
+		if (scene.Gun.isReloading()) Host.AnimationEvent(scene.GunModel, "EndReload");
+		if (scene.Gun.isBolting()) Host.AnimationEvent(scene.GunModel, "EndBolt");
 		Host.Step();
 	}
 
@@ -88,7 +85,7 @@ public class ModesTests : EngineTest
 	internal static void Swipe(LevelScene scene)
 	{
 		LevelScene.Drag(scene.melee, new Vector2(0, 100), 2);
-		Host.AnimationEvent(Model(scene), "EndAttack");
+		Host.AnimationEvent(scene.GunModel, "EndAttack");
 		Host.SetInput();
 		Host.Step();
 	}
@@ -97,7 +94,7 @@ public class ModesTests : EngineTest
 	/// the RPG, then the katana, which the player holds.</summary>
 	internal static LevelScene BossFight(out Fishman boss)
 	{
-		LevelScene.Boot().SetSelectedLevel(7);
+		Start().GetActualSave().SetSelectedLevel(7);
 		Fishman f = null;
 		LevelScene scene = LevelScene.Mode(8, s => f = s.AddBoss(5), Weapon.WpnType.RPG, Weapon.WpnType.Katana);
 		Assert.Null(scene.Gun);
@@ -131,7 +128,7 @@ public class ModesTests : EngineTest
 			Switch(scene, Weapon.WpnType.Katana);
 			for (int i = 0; i < 3; i++) Swipe(scene);
 			LevelScene.StepUntil(() => boss == null);
-			Assert.Empty(Host.Exceptions);
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -146,7 +143,7 @@ public class ModesTests : EngineTest
 			Fire(scene);
 			Assert.True(boss.GetComponent<Animator>().GetBool("Block"));
 			Assert.Equal(0, scene.level.GetZombieCount());
-			Assert.Empty(Host.Exceptions);
+			LevelScene.NoExceptions();
 		}
 	}
 }

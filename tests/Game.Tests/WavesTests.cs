@@ -5,11 +5,6 @@ using Xunit;
 // J48-J50: survival waves, the melee arena and the trader, from the Waves manager's start.
 public class WavesTests : EngineTest
 {
-	static void NoExceptions()
-	{
-		Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
-	}
-
 	// J48: wave 1's two zombies come out at the nodes the wall hides (never at the one in the open);
 	// the cleared wave is announced and saved as the map's record, wave 2 follows, and the cash
 	// pickup pays what it shows.
@@ -17,6 +12,7 @@ public class WavesTests : EngineTest
 	public void WavesSpawnAtHiddenNodesAndTheClearedWaveIsSaved()
 	{
 		Waves waves = null;
+		Start();
 		using (LevelScene scene = LevelScene.Mode(10, s => waves = s.AddWaves(Waves.WaveType.Normal), Weapon.WpnType.M4))
 		{
 			var seen = new System.Collections.Generic.List<ZombieAI>();
@@ -40,7 +36,7 @@ public class WavesTests : EngineTest
 			scene.Walk(cash.transform.position);
 			Host.Step();
 			Assert.Equal(money + cash.cash, scene.Save.GetMoney());
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -50,6 +46,7 @@ public class WavesTests : EngineTest
 	[Fact]
 	public void TheArenaOpensTheTraderBetweenWavesWithItsDiscount()
 	{
+		Start();
 		using (LevelScene scene = LevelScene.Mode(14, s => s.AddWaves(Waves.WaveType.Arena), Weapon.WpnType.M4, Weapon.WpnType.Katana))
 		{
 			Assert.Null(scene.Gun);
@@ -73,7 +70,7 @@ public class WavesTests : EngineTest
 			scene.Click(scene.traderBuy);
 			Assert.Equal(100, scene.Save.GetWeaponEndurance(Weapon.WpnType.Katana));
 			Assert.Equal(price, "$" + (money - scene.Save.GetMoney()));
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -81,6 +78,7 @@ public class WavesTests : EngineTest
 	/// first ammo picked.</summary>
 	static LevelScene AtTheTrader()
 	{
+		Start();
 		LevelScene scene = LevelScene.Mode(9, s => s.AddWaves(Waves.WaveType.Normal), Weapon.WpnType.M4);
 		scene.Walk(Object.FindObjectOfType<TraderAction>().transform.position);
 		LevelScene.StepUntil(() => scene.gui.trader.activeSelf);
@@ -108,7 +106,7 @@ public class WavesTests : EngineTest
 			scene.Click(scene.traderExit);
 			Assert.False(scene.gui.trader.activeSelf);
 			Assert.Equal(1, Time.timeScale);
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 
@@ -123,7 +121,7 @@ public class WavesTests : EngineTest
 			scene.Click(scene.traderBuy);
 			Assert.Equal(10, scene.Save.GetMoney());
 			Assert.Equal(rounds, scene.Save.GetAmmoCount(Weapon.WpnType.M4, 0));
-			NoExceptions();
+			LevelScene.NoExceptions();
 		}
 	}
 }
