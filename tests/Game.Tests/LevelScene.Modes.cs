@@ -20,29 +20,26 @@ public partial class LevelScene
 		Equip(loadout);
 		LevelScene scene = new LevelScene { mode = mode };
 		scene.Prefabs();
-		Host.RegisterScene(1, "Menu", null);
-		Host.RegisterScene(index, "Mode", scene.Build);
-		GameManager.instance.LoadLevel(index);
-		Host.Step(3);
+		Play(index, scene.Build);
 		return scene;
 	}
 
 	/// <summary>A survival (or arena) map: the Waves manager with one zombie a wave plus one more each
 	/// wave, 3 s between waves; a wall (layer Wall) behind the player hiding two spawn nodes, plain
-	/// and fat, and a third node in the open; two trader points on the right and two cash points on the left
-	/// (the game picks a point other than the last one).</summary>
+	/// and fat, and a third node in the open; two trader points on the right and two cash points on
+	/// the left (the game picks a point other than the last one); the trader window.</summary>
 	public Waves AddWaves(Waves.WaveType type)
 	{
 		GameObject wall = new GameObject("Wall") { layer = Wall };
 		wall.AddComponent<BoxCollider>().size = new Vector3(20, 3, 1);
 		wall.transform.position = new Vector3(0, 1.5f, -5);
-		Point("WaveNode", new Vector3(-3, 0, -10));
-		Point("WaveFat", new Vector3(3, 0, -10));
-		Point("WaveNode", new Vector3(-10, 0, 0));
+		At("Node", new Vector3(-3, 0, -10)).tag = "WaveNode";
+		At("Fat", new Vector3(3, 0, -10)).tag = "WaveFat";
+		At("Node", new Vector3(-10, 0, 0)).tag = "WaveNode";
 		for (int i = 0; i < 2; i++)
 		{
-			Point("WaveTrader", new Vector3(10, 0, 4 * i));
-			Point("WaveCash", new Vector3(-10, 0, 5 + 4 * i));
+			At("Trader", new Vector3(10, 0, 4 * i)).tag = "WaveTrader";
+			At("Cash", new Vector3(-10, 0, 5 + 4 * i)).tag = "WaveCash";
 		}
 		Waves w = new GameObject("Waves").AddComponent<Waves>();
 		w.gameObject.AddComponent<AudioSource>();
@@ -61,11 +58,6 @@ public partial class LevelScene
 		w.zombies = new[] { zombiePrefab, zombiePrefab };
 		AddTrader(type);
 		return w;
-	}
-
-	static void Point(string tag, Vector3 at)
-	{
-		new GameObject(tag) { tag = tag }.transform.position = at;
 	}
 
 	/// <summary>A prefab trigger box holding one action and a label.</summary>
@@ -95,10 +87,8 @@ public partial class LevelScene
 		trader.Melee = Sprite(t);
 		trader.ammoUp = new[] { Icon<TraderAmmo>(t, -6, 4), Icon<TraderAmmo>(t, -4, 4) };
 		trader.ammoDown = new[] { Icon<TraderAmmo>(t, -6, 2), Icon<TraderAmmo>(t, -4, 2) };
-		foreach (TraderAmmo a in trader.ammoUp) a.trader = trader;
-		foreach (TraderAmmo a in trader.ammoDown) a.trader = trader;
-		TraderRepair repair = Icon<TraderRepair>(trader.Melee.gameObject, -2, 4);
-		repair.trader = trader;
+		foreach (TraderAmmo a in trader.GetComponentsInChildren<TraderAmmo>()) a.trader = trader;
+		Icon<TraderRepair>(trader.Melee.gameObject, -2, 4).trader = trader;
 		trader.ammoInfo = Child(t, "AmmoInfo");
 		trader.ammoName = Text(t); trader.ammoAmmount = Text(t); trader.ammoClip = Text(t); trader.ammoPrice = Text(t);
 		trader.moneyText = Text(t); trader.buyText = Text(t); trader.discountText = Text(t);
@@ -130,8 +120,8 @@ public partial class LevelScene
 
 	/// <summary>A defense map: the Defense manager with one shelter point - its spot (a DefenseAction
 	/// trigger) 10 m to the left, one door 10 m to the right whose survivors and zombies come out 4 m
-	/// behind it and walk a one-node path in (where they go), and a zombie spawn behind the player; the results pop-up
-	/// (DefenseResume, back to menu screen 3); the trader.</summary>
+	/// behind it and walk a one-node path in (where they go), and a zombie spawn behind the player;
+	/// the results pop-up (DefenseResume, back to menu screen 3); the trader window.</summary>
 	public Defense AddDefense()
 	{
 		zombiePrefab.tag = "Zombie";
@@ -154,9 +144,8 @@ public partial class LevelScene
 		door.path = door.gameObject.AddComponent<Pathway>();
 		door.path.destroyOnFinish = true;
 		door.path.nodes = new[] { Child(door.gameObject, "Node").AddComponent<PathNode>() };
-		GameObject anoying = new GameObject("Anoying");
-		anoying.transform.position = new Vector3(0, 0, -10);
-		d.points = new[] { new Defense.DefensePoint { point = spot, doors = new[] { door }, anoying = new[] { anoying.transform } } };
+		Transform anoying = At("Anoying", new Vector3(0, 0, -10)).transform;
+		d.points = new[] { new Defense.DefensePoint { point = spot, doors = new[] { door }, anoying = new[] { anoying } } };
 		GameObject popUp = d.resumePopUp = Child(hud, "DefenseResume");
 		popUp.AddComponent<BoxCollider2D>().size = new Vector2(4, 2);
 		DefenseResume r = popUp.AddComponent<DefenseResume>();
@@ -181,9 +170,8 @@ public partial class LevelScene
 		zl.frequency = 3;
 		zl.warningTime = 1;
 		zl.warningSound = zl.launchSound = Sound();
-		GameObject at = Child(level.gameObject, "Launch");
-		at.transform.position = new Vector3(0, 1.6f, 8);
-		zl.points = new[] { new ZombieLauncher.ZombieLauncherPoint { launch = at.transform, warning = at.transform } };
+		Transform at = At("Launch", new Vector3(0, 1.6f, 8)).transform;
+		zl.points = new[] { new ZombieLauncher.ZombieLauncherPoint { launch = at, warning = at } };
 		zl.warning = Host.MarkPrefab(new GameObject("Warning"));
 		GameObject ragdoll = Host.MarkPrefab(new GameObject("Ragdoll") { layer = Zombies });
 		ragdoll.AddComponent<BoxCollider>();
@@ -198,19 +186,18 @@ public partial class LevelScene
 		return zl;
 	}
 
-	/// <summary>The final boss's fight: the Fishman at arm's length ahead on the Zombies layer (agent, animator,
-	/// capsule, kinematic body, renderer, the prefabs its states make) with life `vida`; FishmanManager on the
-	/// LevelManager's object, its zombies coming out 10 m behind the player; the RPG's rockets
-	/// (explosive, named as the boss expects); an RPG pickup 5 m to the left and a katana one 5 m to
-	/// the right.</summary>
+	/// <summary>The final boss's fight: the Fishman at arm's length ahead on the Zombies layer (agent,
+	/// animator, capsule, kinematic body, renderer, the prefabs its states make) with life `vida`;
+	/// FishmanManager on the LevelManager's object, its zombies coming out 10 m behind the player; the
+	/// RPG's rockets (explosive, named as the boss expects); an RPG pickup 5 m to the left and a katana
+	/// one 5 m to the right.</summary>
 	public Fishman AddBoss(float vida)
 	{
 		FishmanManager fm = level.gameObject.AddComponent<FishmanManager>();
 		fm.zombies = new[] { zombiePrefab };
-		fm.spawnPoints = new[] { Child(level.gameObject, "Spawn").transform };
-		fm.spawnPoints[0].position = new Vector3(0, 0, -10);
-		GameObject boss = new GameObject("Fishman") { layer = Zombies };
-		boss.transform.position = new Vector3(0, 1, 0.8f);
+		fm.spawnPoints = new[] { At("Spawn", new Vector3(0, 0, -10)).transform };
+		GameObject boss = At("Fishman", new Vector3(0, 1, 0.8f));
+		boss.layer = Zombies;
 		boss.AddComponent<Animator>();
 		boss.AddComponent<NavMeshAgent>().stoppingDistance = 1;
 		boss.AddComponent<AudioSource>();

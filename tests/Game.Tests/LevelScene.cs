@@ -184,10 +184,10 @@ public partial class LevelScene : IDisposable
 		return dw;
 	}
 
-	/// <summary>A zombie or survivor prefab: its AI, body controller, agent, animator and the bones the
-	/// scripts use, each with a rigidbody; the spine is the hit box (HitBody, tagged Enemy for a
-	/// zombie) on the Zombie layer.</summary>
-	static GameObject Character<TAI, TBody>(string name, GameObject blood) where TAI : AIController where TBody : BodyController
+	/// <summary>A zombie or survivor prefab: its AI (or the runner's ZombieRunner), body controller,
+	/// agent, animator and the bones the scripts use, each with a rigidbody; the spine is the hit box
+	/// (HitBody, tagged Enemy for a zombie) on the Zombie layer.</summary>
+	static GameObject Character<TAI, TBody>(string name, GameObject blood) where TAI : MonoBehaviour where TBody : BodyController
 	{
 		GameObject go = Host.MarkPrefab(new GameObject(name));
 		go.AddComponent<NavMeshAgent>().stoppingDistance = 1;
@@ -227,7 +227,7 @@ public partial class LevelScene : IDisposable
 				zc.cuts[i] = new BodyController.BodyCut { parent = Child(go, "Cut").transform, pairs = new BodyController.BodyPair[0] };
 				zc.cuts[i].parent.gameObject.SetActive(false);
 			}
-			go.GetComponent<ZombieAI>().audioSource = zc.audioSource;
+			if (go.GetComponent<ZombieAI>()) go.GetComponent<ZombieAI>().audioSource = zc.audioSource;
 		}
 		return go;
 	}

@@ -4,8 +4,8 @@ using Xunit;
 // J51-J53: defense, the zombie launcher and the final boss, each from its manager's start.
 public class ModesTests : EngineTest
 {
-	// J51: the spot is found, the trader opens and the door lets survivors in while the player kills the
-	// zombies; after the round the full shelter wins, the results pay their reward, a tap in the
+	// J51: the spot is found, the trader opens and the door lets survivors in while the player kills
+	// the zombies; after the round the full shelter wins, the results pay their reward, a tap in the
 	// first 4 s is ignored and a later one goes back to the menu screen set.
 	[Fact]
 	public void ProtectingTheSheltersEndsWithTheRewardAndTheMenu()
@@ -63,6 +63,7 @@ public class ModesTests : EngineTest
 				return scene.gui.deadWindow.activeSelf;
 			});
 			Assert.Equal(4, launches);
+			Assert.True(GooglePlayManager.instance.leaderboardScores[AchievementsManager.LB_LAUNCHER] > 0);
 			Assert.Equal(0.005f, Time.timeScale);
 			LevelScene.NoExceptions();
 		}
@@ -70,7 +71,7 @@ public class ModesTests : EngineTest
 
 	/// <summary>A shot as the fire button and the events of the shot clip, and of the reload or bolt
 	/// clip that follows, make it.</summary>
-	internal static void Fire(LevelScene scene)
+	static void Fire(LevelScene scene)
 	{
 		LevelScene.Tap(scene.shot);
 		Host.AnimationEvent(scene.GunModel, "StartShot", 0);
@@ -82,7 +83,7 @@ public class ModesTests : EngineTest
 	}
 
 	/// <summary>A swipe up on the melee pad, the attack clip's end event, the finger lifted.</summary>
-	internal static void Swipe(LevelScene scene)
+	static void Swipe(LevelScene scene)
 	{
 		LevelScene.Drag(scene.melee, new Vector2(0, 100), 2);
 		Host.AnimationEvent(scene.GunModel, "EndAttack");
@@ -92,7 +93,7 @@ public class ModesTests : EngineTest
 
 	/// <summary>The final boss (campaign level 7, scene 8) with life 5, its guns picked up on the way:
 	/// the RPG, then the katana, which the player holds.</summary>
-	internal static LevelScene BossFight(out Fishman boss)
+	static LevelScene BossFight(out Fishman boss)
 	{
 		Start().GetActualSave().SetSelectedLevel(7);
 		Fishman f = null;
@@ -106,7 +107,7 @@ public class ModesTests : EngineTest
 		return scene;
 	}
 
-	internal static void Switch(LevelScene scene, Weapon.WpnType to)
+	static void Switch(LevelScene scene, Weapon.WpnType to)
 	{
 		LevelScene.Tap(scene.gui.changeWeapon.nextButton);
 		LevelScene.StepUntil(() => scene.Gun.weaponType == to && scene.Gun.isIdle());

@@ -41,8 +41,8 @@ public class WavesTests : EngineTest
 	}
 
 	// J49: the arena hands out no guns; the trader opens before each wave, from the second one with
-	// the wave's discount; a cleared wave is a victory, not a record; and a melee repair costs the discounted price
-	// it shows.
+	// the wave's discount; a cleared wave is a victory, not a record; and a melee repair costs the
+	// discounted price it shows.
 	[Fact]
 	public void TheArenaOpensTheTraderBetweenWavesWithItsDiscount()
 	{
@@ -116,7 +116,7 @@ public class WavesTests : EngineTest
 	{
 		using (LevelScene scene = AtTheTrader())
 		{
-			scene.Save.PlayMiniGame(scene.Save.GetMoney() - 10);
+			scene.Save.PlayMiniGame(scene.Save.GetMoney() - 10); // spends all but $10
 			int rounds = scene.Save.GetAmmoCount(Weapon.WpnType.M4, 0);
 			scene.Click(scene.traderBuy);
 			Assert.Equal(10, scene.Save.GetMoney());
