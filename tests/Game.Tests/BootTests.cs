@@ -12,7 +12,7 @@ public class BootTests : EngineTest
 		Assert.Equal(1, Application.loadedLevel);
 		MenuManager menu = Object.FindObjectOfType<MenuManager>();
 		Assert.True(menu.screens[0].activeSelf);
-		Assert.Equal("player@mail.example", GameManager.instance.GetActualSave().GetUserName());
+		Assert.Equal("player@mail.example", Save().GetUserName());
 		Assert.Equal("$400", menu.screens[0].GetComponentInChildren<UpdateCash>().cash.Text);
 		Assert.Empty(Host.Exceptions);
 	}

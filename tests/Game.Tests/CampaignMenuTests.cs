@@ -14,15 +14,10 @@ public class CampaignMenuTests : EngineTest
 	{
 		return MenuScene.Load(m =>
 		{
-			if (before != null) before(GameManager.instance.GetActualSave());
+			if (before != null) before(Save());
 			inventory = MenuScene.Loadout(m);
 			if (map) campaign = MenuScene.Campaign(m, inventory.transform.parent.gameObject);
 		});
-	}
-
-	static SaveGame Save()
-	{
-		return GameManager.instance.GetActualSave();
 	}
 
 	void Tap(string path)

@@ -2,9 +2,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J57: the cloud save. ServicesTests carries a save to a fresh device; these check when nothing is
-// sent (the stand-in itself takes nothing signed out), and how the next sign-in merges the cloud copy
-// with a local save that went on without it.
+// J57 and J58: the cloud save: when nothing is sent (the stand-in itself takes nothing signed out);
+// how the next sign-in merges the cloud copy with a local save that went on without it; deleting it.
 public class CloudSaveTests : EngineTest
 {
 	string Snapshot { get { return Path.Combine(PluginHost.SavedGamesFolder, SavedGames.SAVE_NAME); } }
@@ -26,7 +25,7 @@ public class CloudSaveTests : EngineTest
 	}
 
 	[Fact]
-	public void TheNextSignInTakesTheRicherCopyAndKeepsTheBestProgressOfBoth()
+	public void TheNextSignInTakesTheRicherCopyAndKeepsTheBestProgressOfBothThenTheCopyIsDeleted()
 	{
 		GameManager gm = Start();
 		gm.GetActualSave().AddMoney(10000);
@@ -42,5 +41,11 @@ public class CloudSaveTests : EngineTest
 		gm = Restart(true);
 		Assert.Equal(10400, gm.GetActualSave().GetMoney());
 		Assert.Equal(2, gm.GetBestLevel());
+
+		BorrarSave borrar = null;
+		Host.Build(() => borrar = new GameObject("Borrar").AddComponent<BorrarSave>());
+		Host.Step();
+		borrar.gameObject.SendMessage("OnMouseDown");
+		Assert.Empty(Directory.GetFiles(PluginHost.SavedGamesFolder));
 	}
 }

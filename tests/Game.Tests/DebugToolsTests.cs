@@ -22,11 +22,11 @@ public class DebugToolsTests : EngineTest
 			new GameObject("Area").AddComponent<TouchArea>();
 		});
 
-		Tap(money);
-		Assert.Equal(10400, GameManager.instance.GetActualSave().GetMoney());
+		MenuScene.Tap(money.transform);
+		Assert.Equal(10400, Save().GetMoney());
 		float played = PlayerPrefs.GetFloat("TIME_PLAYED");
 		Host.Step(30);
-		Tap(save);
+		MenuScene.Tap(save.transform);
 		Assert.True(PlayerPrefs.GetFloat("TIME_PLAYED") > played + 1);
 
 		Host.SetInput(keys: new[] { KeyCode.A });

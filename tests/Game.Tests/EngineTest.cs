@@ -14,6 +14,11 @@ public abstract class EngineTest : IDisposable
 
 	protected EngineTest()
 	{
+		Reset();
+	}
+
+	void Reset()
+	{
 		Host.Reset();
 		Host.PlayerPrefsPath = prefsFile;
 		PluginHost.Reset();
@@ -40,22 +45,15 @@ public abstract class EngineTest : IDisposable
 	protected GameManager Restart(bool online = false)
 	{
 		System.Collections.Generic.List<string> accounts = PluginHost.DeviceAccounts;
-		Host.Reset();
-		Host.PlayerPrefsPath = prefsFile;
-		PluginHost.Reset();
-		PluginHost.SavedGamesFolder = prefsFile + ".saves";
+		Reset();
 		PluginHost.DeviceAccounts = accounts;
 		return Start(online);
 	}
 
-	/// <summary>A tap on an object's collider: the mouse pressed on it for a frame, then let go.</summary>
-	protected static void Tap(GameObject target)
+	/// <summary>The save the game plays.</summary>
+	protected static SaveGame Save()
 	{
-		Vector3 point = Host.ScreenPoint(target);
-		Host.SetInput(point, true);
-		Host.Step();
-		Host.SetInput(point, false);
-		Host.Step();
+		return GameManager.instance.GetActualSave();
 	}
 
 	public void Dispose()

@@ -273,8 +273,8 @@ public class LevelControlsTests : EngineTest
 	}
 
 	// J34: a swipe on the melee pad swings the bat, which hurts the zombie the swing carries it into
-	// and wears the bat in the save; worn out, it breaks and leaves the loadout. Holding the swipe in
-	// one direction swings once.
+	// and wears the bat in the save; worn out, it breaks, leaves the loadout and must be bought again,
+	// new. Holding the swipe in one direction swings once.
 	[Fact]
 	public void ASwipeSwingsTheBatWhichHurtsAZombieAndBreaksWhenWornOut()
 	{
@@ -300,6 +300,8 @@ public class LevelControlsTests : EngineTest
 			Assert.Equal(bat.damage * 0.1f, bat.GetDamage());
 			Host.AnimationEvent(scene.GunModel, "EndAttack");
 			Assert.False(bat.isAttacking());
+			Assert.Equal(SaveGame.SaveMessage.Buyed, scene.Save.BuyWeapon(Weapon.WpnType.Baseball));
+			Assert.Equal(100, scene.Save.GetWeaponEndurance(Weapon.WpnType.Baseball));
 			LevelScene.NoExceptions();
 		}
 	}
@@ -326,7 +328,7 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.aimLeft.gameObject.activeSelf);
 			Assert.False(scene.move.gameObject.activeSelf);
 			Assert.False(scene.pause.enabled);
-			Tap(zombie.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).gameObject);
+			MenuScene.Tap(zombie.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine));
 			Assert.True(Time.timeScale < 1);
 			GameObject hand = scene.Gun.doubleWeapon.rightHand.gameObject;
 			for (int i = 0; i < 1000 && !hand.GetComponent<Animator>().GetBool("Shot"); i++) Host.Step();

@@ -16,7 +16,7 @@ public class MenuScreensTests : EngineTest
 	{
 		PluginHost.DeviceAccounts = new List<string> { "ann@mail.example", "bob@mail.example" };
 		MenuManager menu = MenuScene.Load(open: 0);
-		GameManager.instance.GetActualSave().AddMoney(600);
+		Save().AddMoney(600);
 		MenuScene.Tap(Find(menu, "Main/Frame/Avatar"));
 		return menu;
 	}
@@ -36,7 +36,7 @@ public class MenuScreensTests : EngineTest
 		Host.Step();
 
 		Assert.Null(menu.accounts);
-		Assert.Equal("bob@mail.example", GameManager.instance.GetActualSave().GetUserName());
+		Assert.Equal("bob@mail.example", Save().GetUserName());
 		Assert.Equal("$400", Find(menu, "Main/Cash").GetComponent<EffectManager>().Text);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -48,7 +48,7 @@ public class MenuScreensTests : EngineTest
 		ShowAccounts list = menu.accounts;
 
 		MenuScene.Tap(Option(menu, "bob@mail.example"), new Vector3(0, 0.2f * Screen.height, 0));
-		Assert.Equal("ann@mail.example", GameManager.instance.GetActualSave().GetUserName());
+		Assert.Equal("ann@mail.example", Save().GetUserName());
 		Assert.True(list.gameObject.activeSelf);
 
 		MenuScene.Press(KeyCode.Escape);
@@ -98,7 +98,7 @@ public class MenuScreensTests : EngineTest
 		foreach (string button in new[] { "Graphics 2", "Sound 3", "Music 6", "Look 0", "Move 4" })
 			MenuScene.Tap(Find(menu, "Options/" + button));
 
-		SaveGame save = GameManager.instance.GetActualSave();
+		SaveGame save = Save();
 		Assert.Equal(new[] { 2, 3, 6, 0, 4 }, new[] { save.GetSelectedGraphics(), save.GetSelectedSound(), save.GetSelectedMusic(), save.GetSelectedLook(), save.GetSelectedMove() });
 		Assert.Equal(new[] { false, true, false }, new[] { "Graphics 1", "Graphics 2", "Graphics 3" }.Select(b => Find(menu, "Options/" + b).GetComponent<SpriteRenderer>().enabled));
 		Assert.Equal(new[] { true, true, false }, new[] { "Sound 0", "Sound 3", "Sound 4" }.Select(b => Find(menu, "Options/" + b).GetComponent<SpriteRenderer>().enabled));

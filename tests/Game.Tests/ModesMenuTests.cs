@@ -2,7 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J24 and J25: the survival map choice (scenes 9 to 13) and a minigame (scene 14) started from the menu.
+// J24 and J25: the survival map choice (scenes 9 to 13) and a minigame (scene 14) started from the menu,
+// paid from the money or, online, through an ad.
 public class ModesMenuTests : EngineTest
 {
 	[Fact]
@@ -11,7 +12,7 @@ public class ModesMenuTests : EngineTest
 		PopUpWave popUp = null;
 		MenuScene.Load(m =>
 		{
-			for (int map = 0; map < 5; map++) GameManager.instance.GetActualSave().SetWaveData(map, map + 1, 0);
+			for (int map = 0; map < 5; map++) Save().SetWaveData(map, map + 1, 0);
 			popUp = MenuScene.Waves(m);
 		});
 		GameObject[] maps = popUp.transform.parent.GetComponent<WaveMap>().maps;
@@ -49,41 +50,53 @@ public class ModesMenuTests : EngineTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// A minigame of scene 14 at the price, its play button tapped.
+	static PlayMinigame Play(int price, bool online = false)
+	{
+		PlayMinigame play = null;
+		MenuScene.Load(m => play = MenuScene.Minigame(m, 14, price), online);
+		MenuScene.Tap(play);
+		Host.Step();
+		return play;
+	}
+
 	[Fact]
 	public void AMinigameIsPaidFromTheMoney()
 	{
-		PlayMinigame play = null;
-		MenuScene.Load(m => play = MenuScene.Minigame(m, 14, 100));
-		MenuScene.Tap(play);
-		Host.Step();
+		Play(100);
 		Assert.Equal(14, Application.loadedLevel);
-		Assert.Equal(300, GameManager.instance.GetActualSave().GetMoney());
+		Assert.Equal(300, Save().GetMoney());
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
 	public void AMinigameShortByNoMoreThanAnInterstitialPaysIsPlayedThroughOne()
 	{
-		PlayMinigame play = null;
-		MenuScene.Load(m => play = MenuScene.Minigame(m, 14, 450), true);
-		MenuScene.Tap(play);
-		Host.Step();
+		Play(450, true);
 		Assert.Equal(14, Application.loadedLevel);
-		Assert.Equal(400 + SaveGame.POPUP - 450, GameManager.instance.GetActualSave().GetMoney());
+		Assert.Equal(400 + SaveGame.POPUP - 450, Save().GetMoney());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Short by more than a pop-up pays, the button asks for a video, whose reward starts the minigame.
+	[Fact]
+	public void FinishedRewardedVideoPaysAndStartsTheMinigameItWasShownFor()
+	{
+		Play(800, true);
+		Assert.Equal(14, Application.loadedLevel);
+		Assert.Equal(400 + SaveGame.VIDEO - 800, Save().GetMoney());
+		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
 	public void OfflineAMinigameTheMoneyCannotPayShowsTheNoConnectionNotice()
 	{
-		PlayMinigame play = null;
-		MenuScene.Load(m => play = MenuScene.Minigame(m, 14, 450));
+		PlayMinigame play = Play(450);
 		Assert.Equal("Advertisement", play.transform.Find("Price").GetComponent<EffectManager>().Text);
-		MenuScene.Tap(play);
-		Host.Step();
 		Assert.True(play.wifiMessage.gameObject.activeSelf);
 		Assert.Equal(1, Application.loadedLevel);
-		Assert.Equal(400, GameManager.instance.GetActualSave().GetMoney());
+		Assert.Equal(400, Save().GetMoney());
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -27,6 +27,11 @@ public class MoneyMenuTests : EngineTest
 		Assert.Equal(400 + SaveGame.DAILY, save.GetMoney());
 		Assert.True(money.lockDaily.activeSelf);
 		Assert.Empty(Host.Exceptions);
+
+		// The claim is in the save the reward wrote: the next start doesn't pay it again.
+		GameManager gm = Restart();
+		Assert.Equal(400 + SaveGame.DAILY, gm.GetActualSave().GetMoney());
+		Assert.False(gm.CanDaily());
 	}
 
 	[Fact]
@@ -71,8 +76,9 @@ public class MoneyMenuTests : EngineTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// The billing stand-in answers unpaid until the test says paid.
 	[Fact]
-	public void AnUnpaidMoneyPackAddsNothingAndTheOpenPanelHoldsTheOtherButtonsUntilCancelled()
+	public void AMoneyPackPaysOnlyWhenPaidAndTheOpenPanelHoldsTheOtherButtonsUntilClosed()
 	{
 		SaveGame save = Load(true);
 		Tap("Buy");
@@ -88,6 +94,13 @@ public class MoneyMenuTests : EngineTest
 		Assert.False(money.inApp.activeSelf);
 		Tap("Daily");
 		Assert.Equal(400 + SaveGame.DAILY, save.GetMoney());
+
+		Tap("Buy");
+		BillingStore.Paid = true;
+		Tap("InApp/Pack2");
+		Assert.Equal(400 + SaveGame.DAILY + 5 * SaveGame.BUY, save.GetMoney());
+		Assert.False(money.inApp.activeSelf);
+		Host.Step(40);
 		Assert.Empty(Host.Exceptions);
 	}
 

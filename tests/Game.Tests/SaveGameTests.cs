@@ -1,51 +1,23 @@
 using UnityEngine;
 using Xunit;
 
-// J11-J15 and the save jobs: the menu's money, loadout and record jobs through SaveGame as
-// GameManager hands it out, and the local save round trip through PlayerPrefs DWZ_gplay.
+// The rules of J8-J14, J45 and J48 in SaveGame as GameManager hands it out, and J56: the local save
+// round trip through PlayerPrefs DWZ_gplay.
 public class SaveGameTests : EngineTest
 {
+	// What a buy charges: ShopMenuTests, and with a discount the trader's WavesTests.
 	[Fact]
-	public void BuyWeaponNeedsTheMoneyThenChargesThePriceOnce()
+	public void BuysAreRefusedShortOfMoneyForWhatIsOwnedAndForWhatTheWeaponCannotTake()
 	{
 		SaveGame save = Start().GetActualSave();
-		Assert.Equal(400, save.GetMoney());
 		Assert.Equal(SaveGame.SaveMessage.NotMoney, save.BuyWeapon(Weapon.WpnType.M4));
-		save.Buy(10000);
-		int price = save.WeaponPrice(Weapon.WpnType.M4);
-		Assert.Equal(SaveGame.SaveMessage.Buyed, save.BuyWeapon(Weapon.WpnType.M4));
-		Assert.True(save.WeaponBuyed(Weapon.WpnType.M4));
-		Assert.Equal(10400 - price, save.GetMoney());
-		Assert.Equal(SaveGame.SaveMessage.AlreadyBuyed, save.BuyWeapon(Weapon.WpnType.M4));
-		Assert.Equal(10400 - price, save.GetMoney());
-	}
-
-	[Fact]
-	public void BuyAddonChargesItsPriceAndRefusesRepeatsMissingOnesAndShortMoney()
-	{
-		SaveGame save = Start().GetActualSave();
+		Assert.Equal(SaveGame.SaveMessage.AlreadyBuyed, save.BuyWeapon(Weapon.WpnType.Baseball));
 		Assert.Equal(SaveGame.SaveMessage.NotMoney, save.BuyAddon(Weapon.WpnType.M4, Addon.AddType.Launcher));
 		Assert.Equal(SaveGame.SaveMessage.NotAddon, save.BuyAddon(Weapon.WpnType.Revolver, Addon.AddType.Laser));
 		Assert.Equal(SaveGame.SaveMessage.AlreadyBuyed, save.BuyAddon(Weapon.WpnType.Shotgun, Addon.AddType.Barrel));
-		save.Buy(10000);
-		int price = save.GetRawWeaponByIndex((int)Weapon.WpnType.M4).GetPrice(Addon.AddType.Launcher);
-		Assert.Equal(SaveGame.SaveMessage.Buyed, save.BuyAddon(Weapon.WpnType.M4, Addon.AddType.Launcher));
-		Assert.True(save.AddonBuyed(Weapon.WpnType.M4, Addon.AddType.Launcher));
-		Assert.Equal(10400 - price, save.GetMoney());
-	}
-
-	[Fact]
-	public void BuyAmmoAddsAMagazineAtItsBulletPriceAndRefusesOtherKindsAndShortMoney()
-	{
-		SaveGame save = Start().GetActualSave();
-		int mag = save.GetRawWeaponByIndex((int)Weapon.WpnType.M4).GetMagazineCapacity();
 		Assert.Equal(SaveGame.SaveMessage.NotMoney, save.BuyAmmo(Weapon.WpnType.M4, Ammo.AmmoType.Explosive, 1000));
-		Assert.Equal(SaveGame.SaveMessage.NotAmmo, save.BuyAmmo(Weapon.WpnType.Uzi, Ammo.AmmoType.Fire, mag));
+		Assert.Equal(SaveGame.SaveMessage.NotAmmo, save.BuyAmmo(Weapon.WpnType.Uzi, Ammo.AmmoType.Fire, 10));
 		Assert.Equal(400, save.GetMoney());
-		int fire = System.Array.IndexOf(save.GetSelectedAmmo(Weapon.WpnType.M4), (int)Ammo.AmmoType.Fire);
-		Assert.Equal(SaveGame.SaveMessage.Buyed, save.BuyAmmo(Weapon.WpnType.M4, Ammo.AmmoType.Fire, mag, 0.5f));
-		Assert.Equal(mag, save.GetAmmoCount(Weapon.WpnType.M4, fire));
-		Assert.Equal(400 - Mathf.RoundToInt(save.GetAmmoCost(Weapon.WpnType.M4, fire) * mag * 0.5f), save.GetMoney());
 	}
 
 	[Fact]
@@ -54,30 +26,10 @@ public class SaveGameTests : EngineTest
 		SaveGame save = Start().GetActualSave();
 		Assert.False(save.DamageWeapon(Weapon.WpnType.Baseball, 40));
 		Assert.Equal(60, save.GetWeaponEndurance(Weapon.WpnType.Baseball));
-		int cost = save.GetRepairCost(Weapon.WpnType.Baseball);
-		Assert.InRange(cost, 1, save.WeaponPrice(Weapon.WpnType.Baseball) - 1);
-		Assert.True(save.RepairWeapon(Weapon.WpnType.Baseball));
-		Assert.Equal(100, save.GetWeaponEndurance(Weapon.WpnType.Baseball));
-		Assert.Equal(400 - cost, save.GetMoney());
-
+		Assert.InRange(save.GetRepairCost(Weapon.WpnType.Baseball), 1, save.WeaponPrice(Weapon.WpnType.Baseball) - 1);
 		save.PlayMiniGame(save.GetMoney());
-		save.DamageWeapon(Weapon.WpnType.Baseball, 40);
 		Assert.False(save.RepairWeapon(Weapon.WpnType.Baseball));
 		Assert.Equal(60, save.GetWeaponEndurance(Weapon.WpnType.Baseball));
-	}
-
-	[Fact]
-	public void AMeleeWeaponWornToNothingBreaksLeavesItsSlotAndMustBeBoughtAgain()
-	{
-		SaveGame save = Start().GetActualSave();
-		save.WeaponNext(2);
-		Assert.Equal(Weapon.WpnType.Baseball, save.GetWeaponBySlot(2));
-		Assert.True(save.DamageWeapon(Weapon.WpnType.Baseball, 150));
-		save.BreakWeapon(Weapon.WpnType.Baseball);
-		Assert.Equal(Weapon.WpnType.Nothing, save.GetWeaponBySlot(2));
-		Assert.False(save.WeaponBuyed(Weapon.WpnType.Baseball));
-		Assert.Equal(SaveGame.SaveMessage.Buyed, save.BuyWeapon(Weapon.WpnType.Baseball));
-		Assert.Equal(100, save.GetWeaponEndurance(Weapon.WpnType.Baseball));
 	}
 
 	[Fact]
@@ -100,19 +52,6 @@ public class SaveGameTests : EngineTest
 	}
 
 	[Fact]
-	public void TheDailyRewardPaysOnceA24HoursEvenAcrossARestart()
-	{
-		GameManager gm = Start();
-		Assert.True(gm.UseDaily());
-		Assert.Equal(400 + SaveGame.DAILY, gm.GetActualSave().GetMoney());
-		Assert.False(gm.UseDaily());
-
-		gm = Restart();
-		Assert.Equal(400 + SaveGame.DAILY, gm.GetActualSave().GetMoney());
-		Assert.False(gm.CanDaily());
-	}
-
-	[Fact]
 	public void LevelAndWaveRecordsKeepTheBest()
 	{
 		GameManager gm = Start();
@@ -129,9 +68,10 @@ public class SaveGameTests : EngineTest
 	}
 
 	[Fact]
-	public void TheLocalSaveComesBackOnTheNextStart()
+	public void EveryAccountsSaveAndThePlayTimeComeBackOnTheNextStart()
 	{
-		GameManager gm = Start();
+		PluginHost.DeviceAccounts = new System.Collections.Generic.List<string> { "ana@mail.example", "bea@mail.example" };
+		GameManager gm = Start(false);
 		SaveGame save = gm.GetActualSave();
 		save.Buy(10000);
 		save.BuyWeapon(Weapon.WpnType.Shotgun);
@@ -142,25 +82,6 @@ public class SaveGameTests : EngineTest
 		gm.SetLevelData(1, 90, 5000, 1);
 		save.SetWaveData(0, 7, 300);
 		int money = save.GetMoney();
-		gm.SaveGame();
-		Assert.True(PlayerPrefs.HasKey(SavedGames.SAVE_NAME));
-
-		save = Restart().GetActualSave();
-		Assert.Equal("player@mail.example", save.GetUserName());
-		Assert.Equal(money, save.GetMoney());
-		Assert.Equal(new[] { (int)PickupAction.WeaponIndex.Shotgun_Barrel }, save.GetSelectedWeapons());
-		Assert.Equal(8, save.GetAmmoCount(Weapon.WpnType.Shotgun, 1));
-		Assert.Equal(75, save.GetWeaponEndurance(Weapon.WpnType.Baseball));
-		Assert.Equal(new float[] { 90, 5000 }, save.GetLevelData(0));
-		Assert.Equal(new[] { 7, 300 }, save.GetWaveData(0));
-	}
-
-	[Fact]
-	public void EveryAccountsSaveAndThePlayTimeComeBackOnTheNextStart()
-	{
-		PluginHost.DeviceAccounts = new System.Collections.Generic.List<string> { "ana@mail.example", "bea@mail.example" };
-		GameManager gm = Start(false);
-		gm.GetActualSave().AddMoney(1000);
 		gm.Login("bea@mail.example");
 		Host.Step(29);
 		gm.GetActualSave().AddMoney(2000);
@@ -170,7 +91,13 @@ public class SaveGameTests : EngineTest
 		gm = Restart();
 		Assert.Equal(2400, gm.GetActualSave().GetMoney());
 		gm.Login("ana@mail.example");
-		Assert.Equal(1400, gm.GetActualSave().GetMoney());
+		save = gm.GetActualSave();
+		Assert.Equal(money, save.GetMoney());
+		Assert.Equal(new[] { (int)PickupAction.WeaponIndex.Shotgun_Barrel }, save.GetSelectedWeapons());
+		Assert.Equal(8, save.GetAmmoCount(Weapon.WpnType.Shotgun, 1));
+		Assert.Equal(75, save.GetWeaponEndurance(Weapon.WpnType.Baseball));
+		Assert.Equal(new float[] { 90, 5000 }, save.GetLevelData(0));
+		Assert.Equal(new[] { 7, 300 }, save.GetWaveData(0));
 		Host.Step(9);
 		gm.SaveGame();
 		Assert.Equal(played + 10 * Host.FrameStep, PlayerPrefs.GetFloat("TIME_PLAYED"), 4);

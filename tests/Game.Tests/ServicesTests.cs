@@ -1,18 +1,11 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J1, J16, J19, J20, J57, J58 and the achievements: the game's glue to Google Play, Unity Ads and
-// billing, from GameManager's start on the device's one account (a new save with $400).
+// J1, J16, J19 and the achievements: the game's glue to Google Play and Unity Ads, from GameManager's
+// start on the device's one account (a new save with $400). The money packs: MoneyMenuTests; a video
+// for a minigame: ModesMenuTests; the cloud save: CloudSaveTests.
 public class ServicesTests : EngineTest
 {
-	static EffectManager Label(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<EffectManager>();
-	}
-
 	[Fact]
 	public void SignedInStartReportsFourServicesSoTheLoadingScreenLeavesEarly()
 	{
@@ -47,85 +40,6 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void MoneyPackIsCreditedOnlyWhenPaidThenThePanelCloses()
-	{
-		GameManager gm = Start();
-		MoreMoney moreMoney = null;
-		MoneyPackManager packs = null;
-		Host.Build(() =>
-		{
-			GameObject screen = new GameObject("MoreMoney");
-			screen.AddComponent<AudioSource>();
-			moreMoney = screen.AddComponent<MoreMoney>();
-			moreMoney.audioSource = screen.GetComponent<AudioSource>();
-			moreMoney.cash = Label("Cash", screen);
-			moreMoney.lockDaily = new GameObject("LockDaily");
-			moreMoney.lockGift = new GameObject("LockGift");
-			moreMoney.backButton = new GameObject("Back");
-			EffectManager[] texts = new EffectManager[6];
-			for (int i = 0; i < texts.Length; i++)
-			{
-				GameObject button = new GameObject("Button" + i);
-				button.AddComponent<BoxCollider2D>();
-				texts[i] = Label("Text", button);
-			}
-			moreMoney.bannerText = texts[0]; moreMoney.popUpText = texts[1]; moreMoney.videoText = texts[2];
-			moreMoney.giftText = texts[3]; moreMoney.buyText = texts[4]; moreMoney.dailyText = texts[5];
-			moreMoney.inApp = new GameObject("InApp");
-			packs = moreMoney.inApp.AddComponent<MoneyPackManager>();
-			packs.manager = moreMoney;
-			packs.price1 = Label("Price1", moreMoney.inApp); packs.price2 = Label("Price2", moreMoney.inApp);
-			packs.price3 = Label("Price3", moreMoney.inApp); packs.price4 = Label("Price4", moreMoney.inApp);
-			moreMoney.inApp.SetActive(false);
-		});
-		Host.Step();
-		SaveGame save = gm.GetActualSave();
-
-		moreMoney.Buy();
-		Assert.Equal("$2.99", packs.price2.Text);
-		packs.BuyPack(MoneyPackManager.BuyPackType.Pack2);
-		Assert.Equal(400, save.GetMoney());
-		Assert.True(moreMoney.inApp.activeSelf);
-
-		BillingStore.Paid = true;
-		packs.BuyPack(MoneyPackManager.BuyPackType.Pack2);
-		Assert.Equal(400 + 5 * SaveGame.BUY, save.GetMoney());
-		Assert.False(moreMoney.inApp.activeSelf);
-		Host.Step(40);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	[Fact]
-	public void FinishedRewardedVideoPaysAndStartsTheMinigameItWasShownFor()
-	{
-		GameManager gm = Start();
-		Host.RegisterScene(5, "Minigame", null);
-		PlayMinigame button = null;
-		Host.Build(() =>
-		{
-			GameObject panel = new GameObject("Panel");
-			new GameObject("Loading").transform.parent = panel.transform;
-			GameObject go = new GameObject("Play");
-			go.transform.parent = panel.transform;
-			button = go.AddComponent<PlayMinigame>();
-			Label("Price", go);
-			button.games = new GameObject("Minigames").AddComponent<Minigames>();
-			button.price = 800;
-			button.level = 5;
-		});
-		Host.Step();
-
-		// $400 is short of $800 by more than a pop-up pays, so the button asks for a video.
-		button.gameObject.SendMessage("OnMouseDown");
-		Host.Step(3);
-
-		Assert.Equal(400 + SaveGame.VIDEO - 800, gm.GetActualSave().GetMoney());
-		Assert.Equal(5, Application.loadedLevel);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	[Fact]
 	public void VideoThatFailsPaysNothingAndUnpausesTheGame()
 	{
 		Start();
@@ -138,25 +52,6 @@ public class ServicesTests : EngineTest
 
 		Assert.Equal(400, gm.GetActualSave().GetMoney());
 		Assert.Equal(1f, Time.timeScale);
-	}
-
-	[Fact]
-	public void CloudSaveCarriesTheSaveToAFreshDeviceWhereItCanBeDeleted()
-	{
-		GameManager gm = Start();
-		gm.GetActualSave().AddMoney(600);
-		gm.DirectCloudSave();
-		Host.Step(2);
-
-		File.Delete(prefsFile);
-		gm = Restart(true);
-		Assert.Equal(1000, gm.GetActualSave().GetMoney());
-
-		BorrarSave borrar = null;
-		Host.Build(() => borrar = new GameObject("Borrar").AddComponent<BorrarSave>());
-		Host.Step();
-		borrar.gameObject.SendMessage("OnMouseDown");
-		Assert.Empty(Directory.GetFiles(PluginHost.SavedGamesFolder));
 	}
 
 	[Fact]

@@ -15,11 +15,6 @@ public class ShopMenuTests : EngineTest
 		});
 	}
 
-	static SaveGame Save()
-	{
-		return GameManager.instance.GetActualSave();
-	}
-
 	void Tap(string path)
 	{
 		MenuScene.Tap(shop.transform.Find(path));
