@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1: the start, from scene 0 to the main menu, through the example's scenes.
+// J1: the start, from scene 0 to the main menu, through the example's scenes, off- and online.
 public class BootTests : EngineTest
 {
 	[Fact]
@@ -15,5 +15,18 @@ public class BootTests : EngineTest
 		Assert.Equal("player@mail.example", Save().GetUserName());
 		Assert.Equal("$400", menu.screens[0].GetComponentInChildren<UpdateCash>().cash.Text);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	// Signed in, four services report and the loading screen leaves early; offline the wait ends at
+	// once (10), and the store loaded after that doesn't count past it.
+	[Fact]
+	public void SignedInStartReportsFourServicesSoTheLoadingScreenLeavesEarly()
+	{
+		Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Scenes.Register();
+		Host.Run(6);
+		Assert.Equal(4, GameManager.instance.loadedServices);
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(10, Restart().loadedServices);
 	}
 }

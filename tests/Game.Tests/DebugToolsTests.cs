@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // J59: the debug helpers, dropped on the menu: the money and save buttons, the ragdoll key, the katana
-// prototype's mouse and the touch-area viewer. (Screenshots: ScreenshotTests.)
+// prototype's mouse and the touch-area viewer; and the screenshot key.
 public class DebugToolsTests : EngineTest
 {
 	[Fact]
@@ -38,5 +38,21 @@ public class DebugToolsTests : EngineTest
 		Assert.Equal(0.2f, katana.GetFloat("X"), 4);
 		Assert.Equal(0.6f, katana.GetFloat("Y"), 4);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	// The K key takes one double-size screenshot per press, named after the level.
+	[Fact]
+	public void KeyKTakesOneNumberedScreenshotPerPress()
+	{
+		Host.RegisterScene(0, "Boot", () => new GameObject("Shots").AddComponent<Screenshots>());
+		Host.Run(1);
+		for (int press = 0; press < 2; press++)
+		{
+			Host.SetInput(keys: new[] { KeyCode.K });
+			Host.Step(3);
+			Host.SetInput();
+			Host.Step();
+		}
+		Assert.Equal(new[] { "Screens/Pic0_Boot_2560x1440.png", "Screens/Pic1_Boot_2560x1440.png" }, Host.Screenshots);
 	}
 }

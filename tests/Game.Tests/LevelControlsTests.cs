@@ -67,15 +67,6 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// The shot clip's events, as the gun's model sends them.
-	static void ShotClip(LevelScene scene)
-	{
-		Host.AnimationEvent(scene.GunModel, "StartShot", 0);
-		Host.Step();
-		Host.AnimationEvent(scene.GunModel, "EndShot");
-		Host.Step();
-	}
-
 	// J28: the fire button shoots; the bullet the shot clip launches hurts the zombie in the line of
 	// fire, and the round is spent from the magazine filled from the save's pool.
 	[Fact]
@@ -90,7 +81,10 @@ public class LevelControlsTests : EngineTest
 			LevelScene.Tap(scene.shot);
 			Assert.True(scene.Gun.isShooting());
 			Assert.True(scene.GunModel.GetComponent<Animator>().GetBool("Shot"));
-			ShotClip(scene);
+			Host.AnimationEvent(scene.GunModel, "StartShot", 0);
+			Host.Step();
+			Host.AnimationEvent(scene.GunModel, "EndShot");
+			Host.Step();
 			Assert.True(zombie.health < 100);
 			Assert.True(scene.Gun.isIdle());
 			Assert.Equal(5, scene.Gun.magazines[0].GetBullets());
@@ -107,12 +101,7 @@ public class LevelControlsTests : EngineTest
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.Save.SpendBullets(Weapon.WpnType.Revolver, 0, 84);
-			for (int i = 0; i < 6; i++)
-			{
-				LevelScene.Tap(scene.shot);
-				ShotClip(scene);
-				if (scene.Gun.isBolting()) Host.AnimationEvent(scene.GunModel, "EndBolt");
-			}
+			for (int i = 0; i < 6; i++) scene.Fire();
 			Assert.True(scene.Gun.magazines[0].isEmpty());
 			Assert.True(scene.Gun.isIdle());
 			LevelScene.Tap(scene.shot);
@@ -156,8 +145,7 @@ public class LevelControlsTests : EngineTest
 		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
-			LevelScene.Tap(scene.shot);
-			ShotClip(scene);
+			scene.Fire();
 			LevelScene.Tap(scene.reload);
 			Assert.True(scene.Gun.isReloading());
 			Host.AnimationEvent(scene.GunModel, "EndReload");
@@ -198,10 +186,7 @@ public class LevelControlsTests : EngineTest
 		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver, Weapon.WpnType.M4))
 		{
-			LevelScene.Tap(scene.gui.changeWeapon.nextButton);
-			for (int i = 0; i < 200 && !(scene.Gun.weaponType == Weapon.WpnType.M4 && scene.Gun.isIdle()); i++) Host.Step();
-			Assert.Equal(Weapon.WpnType.M4, scene.Gun.weaponType);
-			Assert.True(scene.Gun.isIdle());
+			scene.Switch(Weapon.WpnType.M4);
 			Assert.True(scene.aim.gameObject.activeSelf);
 			LevelScene.NoExceptions();
 		}
@@ -262,9 +247,7 @@ public class LevelControlsTests : EngineTest
 			GameObject zombie = scene.Zombie(new Vector3(0, 0, 16));
 			zombie.GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
 			LevelScene.Tap(scene.launcher);
-			GrenadeBullet grenade = null;
-			for (int i = 0; i < 100 && !grenade; i++) { Host.Step(); grenade = Object.FindObjectOfType<GrenadeBullet>(); }
-			Assert.NotNull(grenade);
+			LevelScene.StepUntil(() => Object.FindObjectOfType<GrenadeBullet>(), frames: 100);
 			Host.Step(60);
 			Assert.Null(Object.FindObjectOfType<GrenadeBullet>());
 			Assert.True(zombie.GetComponent<ZombieController>().isDead());
@@ -331,13 +314,12 @@ public class LevelControlsTests : EngineTest
 			MenuScene.Tap(zombie.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine));
 			Assert.True(Time.timeScale < 1);
 			GameObject hand = scene.Gun.doubleWeapon.rightHand.gameObject;
-			for (int i = 0; i < 1000 && !hand.GetComponent<Animator>().GetBool("Shot"); i++) Host.Step();
+			LevelScene.StepUntil(() => hand.GetComponent<Animator>().GetBool("Shot"), frames: 1000);
 			Host.AnimationEvent(hand, "StartShot");
 			Host.Step();
 			Host.AnimationEvent(hand, "EndShot");
-			for (int i = 0; i < 1000 && scene.Gun.IsDoubleMode(); i++) Host.Step();
+			LevelScene.StepUntil(() => !scene.Gun.IsDoubleMode(), frames: 1000);
 			Assert.True(zombie.GetComponent<ZombieController>().health < 100);
-			Assert.False(scene.Gun.IsDoubleMode());
 			Assert.True(scene.move.gameObject.activeSelf);
 			LevelScene.NoExceptions();
 		}

@@ -73,10 +73,8 @@ public class LevelEndTests : EngineTest
 			scene.fps.OnDamage(200);
 			Host.Step(30);
 			Assert.True(scene.gui.deadWindow.activeSelf);
-			Host.SetInput(keys: new[] { KeyCode.Escape });
-			Host.Step();
-			Host.SetInput();
-			Host.Step(20);
+			MenuScene.Press(KeyCode.Escape);
+			Host.Step(19);
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.Equal(0, GameManager.instance.menuScene);
 			LevelScene.NoExceptions();

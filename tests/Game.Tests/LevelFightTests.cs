@@ -6,7 +6,8 @@ using Xunit;
 // death fails the level.
 public class LevelFightTests : EngineTest
 {
-	// J36: damage dealt charges the level's bullet time; kept over the limit, it slows the game.
+	// J36: damage dealt charges the level's bullet time; kept over the limit, it slows the game (and its
+	// physics step) down to half speed through GameManager's TimeManager, then brings it back.
 	[Fact]
 	public void DamageDealtStartsBulletTime()
 	{
@@ -21,9 +22,16 @@ public class LevelFightTests : EngineTest
 				zombie.Damage(spine, 100, 1, false);
 				Host.Step();
 			}
-			Host.Step(10);
-			Assert.True(Time.timeScale < 1);
 			Assert.Equal(1, scene.gui.stateScreen.color.g);
+			float lowest = 1;
+			for (int frame = 0; frame < 300; frame++)
+			{
+				Host.Step();
+				lowest = Mathf.Min(lowest, Time.timeScale);
+				if (frame == 30) Assert.Equal(0.02f * Time.timeScale, Time.fixedDeltaTime, 5);
+			}
+			Assert.Equal(0.5f, lowest, 3);
+			Assert.Equal(1f, Time.timeScale);
 			LevelScene.NoExceptions();
 		}
 	}
@@ -39,7 +47,7 @@ public class LevelFightTests : EngineTest
 		{
 			GameObject zombie = scene.Zombie(new Vector3(0, 0, 8));
 			Animator anim = zombie.GetComponent<Animator>();
-			for (int i = 0; i < 300 && !anim.GetBool("Attack"); i++) Host.Step();
+			LevelScene.StepUntil(() => anim.GetBool("Attack"), frames: 300);
 			Assert.True(Vector3.Distance(zombie.transform.position, scene.player.transform.position) < 2.9f);
 			Host.Step(15);
 			Host.AnimationEvent(zombie, "ZombieAttack", 0);

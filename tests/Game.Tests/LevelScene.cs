@@ -503,6 +503,26 @@ public partial class LevelScene : IDisposable
 		Host.Step();
 	}
 
+	/// <summary>A shot: the fire button tapped, the shot clip's events, and those of the reload or bolt
+	/// clip that follows.</summary>
+	public void Fire()
+	{
+		Tap(shot);
+		Host.AnimationEvent(GunModel, "StartShot", 0);
+		Host.Step(2);
+		Host.AnimationEvent(GunModel, "EndShot");
+		if (Gun.isReloading()) Host.AnimationEvent(GunModel, "EndReload");
+		if (Gun.isBolting()) Host.AnimationEvent(GunModel, "EndBolt");
+		Host.Step();
+	}
+
+	/// <summary>The weapon wheel's next button, then frames until the gun `to` is up and idle.</summary>
+	public void Switch(Weapon.WpnType to)
+	{
+		Tap(gui.changeWeapon.nextButton);
+		StepUntil(() => Gun.weaponType == to && Gun.isIdle(), frames: 200);
+	}
+
 	/// <summary>A mouse click (the tap the engine reports as one) on a HUD object, through the GUI camera.</summary>
 	public void Click(GameObject hudObject)
 	{

@@ -61,14 +61,14 @@ public static class MenuScene
 		button.target = target;
 		button.message = message;
 		button.audioSource = parent.transform.root.GetComponent<AudioSource>();
-		button.touchSound = Clip();
+		button.touchSound = LevelScene.Sound();
 		return button;
 	}
 
 	public static T Button<T>(GameObject parent, string name, float x, float y) where T : Button
 	{
 		T button = Put(parent, name, x, y).AddComponent<T>();
-		button.touchSound = Clip();
+		button.touchSound = LevelScene.Sound();
 		return button;
 	}
 
@@ -93,11 +93,6 @@ public static class MenuScene
 		SpriteRenderer sprite = Scenes.Child(parent, name).AddComponent<SpriteRenderer>();
 		sprite.enabled = enabled;
 		return sprite;
-	}
-
-	static AudioClip Clip()
-	{
-		return new AudioClip { length = 0.5f };
 	}
 
 	static AudioSource Sounds(GameObject screen)
@@ -162,7 +157,7 @@ public static class MenuScene
 		inventory.weapons = Weapons();
 		inventory.addons = Scenes.Sprites(8);
 		inventory.audioSource = Sounds(screen);
-		inventory.cycleWeapons = inventory.equipAddon = inventory.unequipAddon = inventory.wrongSound = Clip();
+		inventory.cycleWeapons = inventory.equipAddon = inventory.unequipAddon = inventory.wrongSound = LevelScene.Sound();
 		inventory.money = Text(screen, "Cash");
 		inventory.slots = new WeaponShow[3];
 		for (int slot = 0; slot < 3; slot++)
@@ -194,7 +189,7 @@ public static class MenuScene
 		particles.AddComponent<ParticleSystem>();
 		life.wanderer = particles.AddComponent<WanderRotate>();
 		life.audioSource = Sounds(screen);
-		life.selected = life.unselected = life.negative = Clip();
+		life.selected = life.unselected = life.negative = LevelScene.Sound();
 
 		inventory.warningPopUp = Scenes.Child(screen, "Warning");
 		Sprite(inventory.warningPopUp, "Sign").color = new Color(1, 1, 1, 0);
@@ -218,7 +213,7 @@ public static class MenuScene
 		campaign.lvlScreen = preview;
 		campaign.levelText = Text(screen, "Name");
 		campaign.audioSouce = Sounds(screen);
-		campaign.changeLvlSound = Clip();
+		campaign.changeLvlSound = LevelScene.Sound();
 		foreach (CampaignCycleMap.CycleMapEnum type in new[] { CampaignCycleMap.CycleMapEnum.Back, CampaignCycleMap.CycleMapEnum.Next })
 		{
 			GameObject arrow = Put(screen, type.ToString(), type == CampaignCycleMap.CycleMapEnum.Back ? -6 : 6, 0);
@@ -246,8 +241,8 @@ public static class MenuScene
 		shop.cashText = Text(screen, "Cash");
 		shop.weaponRack = Scenes.Child(screen, "Rack").transform;
 		shop.audioSource = Sounds(screen);
-		shop.buySound = shop.cycleSound = shop.unbuySound = shop.selectSound = Clip();
-		shop.equipSound = shop.unequipSound = shop.cancelBuy = Clip();
+		shop.buySound = shop.cycleSound = shop.unbuySound = shop.selectSound = LevelScene.Sound();
+		shop.equipSound = shop.unequipSound = shop.cancelBuy = LevelScene.Sound();
 
 		shop.addonRacks = new AddonShopButton[4];
 		shop.ammoRacks = new AmmoShopButton[4];
@@ -310,7 +305,7 @@ public static class MenuScene
 		money.lockDaily = Scenes.Child(screen, "LockDaily");
 		money.lockGift = Scenes.Child(screen, "LockGift");
 		money.audioSource = Sounds(screen);
-		money.addMoneySound = Clip();
+		money.addMoneySound = LevelScene.Sound();
 		money.wifiMessage = Wifi(screen);
 		money.bannerText = Text(Generic(screen, "Banner", screen, -5, 2).gameObject, "Label");
 		money.popUpText = Text(Generic(screen, "PopUp", screen, -3, 2).gameObject, "Label");
@@ -357,7 +352,7 @@ public static class MenuScene
 		play.AddComponent<SpriteRenderer>();
 		Scenes.Child(play, "Label").AddComponent<MeshRenderer>();
 		PopUpWave popUp = play.AddComponent<PopUpWave>();
-		popUp.audioClip = Clip();
+		popUp.audioClip = LevelScene.Sound();
 		popUp.objects = new[] { last.gameObject, next.gameObject };
 		popUp.colliders = new BoxCollider2D[0];
 		popUp.popUp = Scenes.Child(screen, "PopUp", false);

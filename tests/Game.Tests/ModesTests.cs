@@ -50,9 +50,7 @@ public class ModesTests : EngineTest
 			LevelScene.StepUntil(() => Object.FindObjectOfType<HitRagdoll>());
 			Host.Step();
 			float score = scene.level.GetCurrentScore();
-			LevelScene.Tap(scene.shot);
-			Host.AnimationEvent(scene.GunModel, "StartShot", 0);
-			Host.Step(2);
+			scene.Fire();
 			Assert.True(scene.level.GetCurrentScore() > score);
 			HitRagdoll last = Object.FindObjectOfType<HitRagdoll>();
 			int launches = 0;
@@ -67,19 +65,6 @@ public class ModesTests : EngineTest
 			Assert.Equal(0.005f, Time.timeScale);
 			LevelScene.NoExceptions();
 		}
-	}
-
-	/// <summary>A shot as the fire button and the events of the shot clip, and of the reload or bolt
-	/// clip that follows, make it.</summary>
-	static void Fire(LevelScene scene)
-	{
-		LevelScene.Tap(scene.shot);
-		Host.AnimationEvent(scene.GunModel, "StartShot", 0);
-		Host.Step(2);
-		Host.AnimationEvent(scene.GunModel, "EndShot");
-		if (scene.Gun.isReloading()) Host.AnimationEvent(scene.GunModel, "EndReload");
-		if (scene.Gun.isBolting()) Host.AnimationEvent(scene.GunModel, "EndBolt");
-		Host.Step();
 	}
 
 	/// <summary>A swipe up on the melee pad, the attack clip's end event, the finger lifted.</summary>
@@ -107,12 +92,6 @@ public class ModesTests : EngineTest
 		return scene;
 	}
 
-	static void Switch(LevelScene scene, Weapon.WpnType to)
-	{
-		LevelScene.Tap(scene.gui.changeWeapon.nextButton);
-		LevelScene.StepUntil(() => scene.Gun.weaponType == to && scene.Gun.isIdle());
-	}
-
 	// J53: katana blows (1 to 15 each) bring the boss's life of 5 below zero, an RPG hit then stuns
 	// it and lets FishmanManager's zombies out, and blows (2 to 5) while it suffers kill it.
 	[Fact]
@@ -123,10 +102,10 @@ public class ModesTests : EngineTest
 		{
 			Assert.Equal(Weapon.WpnType.Katana, scene.Gun.weaponType);
 			for (int i = 0; i < 6; i++) Swipe(scene);
-			Switch(scene, Weapon.WpnType.RPG);
-			Fire(scene);
+			scene.Switch(Weapon.WpnType.RPG);
+			scene.Fire();
 			Assert.Equal(4, scene.level.GetZombieCount());
-			Switch(scene, Weapon.WpnType.Katana);
+			scene.Switch(Weapon.WpnType.Katana);
 			for (int i = 0; i < 3; i++) Swipe(scene);
 			LevelScene.StepUntil(() => boss == null);
 			LevelScene.NoExceptions();
@@ -140,8 +119,8 @@ public class ModesTests : EngineTest
 		Fishman boss;
 		using (LevelScene scene = BossFight(out boss))
 		{
-			Switch(scene, Weapon.WpnType.RPG);
-			Fire(scene);
+			scene.Switch(Weapon.WpnType.RPG);
+			scene.Fire();
 			Assert.True(boss.GetComponent<Animator>().GetBool("Block"));
 			Assert.Equal(0, scene.level.GetZombieCount());
 			LevelScene.NoExceptions();

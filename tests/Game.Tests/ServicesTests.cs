@@ -1,25 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// J1, J16, J19 and the achievements: the game's glue to Google Play and Unity Ads, from GameManager's
+// J16, J19 and the achievements: the game's glue to Google Play and Unity Ads, from GameManager's
 // start on the device's one account (a new save with $400). The money packs: MoneyMenuTests; a video
 // for a minigame: ModesMenuTests; the cloud save: CloudSaveTests.
 public class ServicesTests : EngineTest
 {
-	[Fact]
-	public void SignedInStartReportsFourServicesSoTheLoadingScreenLeavesEarly()
-	{
-		Host.RegisterScene(1, "Menu", null);
-		Start();
-		Host.Build(() => new GameObject("Loading").AddComponent<LoadingScreen>().loadingIcon = new GameObject("Icon").transform);
-		Host.Step(5);
-
-		Assert.Equal(4, GameManager.instance.loadedServices);
-		Assert.Equal(1, Application.loadedLevel);
-		// Offline, the wait ends at once (10), and the store loaded after that doesn't count past it.
-		Assert.Equal(10, Restart().loadedServices);
-	}
-
 	[Fact]
 	public void GiftPaysOnceADayAndOnlyWhenTheRequestGoesOut()
 	{
