@@ -10,7 +10,7 @@ using Xunit;
 /// file and the Google Play saved games in a temporary folder of the test's own.</summary>
 public abstract class EngineTest : IDisposable
 {
-	protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+	readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 
 	protected EngineTest()
 	{

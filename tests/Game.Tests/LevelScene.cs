@@ -43,21 +43,15 @@ public partial class LevelScene : IDisposable
 	/// is an empty menu.</summary>
 	public static LevelScene Load(int number, params Weapon.WpnType[] loadout)
 	{
-		SaveGame save = Equip(loadout);
+		SaveGame save = GameManager.instance.GetActualSave();
 		while (save.GetBestLevel() < number) save.NextLevel();
 		save.SetSelectedLevel(number);
-		LevelScene scene = new LevelScene();
-		scene.Prefabs();
-		Host.RegisterScene(1, "Menu", null);
-		Host.RegisterScene(number + GameManager.LVLADD, "Level", scene.Build);
-		GameManager.instance.LoadSelectedLevel();
-		Host.Step(3);
-		return scene;
+		return Mode(number + GameManager.LVLADD, null, loadout);
 	}
 
-	/// <summary>The save with $100000 more and the loadout in slots A, B and M, each owned and with 90
+	/// <summary>Gives the save $100000 more and the loadout in slots A, B and M, each owned and with 90
 	/// rounds of every ammo kind.</summary>
-	static SaveGame Equip(Weapon.WpnType[] loadout)
+	static void Equip(Weapon.WpnType[] loadout)
 	{
 		SaveGame save = GameManager.instance.GetActualSave();
 		save.Buy(100000);
@@ -67,7 +61,6 @@ public partial class LevelScene : IDisposable
 			foreach (int kind in save.GetSelectedAmmo(loadout[i])) save.AddAmmo(loadout[i], (Ammo.AmmoType)kind, 90);
 			if (i == 0) save.SetSlotA(loadout[i]); else if (i == 1) save.SetSlotB(loadout[i]); else save.SetSlotM(loadout[i]);
 		}
-		return save;
 	}
 
 	/// <summary>Buys an add-on and fits it or not: the loadout's gun variant follows what is fitted.</summary>

@@ -43,9 +43,8 @@ public class ModesTests : EngineTest
 	[Fact]
 	public void LauncherHitsScoreAndGiveLivesAndTheRunEndsAtNoLives()
 	{
-		ZombieLauncher launcher = null;
 		Start();
-		using (LevelScene scene = LevelScene.Mode(16, s => launcher = s.AddLauncher(), Weapon.WpnType.Revolver))
+		using (LevelScene scene = LevelScene.Mode(16, s => s.AddLauncher(), Weapon.WpnType.Revolver))
 		{
 			LevelScene.StepUntil(() => Object.FindObjectOfType<HitRagdoll>());
 			Host.Step();
