@@ -79,8 +79,8 @@ namespace UnityEngine
 	public struct Keyframe
 	{
 		public Keyframe(float time, float value) { this.time = time; this.value = value; }
-		public float time { get; set; }
-		public float value { get; set; }
+		public float time { get; }
+		public float value { get; }
 	}
 
 	/// <summary>Evaluate interpolates its keys in straight lines and holds the end values outside them.</summary>

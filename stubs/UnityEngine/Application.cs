@@ -6,7 +6,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 
@@ -59,8 +58,8 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		internal static int level;
-		public static void SetQualityLevel(int index) { level = index; }
+		// Nothing is drawn, so no quality applies.
+		public static void SetQualityLevel(int index) { }
 	}
 
 	public static class Resources

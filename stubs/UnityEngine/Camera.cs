@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView { get; set; } = 60;
 		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5;
+		public float orthographicSize { get; } = 5;
 		public int cullingMask { get; set; } = -1;
 		public float pixelWidth { get { return Screen.width; } }
 		public float pixelHeight { get { return Screen.height; } }

@@ -54,8 +54,8 @@ namespace UnityEngine
 	public class CharacterController : Collider
 	{
 		public float height { get; set; } = 2;
-		public float radius { get; set; } = 0.5f;
-		public float stepOffset { get; set; } = 0.3f;
+		public float radius { get; } = 0.5f;
+		public float stepOffset { get; } = 0.3f;
 		public Vector3 velocity { get; private set; }
 		public bool isGrounded { get; private set; }
 
@@ -156,11 +156,7 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints { get; set; }
 		internal float mass = 1;
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
+		public Vector3 position { get { return transform.position; } }
 
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 

@@ -147,11 +147,8 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>The screen pixel of a world point through Camera.main.</summary>
-		public static Vector3 ScreenPoint(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
-
 		/// <summary>The screen pixel of an object's position through Camera.main.</summary>
-		public static Vector3 ScreenPoint(GameObject go) { return ScreenPoint(go.transform.position); }
+		public static Vector3 ScreenPoint(GameObject go) { return Camera.main.WorldToScreenPoint(go.transform.position); }
 
 		/// <summary>Tears everything down, as leaving play mode does: objects (OnDisable and OnDestroy sent),
 		/// scenes, coroutines, time, input, the quit flag and the records; settings back to their defaults;

@@ -7,9 +7,9 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+		A = 97,
+		K = 107
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -86,20 +86,16 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-		public static int touchCount { get { return current.Length; } }
 
 		public static bool GetMouseButton(int b) { return b == 0 && button; }
 		public static bool GetMouseButtonDown(int b) { return b == 0 && button && !lastButton; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && !button && lastButton; }
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Key(name)); }
 
-		static KeyCode Key(string name)
+		public static bool GetKeyDown(string name)
 		{
-			return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
+			return Enum.TryParse(name, true, out KeyCode k) && keys.Contains(k) && !lastKeys.Contains(k);
 		}
 	}
 }

@@ -59,13 +59,12 @@ namespace UnityEngine
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		internal static Quaternion LookRotation(Vector3 forward, Vector3 up)
+		/// <summary>Looks along forward with the world's up.</summary>
+		public static Quaternion LookRotation(Vector3 forward)
 		{
 			if (forward.sqrMagnitude < 1e-12f) return identity;
 			Vector3 f = forward.normalized;
-			Vector3 r = Vector3.Cross(up, f);
+			Vector3 r = Vector3.Cross(Vector3.up, f);
 			if (r.sqrMagnitude < 1e-12f) return FromToRotation(Vector3.forward, f);
 			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);

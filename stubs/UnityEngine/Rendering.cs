@@ -63,10 +63,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Its bounds are set by whoever makes it (default 1 x 1 around the pivot).</summary>
+	/// <summary>1 x 1 around the pivot.</summary>
 	public class Sprite : Object
 	{
-		public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+		public Bounds bounds { get; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
 	}
 
 	public class Texture : Object { }
@@ -138,13 +138,9 @@ namespace UnityEngine
 		Mesh own;
 
 		/// <summary>This filter's own mesh (made on first use).</summary>
-		public Mesh mesh
-		{
-			get { return own ?? (own = new Mesh()); }
-			set { own = value; }
-		}
+		public Mesh mesh { get { return own ?? (own = new Mesh()); } }
 
-		public Mesh sharedMesh { get; set; }
+		public Mesh sharedMesh { get; }
 	}
 
 	public class ParticleSystem : Component

@@ -42,37 +42,22 @@ namespace UnityEngine
 		public float y { get; set; }
 		public float width { get; set; }
 		public float height { get; set; }
-		public Vector2 size
-		{
-			get { return new Vector2(width, height); }
-			set { width = value.x; height = value.y; }
-		}
+		public Vector2 size { get { return new Vector2(width, height); } }
 
-		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
+		public bool Contains(Vector3 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
 	}
 
 	public struct Bounds
 	{
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 center { get; set; }
-		public Vector3 extents { get; set; }
-		public Vector3 size
-		{
-			get { return extents * 2; }
-			set { extents = value * 0.5f; }
-		}
+		public Vector3 center { get; }
+		public Vector3 extents { get; }
+		public Vector3 size { get { return extents * 2; } }
 		internal Vector3 min { get { return center - extents; } }
 		internal Vector3 max { get { return center + extents; } }
 
 		internal static Bounds FromMinMax(Vector3 min, Vector3 max) { return new Bounds((min + max) * 0.5f, max - min); }
-
-		internal bool Intersects(Bounds o)
-		{
-			Vector3 a = min, b = max, c = o.min, d = o.max;
-			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-		}
 	}
 
 	public struct LayerMask
