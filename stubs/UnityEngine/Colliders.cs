@@ -154,22 +154,17 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 		public bool freezeRotation { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		internal float mass = 1;
 
 		public Vector3 position { get { return transform.position; } }
 
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 
+		// Every body has a mass of 1: a force is an acceleration, an impulse a change of velocity.
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
 			if (isKinematic) return;
-			switch (mode)
-			{
-				case ForceMode.Force: force += f / mass; break;
-				case ForceMode.Acceleration: force += f; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				default: velocity += f; break;
-			}
+			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force += f;
+			else velocity += f;
 		}
 
 		public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) { AddForce(f, mode); }

@@ -41,22 +41,6 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static List<Object> FindLive(Type type)
-		{
-			var found = new List<Object>();
-			if (typeof(GameObject).IsAssignableFrom(type))
-			{
-				foreach (GameObject go in LiveObjects())
-					if (go.activeInHierarchy) found.Add(go);
-			}
-			else
-			{
-				foreach (Component c in Live<Component>())
-					if (type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return found;
-		}
-
 		// ---- messages ----
 
 		static MethodInfo FindMessage(Type type, string name, int argc)

@@ -60,26 +60,21 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
+		// The game looks for components only.
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (Object o in Host.FindLive(typeof(T))) return (T)o;
-			return null;
+			List<T> found = Host.Live<T>();
+			return found.Count > 0 ? found[0] : null;
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<Object> found = Host.FindLive(typeof(T));
-			T[] result = new T[found.Count];
-			for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
-			return result;
-		}
+		public static T[] FindObjectsOfType<T>() where T : Object { return Host.Live<T>().ToArray(); }
 
 		/// <summary>The array is of the type asked for, so callers may cast it to that type's array.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			List<Object> found = Host.FindLive(type);
-			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
-			found.CopyTo(result);
+			Component[] found = Host.Live<Component>().FindAll(type.IsInstanceOfType).ToArray();
+			Object[] result = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, result, found.Length);
 			return result;
 		}
 	}

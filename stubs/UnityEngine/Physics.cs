@@ -32,11 +32,10 @@ namespace UnityEngine
 		static readonly Dictionary<(int, int), (Collider, Collider)> triggers = new Dictionary<(int, int), (Collider, Collider)>();
 		static readonly HashSet<(int, int)> touching = new HashSet<(int, int)>();
 
-		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+		public static Vector3 gravity { get { return new Vector3(0, -9.81f, 0); } }
 
 		internal static void Reset()
 		{
-			gravity = new Vector3(0, -9.81f, 0);
 			triggers.Clear();
 			touching.Clear();
 		}

@@ -1,7 +1,5 @@
 // Plain stand-in for the Unity engine: renderers, sprites, materials, textures, meshes, particles.
-// They keep their values and draw nothing.
-using System.Collections.Generic;
-
+// They keep the values the game reads back and draw nothing.
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -73,16 +71,10 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		readonly int width, height;
 		Color[] pixels;
 		byte[] image;
 
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			pixels = new Color[width * height];
-		}
+		public Texture2D(int width, int height) { pixels = new Color[width * height]; }
 
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); image = null; }
 
@@ -113,18 +105,14 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-
 		public Texture mainTexture { get; set; }
 
-		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
+		public void SetColor(string propertyName, Color color) { }
 	}
 
 	public class Mesh : Object
 	{
-		CombineInstance[] combined;
-
-		public void CombineMeshes(CombineInstance[] combine) { combined = (CombineInstance[])combine.Clone(); }
+		public void CombineMeshes(CombineInstance[] combine) { }
 	}
 
 	public struct CombineInstance
@@ -145,13 +133,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		internal bool isPlaying;
-
-		public void Play() { isPlaying = true; }
-		public void Play(bool withChildren)
-		{
-			foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) p.isPlaying = true;
-		}
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Play(bool withChildren) { }
+		public void Stop() { }
 	}
 }
