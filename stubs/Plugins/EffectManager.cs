@@ -6,18 +6,12 @@ public class EffectManager : MonoBehaviour
 {
 	public float m_animation_speed_factor = 1f;
 
-	string text = string.Empty;
-
-	public string Text
-	{
-		get { return text; }
-		set { text = value; }
-	}
+	public string Text { get; set; } = string.Empty;
 
 	// The flag only tells the real label how to rebuild its mesh.
 	public void SetText(string text, bool flag)
 	{
-		this.text = text;
+		Text = text;
 	}
 
 	public void PlayAnimation(float delay = 0f)

@@ -1,5 +1,6 @@
-// Part of the plugin stand-ins: runs the callbacks that a real plugin raises some time after the call,
-// on the engine stand-in's next frame update, once the caller has finished what it was doing.
+// Plain stand-in for the plugins' native side calling back later: it runs the callbacks that a real
+// plugin raises some time after the call, on the engine's next frame update, once the caller has
+// finished what it was doing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -55,20 +55,11 @@ namespace UnityEngine
 			return transform.position + transform.rotation * l;
 		}
 
+		// From the pixel on the near plane (the camera itself in perspective) along the view.
 		void ScreenRay(Vector3 s, out Vector3 origin, out Vector3 dir)
 		{
-			float x = 2 * s.x / pixelWidth - 1, y = 2 * s.y / pixelHeight - 1;
-			Quaternion r = transform.rotation;
-			if (orthographic)
-			{
-				origin = transform.position + r * new Vector3(x * orthographicSize * Aspect, y * orthographicSize, 0);
-				dir = r * Vector3.forward;
-			}
-			else
-			{
-				origin = transform.position;
-				dir = (r * new Vector3(x * TanHalf * Aspect, y * TanHalf, 1)).normalized;
-			}
+			origin = ScreenToWorldPoint(new Vector3(s.x, s.y, 0));
+			dir = orthographic ? transform.forward : (ScreenToWorldPoint(new Vector3(s.x, s.y, 1)) - origin).normalized;
 		}
 
 		/// <summary>The object whose collider (3D, or BoxCollider2D) is nearest along the ray through a

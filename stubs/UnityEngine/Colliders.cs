@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		bool enabledFlag = true;
-
-		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
+		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return WorldBox(); } }
 
@@ -16,7 +14,7 @@ namespace UnityEngine
 
 		internal virtual Bounds WorldBox() { return Physics.Box(transform, LocalBox); }
 
-		internal bool Live { get { return enabledFlag && !destroyed && go.activeInHierarchy && !Host.IsPrefab(go); } }
+		internal bool Live { get { return enabled && !destroyed && go.activeInHierarchy && !Host.IsPrefab(go); } }
 
 		internal Rigidbody attachedRigidbody
 		{

@@ -9,20 +9,18 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal Transform parentRef;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform>();
-		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
-		Vector3 localScl = Vector3.one;
 
 		internal Transform() { }
 
-		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalize(value); } }
-		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
+		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Vector3 position
 		{
-			get { return parentRef == null ? localPos : parentRef.TransformPoint(localPos); }
-			set { localPos = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
+			get { return parentRef == null ? localPosition : parentRef.TransformPoint(localPosition); }
+			set { localPosition = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation
@@ -33,7 +31,7 @@ namespace UnityEngine
 
 		internal Vector3 lossyScale
 		{
-			get { return parentRef == null ? localScl : Vector3.Scale(parentRef.lossyScale, localScl); }
+			get { return parentRef == null ? localScale : Vector3.Scale(parentRef.lossyScale, localScale); }
 		}
 
 		public Vector3 forward
@@ -49,22 +47,22 @@ namespace UnityEngine
 		{
 			get
 			{
-				Matrix4x4 local = Matrix4x4.TRS(localPos, localRot, localScl);
+				Matrix4x4 local = Matrix4x4.TRS(localPosition, localRot, localScale);
 				return parentRef == null ? local : Matrix4x4.Multiply(parentRef.localToWorldMatrix, local);
 			}
 		}
 
 		internal Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 q = localPos + localRot * Vector3.Scale(localScl, p);
+			Vector3 q = localPosition + localRot * Vector3.Scale(localScale, p);
 			return parentRef == null ? q : parentRef.TransformPoint(q);
 		}
 
 		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = parentRef == null ? p : parentRef.InverseTransformPoint(p);
-			q = Quaternion.Inverse(localRot) * (q - localPos);
-			return new Vector3(Div(q.x, localScl.x), Div(q.y, localScl.y), Div(q.z, localScl.z));
+			q = Quaternion.Inverse(localRot) * (q - localPosition);
+			return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
 		}
 
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
@@ -90,7 +88,7 @@ namespace UnityEngine
 				position = pos;
 				rotation = rot;
 				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
-				localScl = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
+				localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
 			}
 			Host.SyncTree(this);
 		}
