@@ -36,7 +36,7 @@ namespace UnityEngine
 		internal static List<T> Live<T>()
 		{
 			var list = new List<T>();
-			foreach (Component c in components.ToArray())
+			foreach (Component c in components)
 				if (c is T t && !c.destroyed && c.go.activeInHierarchy && !IsPrefab(c.go)) list.Add(t);
 			return list;
 		}

@@ -152,23 +152,25 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>Pushes a body's colliders out of the solid colliders that have no rigidbody, along the
-		/// shallowest axis, and stops its velocity into them; not out of those under its own root.</summary>
-		static void PushOut(Rigidbody body, List<Collider> statics)
+		/// <summary>Pushes a body's colliders out of the solid colliders that have no rigidbody (their roots
+		/// and boxes), along the shallowest axis, and stops its velocity into them; not out of those under
+		/// its own root.</summary>
+		static void PushOut(Rigidbody body, List<(Transform root, Bounds box)> statics)
 		{
+			Transform root = body.transform.root;
 			foreach (Collider own in body.GetComponentsInChildren<Collider>())
 			{
 				if (own.isTrigger || !own.enabled || own.attachedRigidbody != body) continue;
-				foreach (Collider s in statics)
+				Bounds a = own.WorldBox();
+				foreach ((Transform sroot, Bounds b) in statics)
 				{
-					if (s.transform.root == body.transform.root) continue;
-					Bounds a = own.WorldBox(), b = s.WorldBox();
-					if (!Overlap(a, b)) continue;
+					if (sroot == root || !Overlap(a, b)) continue;
 					Vector3 push = Separation(a, b);
 					body.transform.position += push;
 					Vector3 v = body.velocity;
 					for (int i = 0; i < 3; i++) if (push[i] != 0 && v[i] * push[i] < 0) v[i] = 0;
 					body.velocity = v;
+					a = own.WorldBox();
 				}
 			}
 		}
@@ -196,11 +198,11 @@ namespace UnityEngine
 		{
 			var cols = Host.Live<Collider>().FindAll(c => c.enabled);
 			var bodies = new Rigidbody[cols.Count];
-			var statics = new List<Collider>();
+			var statics = new List<(Transform, Bounds)>();
 			for (int i = 0; i < cols.Count; i++)
 			{
 				bodies[i] = cols[i].attachedRigidbody;
-				if (bodies[i] == null && !cols[i].isTrigger) statics.Add(cols[i]);
+				if (bodies[i] == null && !cols[i].isTrigger) statics.Add((cols[i].transform.root, cols[i].WorldBox()));
 			}
 			foreach (Rigidbody rb in Host.Live<Rigidbody>())
 				if (rb.Integrate(dt)) PushOut(rb, statics);
@@ -241,12 +243,12 @@ namespace UnityEngine
 					{
 						if (!((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
 						if (a.transform.root == b.transform.root) continue;
-						Bounds ba = boxes[i], bb = boxes[j];
-						if (!Overlap(Grow(ba), Grow(bb))) continue;
+						Bounds ga = Grow(boxes[i]), gb = Grow(boxes[j]);
+						if (!Overlap(ga, gb)) continue;
 						nowTouching.Add(key);
 						if (touching.Contains(key)) continue;
-						SendPair(a, b, "OnCollisionEnter", Hit(Grow(ba), Grow(bb), b));
-						SendPair(b, a, "OnCollisionEnter", Hit(Grow(bb), Grow(ba), a));
+						SendPair(a, b, "OnCollisionEnter", Hit(ga, gb, b));
+						SendPair(b, a, "OnCollisionEnter", Hit(gb, ga, a));
 					}
 				}
 			foreach (KeyValuePair<(int, int), (Collider, Collider)> old in triggers)

@@ -11,6 +11,7 @@ namespace UnityEngine
 	{
 		// key -> [type, value]; type is "int", "float" or "string".
 		static Dictionary<string, string[]> values;
+		static readonly JsonSerializerOptions indented = new JsonSerializerOptions { WriteIndented = true };
 
 		internal static void Reload() { values = null; }
 
@@ -32,7 +33,7 @@ namespace UnityEngine
 		static void Set(string key, string type, string value)
 		{
 			Values[key] = new[] { type, value };
-			File.WriteAllText(Host.PlayerPrefsPath, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true }));
+			File.WriteAllText(Host.PlayerPrefsPath, JsonSerializer.Serialize(values, indented));
 		}
 
 		static string Get(string key, string type)
