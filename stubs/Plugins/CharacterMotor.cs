@@ -17,8 +17,8 @@ public class CharacterMotor : MonoBehaviour
 	public float boostMults = 1f;
 
 	// Top change of the walking velocity per second, and the upward speed of a jump.
-	float acceleration = 30f;
-	float jumpSpeed = 5f;
+	const float acceleration = 30f;
+	const float jumpSpeed = 5f;
 
 	Vector3 velocity;
 

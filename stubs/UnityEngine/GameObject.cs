@@ -81,7 +81,7 @@ namespace UnityEngine
 			if (!t.go.activeInHierarchy) return false;
 			foreach (Component c in t.go.components)
 				if (c is T x && !c.destroyed) { into.Add(x); if (first) return true; }
-			foreach (Transform child in t.children.ToArray())
+			foreach (Transform child in t.children)
 				if (Collect(child, into, first) && first) return true;
 			return false;
 		}

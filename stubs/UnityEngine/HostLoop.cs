@@ -219,7 +219,7 @@ namespace UnityEngine
 			{
 				GameObject copy = CloneObjects(source, null, map);
 				copy.name = source.name + "(Clone)";
-				foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
+				foreach (KeyValuePair<object, object> pair in map)
 					if (pair.Key is Component && !(pair.Key is Transform))
 						CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map, 0);
 				return copy;
