@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		bool enabledFlag = true;
-
-		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
+		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return WorldBox(); } }
 
@@ -16,7 +14,7 @@ namespace UnityEngine
 
 		internal virtual Bounds WorldBox() { return Physics.Box(transform, LocalBox); }
 
-		internal bool Live { get { return enabledFlag && !destroyed && go.activeInHierarchy && !Host.IsPrefab(go); } }
+		internal bool Live { get { return enabled && !destroyed && go.activeInHierarchy && !Host.IsPrefab(go); } }
 
 		internal Rigidbody attachedRigidbody
 		{
@@ -54,8 +52,8 @@ namespace UnityEngine
 	public class CharacterController : Collider
 	{
 		public float height { get; set; } = 2;
-		public float radius { get; set; } = 0.5f;
-		public float stepOffset { get; set; } = 0.3f;
+		public float radius { get; } = 0.5f;
+		public float stepOffset { get; } = 0.3f;
 		public Vector3 velocity { get; private set; }
 		public bool isGrounded { get; private set; }
 
@@ -154,26 +152,17 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 		public bool freezeRotation { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		internal float mass = 1;
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
+		public Vector3 position { get { return transform.position; } }
 
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 
+		// Every body has a mass of 1: a force is an acceleration, an impulse a change of velocity.
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
 			if (isKinematic) return;
-			switch (mode)
-			{
-				case ForceMode.Force: force += f / mass; break;
-				case ForceMode.Acceleration: force += f; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				default: velocity += f; break;
-			}
+			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force += f;
+			else velocity += f;
 		}
 
 		public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) { AddForce(f, mode); }

@@ -36,25 +36,9 @@ namespace UnityEngine
 		internal static List<T> Live<T>()
 		{
 			var list = new List<T>();
-			foreach (Component c in components.ToArray())
+			foreach (Component c in components)
 				if (c is T t && !c.destroyed && c.go.activeInHierarchy && !IsPrefab(c.go)) list.Add(t);
 			return list;
-		}
-
-		internal static List<Object> FindLive(Type type)
-		{
-			var found = new List<Object>();
-			if (typeof(GameObject).IsAssignableFrom(type))
-			{
-				foreach (GameObject go in LiveObjects())
-					if (go.activeInHierarchy) found.Add(go);
-			}
-			else
-			{
-				foreach (Component c in Live<Component>())
-					if (type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return found;
 		}
 
 		// ---- messages ----
@@ -235,7 +219,7 @@ namespace UnityEngine
 			{
 				GameObject copy = CloneObjects(source, null, map);
 				copy.name = source.name + "(Clone)";
-				foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
+				foreach (KeyValuePair<object, object> pair in map)
 					if (pair.Key is Component && !(pair.Key is Transform))
 						CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map, 0);
 				return copy;

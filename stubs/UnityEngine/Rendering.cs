@@ -1,7 +1,5 @@
 // Plain stand-in for the Unity engine: renderers, sprites, materials, textures, meshes, particles.
-// They keep their values and draw nothing.
-using System.Collections.Generic;
-
+// They keep the values the game reads back and draw nothing.
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -63,26 +61,20 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Its bounds are set by whoever makes it (default 1 x 1 around the pivot).</summary>
+	/// <summary>1 x 1 around the pivot.</summary>
 	public class Sprite : Object
 	{
-		public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+		public Bounds bounds { get; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
 	}
 
 	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		readonly int width, height;
 		Color[] pixels;
 		byte[] image;
 
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			pixels = new Color[width * height];
-		}
+		public Texture2D(int width, int height) { pixels = new Color[width * height]; }
 
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); image = null; }
 
@@ -113,18 +105,14 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-
 		public Texture mainTexture { get; set; }
 
-		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
+		public void SetColor(string propertyName, Color color) { }
 	}
 
 	public class Mesh : Object
 	{
-		CombineInstance[] combined;
-
-		public void CombineMeshes(CombineInstance[] combine) { combined = (CombineInstance[])combine.Clone(); }
+		public void CombineMeshes(CombineInstance[] combine) { }
 	}
 
 	public struct CombineInstance
@@ -138,24 +126,15 @@ namespace UnityEngine
 		Mesh own;
 
 		/// <summary>This filter's own mesh (made on first use).</summary>
-		public Mesh mesh
-		{
-			get { return own ?? (own = new Mesh()); }
-			set { own = value; }
-		}
+		public Mesh mesh { get { return own ?? (own = new Mesh()); } }
 
-		public Mesh sharedMesh { get; set; }
+		public Mesh sharedMesh { get; }
 	}
 
 	public class ParticleSystem : Component
 	{
-		internal bool isPlaying;
-
-		public void Play() { isPlaying = true; }
-		public void Play(bool withChildren)
-		{
-			foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) p.isPlaying = true;
-		}
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Play(bool withChildren) { }
+		public void Stop() { }
 	}
 }
