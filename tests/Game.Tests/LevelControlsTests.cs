@@ -49,6 +49,30 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
+	// J26's ladder: walked into a ladder's trigger, the player climbs it at the ladder speed while the
+	// move pad is pushed forward, and leaves it past the top.
+	[Fact]
+	public void TheMovePadClimbsALadderAndThePlayerLeavesItPastTheTop()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			LadderAction ladder = scene.Trigger<LadderAction>(new Vector3(0, 2, 3));
+			ladder.GetComponent<BoxCollider>().size = new Vector3(2, 4, 1);
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 2.5f));
+			Host.Step();
+			Assert.True(scene.fps.isOnLadder());
+			LevelScene.Drag(scene.move, new Vector2(0, Screen.height / 2f));
+			float y = scene.player.transform.position.y;
+			Host.Step(6);
+			Assert.Equal(y + 6 * Time.deltaTime * scene.fps.ladderSpeed, scene.player.transform.position.y, 1);
+			LevelScene.StepUntil(() => !scene.fps.isOnLadder(), frames: 60);
+			Assert.True(scene.player.transform.position.y > 4);
+			LevelScene.NoExceptions();
+		}
+	}
+
 	// J27: the look pad turns the view; the pitch stops at 75 degrees.
 	[Fact]
 	public void TheLookPadTurnsTheViewWithThePitchClamped()

@@ -90,34 +90,55 @@ public class LevelTriggerTests : EngineTest
 		return go;
 	}
 
-	// J41: a mission's start event shows it at the HUD's mission place; its end event shows the
-	// event's message and wipes it away; a start seen before is not taken again. (Nothing in the
-	// game's scripts registers events: the level's event scripts are not among them.)
+	// J41: event triggers walked into: a start event shows its missions stacked from the HUD's mission
+	// place; an end event shows its message, wipes its mission away and restacks the others; a trigger
+	// gated on that event fires only after it, and the event "LOSE" fails the level.
 	[Fact]
-	public void AMissionIsShownByItsStartEventAndEndedByItsEndEvent()
+	public void EventTriggersStartEndAndGateMissionsAndLOSEFailsTheLevel()
 	{
 		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
-			GameObject banner = new GameObject("Mission") { layer = LevelScene.UI };
-			banner.AddComponent<SpriteRenderer>();
-			LevelScene.Child(banner, "Text").AddComponent<EffectManager>();
-			MissionAnimation mission = banner.AddComponent<MissionAnimation>();
-			banner.SetActive(false);
-			scene.missions.missions = new[] { new MissionManager.Mission { name = "Escape", startEvent = "DOOR", endEvent = "OUT", mission = mission } };
-			scene.level.RegisterGameEvent("DOOR", "");
-			Assert.True(banner.activeSelf);
-			Assert.True(scene.missions.isActive("Escape"));
-			Assert.Equal(scene.gui.missionPos.position, banner.transform.position);
-			scene.level.RegisterGameEvent("OUT", "Out!");
+			MissionAnimation escape = Mission(), survive = Mission();
+			scene.missions.missions = new[] {
+				new MissionManager.Mission { name = "Escape", startEvent = "DOOR", endEvent = "OUT", mission = escape },
+				new MissionManager.Mission { name = "Survive", startEvent = "DOOR", endEvent = "SAFE", mission = survive } };
+			scene.Trigger<EventAction>(new Vector3(0, 1, 10)).gameEvent = "DOOR";
+			EventAction end = scene.Trigger<EventAction>(new Vector3(0, 1, 20));
+			end.gameEvent = "OUT";
+			end.message = "Out!";
+			EventAction lose = scene.Trigger<EventAction>(new Vector3(0, 1, 30));
+			lose.gameEvent = "LOSE";
+			lose.GetComponent<Trigger>().neededEvents.Add("OUT");
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 30));
+			Host.Step();
+			Assert.False(scene.gui.deadWindow.activeSelf);
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Vector3 place = scene.gui.missionPos.localPosition;
+			Assert.Equal(place + Vector3.down * MissionManager.spaceY, survive.transform.localPosition);
+			scene.Walk(new Vector3(0, 1, 20));
+			Host.Step();
 			Assert.Equal("Out!", scene.gui.messageText.Text);
 			Assert.False(scene.missions.isActive("Escape"));
-			Host.Step(30);
-			Assert.False(banner.activeSelf);
-			scene.level.RegisterGameEvent("DOOR", "");
-			Assert.False(banner.activeSelf);
+			Host.Step(60);
+			Assert.False(escape.gameObject.activeSelf);
+			Assert.True(Vector3.Distance(place, survive.transform.localPosition) < 0.01f);
+			scene.Walk(new Vector3(0, 1, 30));
+			Host.Step();
+			Assert.True(scene.gui.deadWindow.activeSelf);
 			LevelScene.NoExceptions();
 		}
+	}
+
+	static MissionAnimation Mission()
+	{
+		GameObject banner = new GameObject("Mission") { layer = LevelScene.UI };
+		banner.AddComponent<SpriteRenderer>();
+		LevelScene.Child(banner, "Text").AddComponent<EffectManager>();
+		banner.SetActive(false);
+		return banner.AddComponent<MissionAnimation>();
 	}
 
 	// J42: a tutorial panel nearly stops time for its duration in real seconds; a message trigger
