@@ -1,7 +1,7 @@
 // Plain stand-in for the AdMob plugin: a banner loads on the frame after it is created (and shows then if
 // ShowOnLoad is still set), and Show/Hide put it on or off the screen; an interstitial loads when asked and, shown, opens and closes at once. Nothing
-// is drawn. A player's tap on the banner on screen is TapBanner (OnOpenedAction); no one taps an interstitial, so
-// OnInterstitialLeftApplication stays quiet.
+// is drawn. A player's tap on the banner on screen is TapBanner (OnOpenedAction); a tap on the next interstitial shown
+// is TapInterstitial, which leaves the game through the ad (OnInterstitialLeftApplication) between opened and closed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,11 +55,10 @@ public static class GoogleMobileAd
 	public static event Action OnInterstitialLoaded;
 	public static event Action OnInterstitialOpened;
 	public static event Action OnInterstitialClosed;
-#pragma warning disable CS0414 // raised by a tap on the ad
 	public static event Action OnInterstitialLeftApplication;
-#pragma warning restore CS0414
 
 	static bool interstitialLoaded;
+	static bool interstitialTapped;
 	static readonly List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
 
 	// Targeting is only passed on to the ad network, which is not here.
@@ -97,6 +96,12 @@ public static class GoogleMobileAd
 			banner.Tapped();
 	}
 
+	/// <summary>The player will tap the next interstitial shown.</summary>
+	public static void TapInterstitial()
+	{
+		interstitialTapped = true;
+	}
+
 	public static void LoadInterstitialAd()
 	{
 		interstitialLoaded = true;
@@ -118,6 +123,9 @@ public static class GoogleMobileAd
 		interstitialLoaded = false;
 		if (OnInterstitialOpened != null)
 			OnInterstitialOpened();
+		if (interstitialTapped && OnInterstitialLeftApplication != null)
+			OnInterstitialLeftApplication();
+		interstitialTapped = false;
 		if (OnInterstitialClosed != null)
 			OnInterstitialClosed();
 	}
@@ -125,6 +133,7 @@ public static class GoogleMobileAd
 	internal static void Reset()
 	{
 		interstitialLoaded = false;
+		interstitialTapped = false;
 		banners.Clear();
 		OnInterstitialLoaded = null;
 		OnInterstitialOpened = null;

@@ -64,14 +64,17 @@ public class MoneyMenuTests : EngineTest
 	}
 
 	[Fact]
-	public void TheInterstitialAndTheRewardedVideoPayWhenShown()
+	public void TheInterstitialAndTheRewardedVideoPayWhenShownAndATapOnTheInterstitialPaysTheClick()
 	{
 		SaveGame save = Load(true);
+		GoogleMobileAd.TapInterstitial();
 		Tap("PopUp");
-		Assert.Equal(400 + SaveGame.POPUP, save.GetMoney());
+		Assert.Equal(400 + SaveGame.POPUP + SaveGame.CLICK, save.GetMoney());
+		Tap("PopUp");
+		Assert.Equal(400 + 2 * SaveGame.POPUP + SaveGame.CLICK, save.GetMoney());
 		Tap("Video");
 		Host.Step();
-		Assert.Equal(400 + SaveGame.POPUP + SaveGame.VIDEO, save.GetMoney());
+		Assert.Equal(400 + 2 * SaveGame.POPUP + SaveGame.CLICK + SaveGame.VIDEO, save.GetMoney());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(Host.Exceptions);
 	}
