@@ -2,13 +2,15 @@
 // field of view, or orthographic by half height) over the whole screen. It also finds the object a
 // click lands on, for OnMouseDown/OnMouseUp.
 using System;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60;
+		/// <summary>The drawing order: a camera of higher depth is drawn over, and clicked before, the others.</summary>
+		public float depth { get; set; }
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; } = 5;
 		public int cullingMask { get; set; } = -1;
@@ -63,14 +65,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>The object whose collider (3D, or BoxCollider2D) is nearest along the ray through a
-		/// screen pixel: Camera.main first, then the other cameras; its culling mask applies and the
-		/// Ignore Raycast layer is skipped. At equal distance the later-made collider wins.</summary>
+		/// screen pixel: the cameras from the highest depth down, and the first that hits wins; its culling
+		/// mask applies and the Ignore Raycast layer is skipped. At equal distance the later-made collider wins.</summary>
 		internal static GameObject Pick(Vector3 screen)
 		{
-			var cams = new List<Camera>(allCameras);
-			Camera m = main;
-			if (m != null) { cams.Remove(m); cams.Insert(0, m); }
-			foreach (Camera cam in cams)
+			foreach (Camera cam in allCameras.OrderByDescending(c => c.depth))
 			{
 				cam.ScreenRay(screen, out Vector3 o, out Vector3 d);
 				GameObject best = null;

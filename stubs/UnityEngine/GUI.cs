@@ -1,5 +1,7 @@
-// Plain stand-in for the Unity engine: immediate-mode GUI and gizmos. They draw nothing; a GUI
-// button is never pressed.
+// Plain stand-in for the Unity engine: immediate-mode GUI and gizmos. They draw nothing. GUI rects
+// count y from the top of the screen; a button answers true in the frame the mouse button is let go
+// inside it, a slider follows the mouse x inside it while the button is held, and a label's text is
+// kept in Host.Labels for the frame.
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft = 0, LowerCenter = 7 }
@@ -19,10 +21,19 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+		public static void Label(Rect position, string text) { Host.RecordLabel(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Host.RecordLabel(text); }
+		public static bool Button(Rect position, string text) { return Input.GetMouseButtonUp(0) && position.Contains(Mouse); }
+
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
+		{
+			if (!Input.GetMouseButton(0) || !position.Contains(Mouse)) return value;
+			return leftValue + (rightValue - leftValue) * (Mouse.x - position.x) / position.width;
+		}
+
+		// The mouse in GUI coordinates.
+		static Vector3 Mouse { get { return new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 0); } }
+
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 

@@ -12,6 +12,7 @@ namespace UnityEngine
 		static readonly List<Exception> exceptions = new List<Exception>();
 		static readonly List<string> openedUrls = new List<string>();
 		static readonly List<string> screenshots = new List<string>();
+		static readonly List<string> labels = new List<string>();
 		static int pendingLevel = -1;
 		static bool sceneLoaded;
 		static string prefsPath;
@@ -64,11 +65,15 @@ namespace UnityEngine
 		/// <summary>Files Application.CaptureScreenshot was asked to write.</summary>
 		public static IReadOnlyList<string> Screenshots { get { return screenshots; } }
 
+		/// <summary>The texts GUI.Label drew in the last frame's OnGUI.</summary>
+		public static IReadOnlyList<string> Labels { get { return labels; } }
+
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested { get; private set; }
 
 		internal static void RecordUrl(string url) { openedUrls.Add(url); }
 		internal static void RecordScreenshot(string file) { screenshots.Add(file); }
+		internal static void RecordLabel(string text) { labels.Add(text); }
 		internal static void RequestQuit() { QuitRequested = true; }
 
 		// ---- scenes ----
@@ -168,6 +173,7 @@ namespace UnityEngine
 			exceptions.Clear();
 			openedUrls.Clear();
 			screenshots.Clear();
+			labels.Clear();
 			suspended = 0;
 			frameCount = fixedCount = 0;
 			fixedAccumulator = 0;

@@ -432,6 +432,8 @@ namespace UnityEngine
 			Animator.Tick();
 			AudioSource.Tick(Time.unscaledDeltaTime);
 			Phase("LateUpdate");
+			labels.Clear();
+			Phase("OnGUI");
 			FlushDestroys();
 			ResumeRoutines(Resume.EndOfFrame);
 			FlushDestroys();

@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // J59: the debug helpers, dropped on the menu: the money and save buttons, the ragdoll key, the katana
-// prototype's mouse and the touch-area viewer; and the screenshot key.
+// prototype's mouse and the frame-time readout; in a level, the OnGUI controls and the touch-area
+// viewer; and the screenshot key.
 public class DebugToolsTests : EngineTest
 {
 	[Fact]
@@ -18,8 +19,7 @@ public class DebugToolsTests : EngineTest
 			ragdoll.gameObject.AddComponent<RagdollPruebas>();
 			katana = new GameObject("Katana").AddComponent<Animator>();
 			katana.gameObject.AddComponent<Katana>();
-			new GameObject("AreaViewer").AddComponent<AreaViewer>();
-			new GameObject("Area").AddComponent<TouchArea>();
+			new GameObject("FPSDisplay").AddComponent<FPSDisplay>();
 		});
 
 		MenuScene.Tap(money.transform);
@@ -37,7 +37,51 @@ public class DebugToolsTests : EngineTest
 		Assert.Equal(0.1f, katana.speed, 4);
 		Assert.Equal(0.2f, katana.GetFloat("X"), 4);
 		Assert.Equal(0.6f, katana.GetFloat("Y"), 4);
+		Host.Step(70);
+		Assert.Contains("33.3 ms (30 fps)", Host.Labels);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	// The OnGUI controls, clicked and dragged with the mouse: BulletTime slows time, the slider sets the
+	// look sensitivity, the scene button loads scene 1 from level 1's scene 2; the viewer labels the HUD's
+	// touch areas with their type names.
+	[Fact]
+	public void TheOnGUIControlsAndTheAreaViewerWorkInALevel()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(1, Weapon.WpnType.Revolver))
+		{
+			new GameObject("Controles").AddComponent<Controles>();
+			new GameObject("AreaViewer").AddComponent<AreaViewer>();
+			Host.Step(2);
+			foreach (TouchArea area in new TouchArea[] { scene.move, scene.look, scene.shot, scene.reload })
+				Assert.Contains(area.GetType().Name, Host.Labels);
+
+			Click(0.06f, 0.25f);
+			Host.Step(30);
+			Assert.True(Time.timeScale < 1);
+			Host.SetInput(GuiPoint(0.03f, 0.4f), true);
+			Host.Step();
+			Click(0.09f, 0.4f);
+			Assert.Equal(25, scene.fps.lookSens, 2);
+			Click(0.06f, 0.46f);
+			Assert.Equal(1, Application.loadedLevel);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// The screen pixel of a point of the GUI, given as fractions of the screen from its top left.
+	static Vector3 GuiPoint(float x, float y)
+	{
+		return new Vector3(x * Screen.width, (1 - y) * Screen.height, 0);
+	}
+
+	static void Click(float x, float y)
+	{
+		Host.SetInput(GuiPoint(x, y), true);
+		Host.Step();
+		Host.SetInput(GuiPoint(x, y));
+		Host.Step();
 	}
 
 	// The K key takes one double-size screenshot per press, named after the level.

@@ -42,7 +42,8 @@ public class LevelEndTests : EngineTest
 		}
 	}
 
-	// J46: a failed level's dead window replays it: the level is built again and time runs.
+	// J46: a failed level's dead window replays it: the level is built again and time runs. The tap goes
+	// to the HUD, drawn over the zombie standing in front of the player.
 	[Fact]
 	public void AFailedLevelIsReplayedFromTheDeadWindow()
 	{
@@ -50,6 +51,8 @@ public class LevelEndTests : EngineTest
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			GameObject player = scene.player;
+			scene.Zombie(new Vector3(0, 0, 1));
+			Host.Step();
 			scene.fps.Fail();
 			Assert.True(scene.gui.deadWindow.activeSelf);
 			scene.Click(scene.gui.deadWindow.GetComponentInChildren<Replay>().gameObject);

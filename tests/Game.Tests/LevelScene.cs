@@ -4,9 +4,9 @@ using Xunit;
 
 /// <summary>A campaign level scene as the game's level scenes hold it, for tests, under the GameManager
 /// of EngineTest.Start: a LevelManager with FPSDisplay and MissionManager; the player tagged Player
-/// (FPSController, CharacterMotor, CharacterController, AudioSource, player, gun and GUI cameras, an
-/// Inventory whose 36 gun variants are prefabs); its GUIManager HUD with the TouchAreas and the end
-/// windows; a ground. Zombies, survivors and triggers are made on demand. Fingers go in through
+/// (FPSController, CharacterMotor, CharacterController, AudioSource, player, gun and GUI cameras, the
+/// GUI one drawn on top, an Inventory whose 36 gun variants are prefabs); its GUIManager HUD with the
+/// TouchAreas and the end windows; a ground. Zombies, survivors and triggers are made on demand. Fingers go in through
 /// Host.SetInput, clip events through Host.AnimationEvent. Dispose leaves the level, so the static
 /// InputManager subscriptions end with it.</summary>
 public partial class LevelScene : IDisposable
@@ -269,6 +269,7 @@ public partial class LevelScene : IDisposable
 		guiCamera.transform.localPosition = new Vector3(0, 100, -10);
 		Camera gc = guiCamera.AddComponent<Camera>();
 		gc.orthographic = true;
+		gc.depth = 1;
 		gc.cullingMask = 1 << UI;
 		hud = Child(player, "HUD");
 		hud.layer = UI;
