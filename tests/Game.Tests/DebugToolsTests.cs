@@ -57,14 +57,14 @@ public class DebugToolsTests : EngineTest
 			foreach (TouchArea area in new TouchArea[] { scene.move, scene.look, scene.shot, scene.reload })
 				Assert.Contains(area.GetType().Name, Host.Labels);
 
-			Click(0.06f, 0.25f);
+			MenuScene.Click(GuiPoint(0.06f, 0.25f));
 			Host.Step(30);
 			Assert.True(Time.timeScale < 1);
 			Host.SetInput(GuiPoint(0.03f, 0.4f), true);
 			Host.Step();
-			Click(0.09f, 0.4f);
+			MenuScene.Click(GuiPoint(0.09f, 0.4f));
 			Assert.Equal(25, scene.fps.lookSens, 2);
-			Click(0.06f, 0.46f);
+			MenuScene.Click(GuiPoint(0.06f, 0.46f));
 			Assert.Equal(1, Application.loadedLevel);
 			LevelScene.NoExceptions();
 		}
@@ -74,14 +74,6 @@ public class DebugToolsTests : EngineTest
 	static Vector3 GuiPoint(float x, float y)
 	{
 		return new Vector3(x * Screen.width, (1 - y) * Screen.height, 0);
-	}
-
-	static void Click(float x, float y)
-	{
-		Host.SetInput(GuiPoint(x, y), true);
-		Host.Step();
-		Host.SetInput(GuiPoint(x, y));
-		Host.Step();
 	}
 
 	// The K key takes one double-size screenshot per press, named after the level.

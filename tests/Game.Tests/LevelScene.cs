@@ -521,11 +521,7 @@ public partial class LevelScene : IDisposable
 	public void Click(GameObject hudObject)
 	{
 		Vector3 v = guiCamera.GetComponent<Camera>().WorldToViewportPoint(hudObject.transform.position);
-		Vector3 pixel = new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
-		Host.SetInput(pixel, true);
-		Host.Step();
-		Host.SetInput(pixel);
-		Host.Step();
+		MenuScene.Click(new Vector3(v.x * Screen.width, v.y * Screen.height, 0));
 	}
 
 	/// <summary>Fails with the first exception the game's messages and coroutines threw.</summary>

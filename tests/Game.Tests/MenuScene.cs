@@ -30,7 +30,12 @@ public static class MenuScene
 	/// <summary>A finger down on the object and up again, moved by drag pixels.</summary>
 	public static void Tap(Component target, Vector3 drag = default(Vector3))
 	{
-		Vector3 point = Host.ScreenPoint(target.gameObject);
+		Click(Host.ScreenPoint(target.gameObject), drag);
+	}
+
+	/// <summary>The mouse pressed at a screen pixel for a frame, then let go there (moved by drag) for a frame.</summary>
+	public static void Click(Vector3 point, Vector3 drag = default(Vector3))
+	{
 		Host.SetInput(point, true);
 		Host.Step();
 		Host.SetInput(point + drag, false);
