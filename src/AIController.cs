@@ -233,7 +233,7 @@ public class AIController : MonoBehaviour {
 		NavMeshHit hit;
 		// Snaps the agent to the navmesh point nearest the hips bone, within 50 units, so it
 		// resumes from where the animated body ended up.
-		if (NavMesh.SamplePosition(animator.GetBoneTransform(HumanBodyBones.Hips).position, out hit, 50.0f, GameManager.instance.GetLevelManager().zombieLayers.GetNavLayer())) {
+		if (NavMesh.SamplePosition(animator.GetBoneTransform(HumanBodyBones.Hips).position, out hit, 50.0f, manager.zombieLayers.GetNavLayer())) {
             agent.Warp(hit.position);
         }
     }

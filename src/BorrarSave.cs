@@ -24,7 +24,8 @@ public class BorrarSave : MonoBehaviour {
 		// with deletes pending.
 		if (!destroying) {
 			
-			destroying = true;
+			// Only deletes that are sent have a removal callback to wait for.
+			destroying = SA_Singleton<GooglePlaySavedGamesManager>.instance.AvailableGameSaves.Count > 0;
 			
 			foreach (GP_SnapshotMeta snap in SA_Singleton<GooglePlaySavedGamesManager>.instance.AvailableGameSaves) {
 				Debug.Log(snap.Title + ": " + snap.Description);

@@ -84,7 +84,8 @@ public class Bullet : MonoBehaviour {
 
 		RaycastHit[] hits = RayPrediction(currentPosition, nextPosition);
 		
-		for(int i = 0; i < hits.Length; i++)
+		// The step stops at the collider that uses up the penetration.
+		for(int i = 0; i < hits.Length && penetration > 0; i++)
 		{
 			// Trigger colliders are ignored and cost no penetration.
 			if(!hits[i].collider.isTrigger)
@@ -114,9 +115,9 @@ public class Bullet : MonoBehaviour {
 						BodyController body = enemy.GetComponent<BodyController>();
 						if(body)
 						{	
-							// Integer Random.Range excludes the upper bound, so one of the first
-							// three bones is picked.
-							HumanBodyBones bone = bones[Random.Range(0, 3)];
+							// Integer Random.Range excludes the upper bound, so any of the four
+							// bones is picked.
+							HumanBodyBones bone = bones[Random.Range(0, bones.Length)];
 							
 							Transform point = body.GetBone(bone);				
 					
@@ -195,7 +196,7 @@ public class Bullet : MonoBehaviour {
 		{
 			GameObject particle = (GameObject) Instantiate(defaultParticle, 
 			                                               hit.point + (hit.normal * 0.2f),
-			                                               Quaternion.Euler(hit.normal));
+			                                               Quaternion.LookRotation(hit.normal));
 			Destroy(particle, 2);
 		}
 
@@ -203,7 +204,7 @@ public class Bullet : MonoBehaviour {
 		{
 			GameObject decal = (GameObject) Instantiate(defaultDecal, 
 			                             hit.point,
-			                             Quaternion.Euler(hit.normal));
+			                             Quaternion.LookRotation(hit.normal));
 
 
 			// The decal is parented to the struck collider so it moves with it. Particles are
@@ -217,7 +218,7 @@ public class Bullet : MonoBehaviour {
 	protected List<HitSurface> LaserTrajectory()
 	{
 		List<HitSurface> targets = new List<HitSurface>();
-		Vector3 nextPosition = initialVelocity.normalized * maxDistance;
+		Vector3 nextPosition = initialPosition + initialVelocity.normalized * maxDistance;
 		
 		RaycastHit[] hits = RayPrediction(initialPosition, nextPosition);
 		

@@ -54,8 +54,8 @@ public class DefenseResume : MonoBehaviour
 		touchScreen.GetComponent<Renderer>().sortingOrder = 100;
 
 		// Reward adds 0.05% of score, up to 500 for survivors saved and up to 100 for kills; with
-		// zero survivors or zombies spawned the division gives NaN or infinity.
-		int reward = Mathf.FloorToInt(s * .0005f + sd / ss * 500 + diff / zs * 100);
+		// none spawned, that part gives nothing.
+		int reward = Mathf.FloorToInt(s * .0005f + (ss > 0 ? sd / ss * 500 : 0) + (zs > 0 ? diff / zs * 100 : 0));
 		rewardText.Text = "$" + reward.ToString();
 		// Money is added every time the panel is enabled; it is saved only on tap.
 		GameManager.instance.GetActualSave().AddMoney(reward);

@@ -54,7 +54,7 @@ public class DoubleWeapon : MonoBehaviour {
 			RaycastHit hit;
 			bool a = Physics.Raycast(rotatePoint.position, rotatePoint.forward, out hit, max, manager.GetFilter());
 			
-			Vector3 position = rotatePoint.position + rotatePoint.forward * max;
+			Vector3 position = a ? hit.point : rotatePoint.position + rotatePoint.forward * max;
 			laser.SetLaser(a, position, a ? hit.normal : Vector3.forward);
 		}
 	}

@@ -343,7 +343,9 @@ public class FPSController : MonoBehaviour
 		    Quaternion head = Quaternion.LookRotation(Vector3.forward + Vector3.up*mixHeight)*HeadBob(moveDirection.y, 10f);
 	        playerCamera.transform.localRotation = Quaternion.Slerp(playerCamera.transform.localRotation, head, Time.deltaTime*2);
 	        
-	        rotation.y = playerCamera.transform.localRotation.x;
+	        // The camera's tilt in degrees, looking up positive, becomes the view's pitch.
+	        float pitch = playerCamera.transform.localRotation.eulerAngles.x;
+	        rotation.y = pitch > 180f ? 360f - pitch : -pitch;
 	        
 	        int floor = Mathf.FloorToInt(hei-bot);
 	        // One ladder sound for each whole unit climbed, none in the last unit below the top.
@@ -738,8 +740,8 @@ public class FPSController : MonoBehaviour
 		    if(body.body)
 		    {
 			    Transform hips = body.body.GetBone(HumanBodyBones.Hips);
-			    // Closer zombies get a stronger push: 1 unit away gives 400, 5 units gives 0.
-			    float addForce = 500 - body.force.magnitude*100;
+			    // Closer zombies get a stronger push: 1 unit away gives 400, 5 units or more gives 0.
+			    float addForce = Mathf.Max(0f, 500 - body.force.magnitude*100);
 			    body.body.Damage(hips, 0, addForce, false, LevelManager.DamageType.Respawn);
 			    hips.GetComponent<Rigidbody>().AddForce(body.force.normalized*addForce, ForceMode.Impulse);
 		    }

@@ -9,6 +9,8 @@ public class FatRunner : HitSurface {
 
 	public float life = 50.0f;
 
+	protected bool exploded = false;
+
 	void Start() {
 		player = RunnerGame.instance.GetPlayer();
 	}
@@ -36,6 +38,9 @@ public class FatRunner : HitSurface {
 	}
 
 	public void Explode() {
+		// Hits and the proximity check can come again before the destroy takes effect.
+		if(exploded) return;
+		exploded = true;
 
 		// Kaboom
 		GameObject particle = (GameObject)Instantiate(explosion, transform.position + Vector3.up, Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.up));

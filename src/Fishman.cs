@@ -464,7 +464,7 @@ public class Fishman : MonoBehaviour {
 
 	/**********************************************************/
 	public void AttackHit (float damage) {
-		if (renderer.isVisible) return;
+		if (!renderer.isVisible) return;
 		Vector3 diff = player.position - transform.position;
 		if (diff.magnitude < Random.Range(2.0f, 3.0f)) {
 			GameManager.instance.GetLevelManager().GetPlayerFPSController().OnDamage(diff, damage);

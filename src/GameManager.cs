@@ -611,7 +611,7 @@ public class GameManager : MonoBehaviour {
 		GoogleAnalytics.Client.SendEventHit("Google Play", "Events", "OnConnectionResult: " + result.code, -1);	
 		Debug.Log("OnConnectionResult: " + result.code + ", " + loadedServices);
 
-		if(result.code == GP_ConnectionResultCode.CANCELED && savedGames.GetActualAccount() == null)			
+		if(result.code == GP_ConnectionResultCode.CANCELED && savedGames.GetActualAccount() == null && GetDeviceAccounts().Length > 0)
 			savedGames.SetActualAccount(GetDeviceAccounts()[0]);
 
 		if(result.code == GP_ConnectionResultCode.CANCELED){

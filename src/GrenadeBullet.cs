@@ -57,7 +57,7 @@ public class GrenadeBullet : MonoBehaviour
 			HumanBodyBones[] bones = new HumanBodyBones[] {
 				HumanBodyBones.Spine, HumanBodyBones.LeftUpperArm, HumanBodyBones.RightUpperArm, HumanBodyBones.Head
 			};
-			GameObject exp = Instantiate(particle, body.position, Quaternion.Euler(normal)) as GameObject;
+			GameObject exp = Instantiate(particle, body.position, Quaternion.LookRotation(normal)) as GameObject;
 			LevelManager lvlManager = GameManager.instance.GetLevelManager();
 
 			// Kill player
@@ -80,9 +80,9 @@ public class GrenadeBullet : MonoBehaviour
 				BodyController body = character.GetComponent<BodyController>();
 				if (body)
 				{
-					// Random.Range with ints excludes the upper bound, so only indices 0 to 2 are
-					// picked and Head is never chosen.
-					HumanBodyBones bone = bones[Random.Range(0, 3)];
+					// Random.Range with ints excludes the upper bound, so any of the four bones,
+					// Head included, is picked.
+					HumanBodyBones bone = bones[Random.Range(0, bones.Length)];
 					Transform bnTrans = body.GetBone(bone);
 					
 					bdist = bnTrans.position - this.body.position;

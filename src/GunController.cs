@@ -816,8 +816,7 @@ public class GunController : MonoBehaviour {
 	//SWITCH WEAPON MASAZINE (I MEAN, I CHANGE THE BULLETS TYPE :D)
 	protected bool SwitchMagazine(int index)
 	{
-		// Reads infinite from the current magazine m, not from the one at index.
-		bool available = !magazines[index].isEmpty() || magazines[m].infinite || (GameManager.instance.GetAmmoCount(weaponType, index) > 0);
+		bool available = !magazines[index].isEmpty() || magazines[index].infinite || (GameManager.instance.GetAmmoCount(weaponType, index) > 0);
 
 		//IF IS NOT DOING ANY ACTION AND WEAPON ISN'T ON DOUBLE MODE
 		if((state == GunState.Idle || state == GunState.Shooting) && !IsDoubleMode())

@@ -15,13 +15,12 @@ public class HitBody : HitSurface {
     // Use this for initialization
     void Start () {
         player = GameManager.instance.GetLevelManager().GetPlayerFPSController();
-        // Only when no controller is assigned is ai looked up, so an inspector-assigned controller
-        // leaves ai null and hit reactions never play.
+        // A controller not assigned in the inspector is the parent's; ai is the controller's.
         if (!controller)
         {
             controller = GetComponentInParent<BodyController>();
-            ai = controller.GetComponent<AIController>();
         }
+        ai = controller.GetComponent<AIController>();
     }
 
     void OnMouseDown()

@@ -130,10 +130,8 @@ public class HitFat : HitSurface {
                     // against gameObject keeps the blast from hitting itself.
                     HitFat fat = zombie.GetComponent<HitFat>();
                     float dividedActualDamage = (radius / distance) * 25;
-                    fat.HitMelee(transform.position,direction.normalized, dividedActualDamage);
-                    // Counts as a kill when the damage is at least its remaining life, although
-                    // its own check explodes only below zero.
-                    if (fat.life <= dividedActualDamage)
+                    // Counts as a kill when the blast takes its life below zero and it explodes.
+                    if (fat.HitMelee(transform.position,direction.normalized, dividedActualDamage))
                     {
                         kills++;
                         GameManager.instance.achievementsManager.ButterFlyEffect();

@@ -17,18 +17,18 @@ public class HitSurface : MonoBehaviour {
     {
         if (particle)
         {
-            GameObject pss = (GameObject)Instantiate(particle, hit.point, Quaternion.Euler(hit.normal));
+            GameObject pss = (GameObject)Instantiate(particle, hit.point, Quaternion.LookRotation(hit.normal));
             pss.transform.parent = transform;
             Destroy(pss, 2);
         }
         if (decal)
         {
-            GameObject dcl = (GameObject)Instantiate(decal, hit.point, Quaternion.Euler(hit.normal));
+            GameObject dcl = (GameObject)Instantiate(decal, hit.point, Quaternion.LookRotation(hit.normal));
             Destroy(dcl, 2);
         }
         if (fire && fireParticle)
         {
-            GameObject flames = (GameObject)Instantiate(fireParticle, hit.point, Quaternion.Euler(hit.normal));
+            GameObject flames = (GameObject)Instantiate(fireParticle, hit.point, Quaternion.LookRotation(hit.normal));
             flames.transform.parent = transform;
             // Flames are parented to the surface so they follow it; the coroutine stops their
             // emission after 5 s, then removes them 2 s later.

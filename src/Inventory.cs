@@ -133,7 +133,7 @@ public class Inventory : MonoBehaviour {
             eraseLast = false;
             // After removal the first gun is always selected; if it was the only one, weapons
             // becomes empty and weaponNow stays 0.
-            weapons[weapons.Count - 1].gameObject.SetActive(false);
+            weapons[weaponNow].gameObject.SetActive(false);
             if (weapons.Count > 1)
             {
                 weapons[0].gameObject.SetActive(true);

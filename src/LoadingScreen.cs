@@ -23,7 +23,7 @@ public class LoadingScreen : MonoBehaviour
 
         // More than 3 services is enough once loading has started; 10 means loading is done or
         // timed out.
-        if ((loading && !loaded && loadedServices > 3) || loadedServices == 10)
+        if (!loaded && ((loading && loadedServices > 3) || loadedServices == 10))
         {
             // Set so the load is requested only once.
             loaded = true;

@@ -23,8 +23,8 @@ public class LockCheck : MonoBehaviour {
 			open = GameManager.instance.isVideoLoaded();
 		}
 		// Once the ad is loaded the lock fades toward transparent white, and it snaps back to
-		// opaque white when the ad is not loaded. Dividing by timeScale keeps the fade speed the
-		// same while the game is slowed.
-		lockSprite.color = open ? Color.Lerp(lockSprite.color, new Color(1f, 1f, 1f, 0f), (Time.deltaTime / Time.timeScale) * 2f) : Color.white;
+		// opaque white when the ad is not loaded. Real time keeps the fade speed the same while
+		// the game is slowed or stopped.
+		lockSprite.color = open ? Color.Lerp(lockSprite.color, new Color(1f, 1f, 1f, 0f), Time.unscaledDeltaTime * 2f) : Color.white;
 	}
 }

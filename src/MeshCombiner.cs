@@ -59,8 +59,8 @@ public class MeshCombiner : MonoBehaviour
 			{
 				used[type] = true;
 				combine[type][cms[type]].mesh = mfs[cur].sharedMesh;
-				// World matrices are baked into vertices, so the combined object's own transform
-				// is applied on top of them.
+				// World matrices are baked into vertices, so the combined object stands at the
+				// world origin.
 				combine[type][cms[type]].transform = mfs[cur].transform.localToWorldMatrix;
 				cms[type]++;
 				
@@ -82,8 +82,8 @@ public class MeshCombiner : MonoBehaviour
 			{
 				//Create new gameobject
 				GameObject go = new GameObject(materials[i].name);
-				go.transform.position = transform.position;
-				go.transform.rotation = transform.rotation;
+				go.transform.position = Vector3.zero;
+				go.transform.rotation = Quaternion.identity;
 				
 				//Create filter, combine and set mesh
 				MeshFilter mf = go.AddComponent<MeshFilter>();

@@ -19,11 +19,12 @@ public class MissionAnimation : MonoBehaviour
 		spriteRenderer = GetComponent<SpriteRenderer> ();
 		effectManager = GetComponentInChildren<EffectManager> ();
 		destination = transform.localPosition;
+		original = spriteRenderer.color;
 	}
 	
 	/// <summary>
-	/// The components are cached on the first enable only, and every later enable replays the
-	/// fade-in.
+	/// The components and the color are cached on the first enable only, and every later enable
+	/// replays the fade-in.
 	/// </summary>
 	void OnEnable ()
 	{
@@ -34,9 +35,7 @@ public class MissionAnimation : MonoBehaviour
 		transform.localScale = Vector3.one;
 		erasing = false;
 		loading = true;
-		// The color is read again on every enable, so it should be fully opaque when the object is
-		// disabled.
-		original = spriteRenderer.color;
+		// The color read on the first enable is the target of every fade-in.
 		spriteRenderer.color = new Color (original.r, original.g, original.b, 0.0f);
 		effectManager.PlayAnimation (0.0f);
 	}

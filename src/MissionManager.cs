@@ -35,8 +35,9 @@ public class MissionManager : MonoBehaviour
             {
                 m.mission.gameObject.SetActive(true);
 
-                // There is no duplicate check; a repeated start event adds the mission twice.
-                activeMissions.Add(m);
+                // A repeated start event keeps the mission once in the list.
+                if (!activeMissions.Contains(m))
+                    activeMissions.Add(m);
 
                 OrderMissions();
             }

@@ -57,7 +57,8 @@ public class Mover : MonoBehaviour
 		bool move = (moveTimer >= tm);
 		
 		if (node.rotate) {
-			if (transition == Transition.Individual) {
+			// A node at the object's own place is turned to at the rotation speed in either mode.
+			if (transition == Transition.Individual || tm == 0.0f) {
 				// If we already moved
 				if (move) {
 					dist = Quaternion.Angle (startRot, node.transform.rotation);
@@ -122,12 +123,12 @@ public class Mover : MonoBehaviour
 					}
 				}
 				
-				// The next leg starts from the node just reached, not from where the object stood
-				// at the start.
+				// The next leg starts from where the object now stands: the node just reached, or
+				// the finish point it was moved to.
 				moveTimer = 0;
 				rotateTimer = 0;
-				startPos = node.transform.position;
-				startRot = node.transform.rotation;
+				startPos = transform.position;
+				startRot = transform.rotation;
 			}
 		}
 	}

@@ -70,6 +70,7 @@ public class MusicManager : MonoBehaviour
         if (player.isDead())
         {
             fin = true;
+            canales[(activo + 1) % canales.Length].Stop();
             canales[activo].Stop();
             canales[activo].volume = GameManager.instance.GetMusicVolume();
             canales[activo].clip = muerte;
@@ -83,6 +84,7 @@ public class MusicManager : MonoBehaviour
         {
             // The victory clip starts 18.85 seconds in rather than at its beginning.
             fin = true; ;
+            canales[(activo + 1) % canales.Length].Stop();
             canales[activo].Stop();
             canales[activo].volume = GameManager.instance.GetMusicVolume();
             canales[activo].clip = victory;

@@ -15,6 +15,8 @@ public class PauseButton : ButtonArea {
 	}
 
 	protected override void ButtonAction(CombinedTouch touch, ButtonType action) {
+		// A pause still waiting for its sound is dropped, so a resume is not undone by it.
+		StopCoroutine("IButtonAction");
 		StartCoroutine("IButtonAction");
     }
 
@@ -31,12 +33,12 @@ public class PauseButton : ButtonArea {
 			options.SetActive(true);
             yield return new WaitForSeconds(pauseSound.length);
             Time.timeScale = 0.005f;
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = (int)SleepTimeout.SystemSetting;
 		} else {
 			audioSource.PlayOneShot(resumeSound, GameManager.instance.GetVolume(1.0f));
 			options.SetActive(false);
 			Time.timeScale = lastTimeScale;
-			Screen.sleepTimeout = (int)SleepTimeout.SystemSetting;
+			Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
 		}
 	}
 }

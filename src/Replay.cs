@@ -13,9 +13,9 @@ public class Replay : MonoBehaviour {
 	protected bool activated = false;
 	
 	void OnMouseDown() {
-		// activated is set only after the first wait, so a second tap within 0.5 s starts another
-		// coroutine.
+		// activated is set on the first tap, so a second tap starts no other coroutine.
 		if(!activated) {
+			activated = true;
 			audioSource.PlayOneShot(audioClip, GameManager.instance.GetVolume(1f));
 			StartCoroutine("LoadLevel");
 		}
@@ -26,7 +26,6 @@ public class Replay : MonoBehaviour {
 		// of real time, which assumes timeScale is above zero.
 		yield return new WaitForSeconds(0.5f * Time.timeScale);
 		GetComponent<SpriteRenderer>().enabled = false;
-		activated = true;
 		loading.SetActive(true);
 		foreach(var go in others) {
 			go.SetActive(false);

@@ -38,7 +38,7 @@ public class SaveGame
 
     /// <summary>
     /// The timer strings start far in the past, so the daily and gift rewards are available at
-    /// once. They are parsed back with Convert.ToDateTime, which uses the current culture.
+    /// once. The daily and gift ones are written and parsed month first whatever the device's culture.
     /// </summary>
     protected string date = "01/01/1900 00:00:00";
     protected string daily = "01/01/1900 00:00:00";
@@ -431,7 +431,7 @@ public class SaveGame
         {
             GoogleAnalytics.Client.SendEventHit("Savegame", "Money", "UseDaily", -1);
             // The claim time is set before the coins are added, since AddMoney saves the game.
-            daily = System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
+            daily = System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             AddMoney(DAILY);
             return true;
         }
@@ -441,7 +441,7 @@ public class SaveGame
     public bool CanDaily()
     {
         System.DateTime now = System.DateTime.Now;
-        System.DateTime daily = System.Convert.ToDateTime(this.daily);
+        System.DateTime daily = System.DateTime.ParseExact(this.daily, "MM/dd/yyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
         // The daily reward needs a full 24 hours since the last claim, not a new calendar day.
         return (now - daily).TotalHours >= 24;
@@ -451,8 +451,8 @@ public class SaveGame
     {
         if (CanGift())
         {
-            GoogleAnalytics.Client.SendEventHit("Savegame", "Money", "UseDaily", -1);
-            gifty = System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
+            GoogleAnalytics.Client.SendEventHit("Savegame", "Money", "UseGift", -1);
+            gifty = System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             AddMoney(GIFT);
             return true;
         }
@@ -462,7 +462,7 @@ public class SaveGame
     public bool CanGift()
     {
         System.DateTime now = System.DateTime.Now;
-        System.DateTime gifty = System.Convert.ToDateTime(this.gifty);
+        System.DateTime gifty = System.DateTime.ParseExact(this.gifty, "MM/dd/yyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
         // The gift has its own 24-hour timer, separate from the daily one.
         return (now - gifty).TotalHours >= 24;

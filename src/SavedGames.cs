@@ -15,7 +15,7 @@ public class SavedGames
     public const string SAVE_NAME = "DWZ_gplay";
 
     protected string actualAccount;
-    protected SaveGame[] savedGames;
+    protected SaveGame[] savedGames = new SaveGame[0];
 
 
     public void SetActualAccount(string current)

@@ -310,10 +310,10 @@ public class SoccerPlayer : MonoBehaviour
 						Ball pBall						= ball.GetComponent<Ball>();
 						manager.Portero(pBall.Init(vFoward + vUp + vRight,ismaxforce), delay);
 						shoot							= true;
-						// A normal shot's volume is the mean of power, sideways and lift, each
-						// scaled by its normal maximum (55, 16, 20). A super shot plays at full
-						// volume.
-						float volume					= forceValue < 75 ? ((forceValue / 55 + horizontalValue / 16 + verticalValue / 20) / 3) : 1;
+						// A normal shot's volume is the mean of power, sideways (either side) and
+						// lift, each scaled by its normal maximum (55, 16, 20). A super shot plays at
+						// full volume.
+						float volume					= forceValue < 75 ? ((forceValue / 55 + Mathf.Abs(horizontalValue) / 16 + verticalValue / 20) / 3) : 1;
 						audioSource.PlayOneShot			(forceValue < 75 ? shotSound : superShotSound, GameManager.instance.GetVolume(volume));
 						}
 					}

@@ -69,7 +69,7 @@ public class SurvivorAI : AIController
 							if(Vector3.Distance(transform.position, agent.pathEndPosition) < 5f) {
 								// Random.Range(-1, 1) on ints returns only -1 or 0, so the turn is
 								// either to one side or none.
-								agent.destination = transform.position - Quaternion.AngleAxis(Random.Range(0f, 90f) * Random.Range(-1, 1), Vector3.up) * dir.normalized * 10f;
+								agent.destination = transform.position + Quaternion.AngleAxis(Random.Range(0f, 90f) * Random.Range(-1, 1), Vector3.up) * dir.normalized * 10f;
 							}
 						}
 						else {

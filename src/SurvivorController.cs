@@ -27,6 +27,10 @@ public class SurvivorController : BodyController
 
 	protected override void Dead(LevelManager.DamageType dmgType = LevelManager.DamageType.None)
 	{
+		// A body hit again before it is a corpse does not die twice.
+		if(dead)
+			return;
+
 		dead = true;
 
 		foreach(var b in bodyParts) {

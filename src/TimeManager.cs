@@ -75,7 +75,8 @@ public class TimeManager
         {
             Time.timeScale += (1.0f - timeScale / fadeOut) * (Time.deltaTime * Time.timeScale);
 
-            if (Time.timeScale > 1.0f)
+            // A fade-out not longer than the time scale would never rise, so it ends at once.
+            if (Time.timeScale > 1.0f || fadeOut <= timeScale)
             {
                 Time.timeScale = 1.0f;
                 fadeOut = 0.0f;

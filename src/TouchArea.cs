@@ -56,7 +56,8 @@ public class TouchArea : MonoBehaviour, System.IComparable<TouchArea> {
 	}
 	
 	protected virtual void OnDisable(){
-		for(int i=0; i<ids.Count; i++){
+		// Backwards, as each release takes its finger out of ids.
+		for(int i=ids.Count-1; i>=0; i--){
 			OnRelease(new CombinedTouch(ids[i]));
 		}
 		ids.Clear();

@@ -78,9 +78,9 @@ public class Trader : MonoBehaviour {
 		int b;
 		int c;
 
-		// With a Defense in the scene and no DRS50 owned, the third slot becomes a DRS50 whose
-		// ammo is sold instead of a melee repair.
-		bool freeMachineGun = FindObjectOfType<Defense>() != null && !actual.WeaponBuyed(Weapon.WpnType.DRS50);
+		// In a normal wave with a Defense in the scene and no DRS50 owned, the third slot becomes a
+		// DRS50 whose ammo is sold instead of a melee repair.
+		bool freeMachineGun = waveType == Waves.WaveType.Normal && FindObjectOfType<Defense>() != null && !actual.WeaponBuyed(Weapon.WpnType.DRS50);
 
 		if(waveType == Waves.WaveType.Normal) {
 			slotA = actual.GetWeaponBySlot(0);

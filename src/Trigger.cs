@@ -63,8 +63,9 @@ public class Trigger : MonoBehaviour {
 		// Triggers with a combiner get a reset action so entry and exit lists are cleared after
 		// each firing.
 		if(combiner && !reset) {
-			gameObject.AddComponent<ResetTriggerAction>();
-			actions = GetComponents<TriggerAction>();
+			List<TriggerAction> withReset = new List<TriggerAction>(actions);
+			withReset.Add(gameObject.AddComponent<ResetTriggerAction>());
+			actions = withReset.ToArray();
 		}
 	}
 

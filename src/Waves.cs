@@ -189,7 +189,8 @@ public class Waves : MonoBehaviour
         if (type == WaveType.Normal)
         {
             int cp = lastCash;
-            while (cp == lastCash)
+            // A map with one cash point uses it every time.
+            while (cp == lastCash && cashPoints.Length > 1)
             {
                 cp = Random.Range(0, cashPoints.Length);
             }
@@ -309,14 +310,16 @@ public class Waves : MonoBehaviour
 	protected IEnumerator Spawn()
     {
         timeBetweenZombies = 0;
-        // The count drops when the spawn starts, so a spawn that is in progress is no longer
-        // counted as pending.
-        zombieWave--;
 
         int z=Random.Range(0,zombies.Length);
         // The last prefab in zombies is spawned only at WaveFat nodes. Every other prefab can use
-        // any valid node, fat nodes included.
+        // any valid node, fat nodes included. With no such node yet, the spawn waits for a later try.
         List<WaveNode> nod = z == zombies.Length - 1 ? validFats : validNodes;
+        if (nod.Count == 0)
+            yield break;
+        // The count drops when the spawn starts, so a spawn that is in progress is no longer
+        // counted as pending.
+        zombieWave--;
         int t=Random.Range(0,nod.Count);
 
         GameObject zombie = (GameObject)Instantiate(zombies[z], nod[t].node.position, nod[t].node.rotation);

@@ -134,11 +134,12 @@ namespace Extended
 
         /// <summary>
         /// Only the previously enabled renderer is turned off, keeping exactly one enabled; actual
-        /// must be below lods.Length.
+        /// must be below lods.Length. The first call after SetLods enables its level even when it
+        /// is the last one.
         /// </summary>
         public void Manage(int actual)
         {
-            if (actual != last)
+            if (actual != last || !lods[actual].enabled)
             {
                 lods[last].enabled = false;
                 lods[actual].enabled = true;

@@ -71,10 +71,20 @@ namespace UnityEngine
 			{
 				MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 				if (m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-					return StartCoroutine((IEnumerator)m.Invoke(this, null));
+				{
+					Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, null));
+					if (co != null) co.method = methodName;
+					return co;
+				}
 			}
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
+		}
+
+		/// <summary>Stops this behaviour's coroutines started by that method name.</summary>
+		public void StopCoroutine(string methodName)
+		{
+			Host.StopRoutines(this, methodName);
 		}
 	}
 }

@@ -9,6 +9,7 @@ namespace UnityEngine
 	public class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
+		internal string method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal object waitingOn;

@@ -379,10 +379,10 @@ namespace UnityEngine
 			routines.Remove(co);
 		}
 
-		static void StopRoutines(MonoBehaviour mb)
+		internal static void StopRoutines(MonoBehaviour mb, string method = null)
 		{
 			foreach (Coroutine co in routines.ToArray())
-				if (co.owner == (object)mb) Finish(co);
+				if (co.owner == (object)mb && (method == null || co.method == method)) Finish(co);
 		}
 
 		enum Resume { AfterUpdate, Fixed, EndOfFrame }

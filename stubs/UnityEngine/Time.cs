@@ -21,7 +21,8 @@ namespace UnityEngine
 
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
-		internal static float unscaledDeltaTime { get; private set; }
+		/// <summary>The frame's real seconds, whatever the time scale.</summary>
+		public static float unscaledDeltaTime { get; private set; }
 		internal static bool inFixedStep;
 
 		internal static void BeginFrame(float step)
