@@ -92,7 +92,8 @@ public class LevelControlsTests : EngineTest
 	}
 
 	// J28: the fire button shoots; the bullet the shot clip launches hurts the zombie in the line of
-	// fire, and the round is spent from the magazine filled from the save's pool.
+	// fire and the one behind it, but stops there, and the round is spent from the magazine filled
+	// from the save's pool.
 	[Fact]
 	public void TheFireButtonShootsAZombieInTheLineOfFireAndSpendsARound()
 	{
@@ -100,6 +101,8 @@ public class LevelControlsTests : EngineTest
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			ZombieController zombie = scene.Zombie(new Vector3(0, 0, 8)).GetComponent<ZombieController>();
+			ZombieController second = scene.Zombie(new Vector3(0, 0, 10)).GetComponent<ZombieController>();
+			ZombieController third = scene.Zombie(new Vector3(0, 0, 12)).GetComponent<ZombieController>();
 			Host.Step();
 			Assert.False(scene.aim.gameObject.activeSelf);
 			LevelScene.Tap(scene.shot);
@@ -110,6 +113,8 @@ public class LevelControlsTests : EngineTest
 			Host.AnimationEvent(scene.GunModel, "EndShot");
 			Host.Step();
 			Assert.True(zombie.health < 100);
+			Assert.True(second.health < 100);
+			Assert.Equal(100, third.health);
 			Assert.True(scene.Gun.isIdle());
 			Assert.Equal(5, scene.Gun.magazines[0].GetBullets());
 			Assert.Equal(84, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 0));
@@ -130,6 +135,32 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.Gun.isIdle());
 			LevelScene.Tap(scene.shot);
 			Assert.True(scene.Gun.isIdle());
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J28's check: the sparks of a shot face out of the wall it strikes, back at the shooter: the
+	// wall's own hit effect, and the bullet's spray on the plain wall behind it.
+	[Fact]
+	public void ImpactEffectsFaceOutOfTheStruckWall()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			Bullet bullet = scene.Gun.magazines[0].bullets[0].GetComponent<Bullet>();
+			bullet.layerMask = 1 << LevelScene.Wall;
+			bullet.defaultParticle = Host.MarkPrefab(new GameObject("Spray"));
+			GameObject[] walls = new GameObject[2];
+			for (int i = 0; i < 2; i++)
+			{
+				walls[i] = new GameObject("Wall") { layer = LevelScene.Wall };
+				walls[i].AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
+				walls[i].transform.position = new Vector3(0, 1.5f, 5 + 3 * i);
+			}
+			walls[0].AddComponent<HitSurface>().particle = Host.MarkPrefab(new GameObject("Sparks"));
+			scene.Fire();
+			Assert.Equal(-1, walls[0].transform.Find("Sparks(Clone)").forward.z, 3);
+			Assert.Equal(-1, GameObject.Find("Spray(Clone)").transform.forward.z, 3);
 			LevelScene.NoExceptions();
 		}
 	}
@@ -199,6 +230,23 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.Gun.isReloading());
 			LevelScene.Tap(scene.ammo[0]);
 			Assert.Equal(1, scene.Gun.GetSelectedMagazine());
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J30's check: with the gun's standard magazine endless, an ammo button whose kind has no rounds
+	// left, loaded or in the pool, is refused.
+	[Fact]
+	public void AnAmmoKindWithNoRoundsIsNotLoadedOverAnEndlessMagazine()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			scene.Gun.magazines[0].infinite = true;
+			scene.Save.SpendBullets(Weapon.WpnType.Revolver, 1, 90);
+			LevelScene.Tap(scene.ammo[1]);
+			Assert.Equal(0, scene.Gun.GetSelectedMagazine());
+			Assert.True(scene.Gun.isIdle());
 			LevelScene.NoExceptions();
 		}
 	}
@@ -345,6 +393,29 @@ public class LevelControlsTests : EngineTest
 			LevelScene.StepUntil(() => !scene.Gun.IsDoubleMode(), frames: 1000);
 			Assert.True(zombie.GetComponent<ZombieController>().health < 100);
 			Assert.True(scene.move.gameObject.activeSelf);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J35's check: in the double uzi's mode with its laser on, a hand's beam ends on the zombie
+	// in front instead of running the gun's full range.
+	[Fact]
+	public void TheDoubleUziLaserEndsOnTheZombieInFront()
+	{
+		Start();
+		LevelScene.Fit(Weapon.WpnType.DoubleUzi, Addon.AddType.Laser);
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.DoubleUzi))
+		{
+			LevelScene.Tap(scene.laser);
+			Host.FrameStep = 1;
+			Host.Step(31);
+			Host.FrameStep = 1 / 30f;
+			scene.Zombie(new Vector3(0, 0, 6)).GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
+			LevelScene.Tap(scene.aim);
+			Assert.True(scene.Gun.IsDoubleMode());
+			Laser beam = scene.Gun.doubleWeapon.rightHand.laser;
+			Assert.True(beam.gameObject.activeSelf);
+			Assert.InRange(beam.cylinder.localScale.y, 2.5f, 3);
 			LevelScene.NoExceptions();
 		}
 	}
