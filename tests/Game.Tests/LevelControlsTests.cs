@@ -99,7 +99,11 @@ public class LevelControlsTests : EngineTest
 		Start();
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
+			// The zombie prefab names its body on the spine's hit box, as set in the editor; this zombie
+			// stands still.
+			scene.zombiePrefab.GetComponentInChildren<HitBody>().controller = scene.zombiePrefab.GetComponent<ZombieController>();
 			ZombieController zombie = scene.Zombie(new Vector3(0, 0, 8)).GetComponent<ZombieController>();
+			zombie.GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
 			Host.Step();
 			Assert.False(scene.aim.gameObject.activeSelf);
 			LevelScene.Tap(scene.shot);
@@ -113,6 +117,39 @@ public class LevelControlsTests : EngineTest
 			Assert.True(scene.Gun.isIdle());
 			Assert.Equal(5, scene.Gun.magazines[0].GetBullets());
 			Assert.Equal(84, scene.Save.GetAmmoCount(Weapon.WpnType.Revolver, 0));
+			// Hurt, it comes for the player.
+			LevelScene.StepUntil(() => Vector3.Distance(zombie.transform.position, scene.player.transform.position) < 4, frames: 300);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J28's check: a fat zombie shot twice bursts; its blast hurts another fat zombie 6 m away, which
+	// lives on, so Google Play hears of no kill by the blast.
+	[Fact]
+	public void AFatZombieShotBurstsAndTheNeighbourItHurtsIsNoKill()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			HitFat Fat(Vector3 at)
+			{
+				GameObject fat = new GameObject("Fat") { layer = LevelScene.Zombies };
+				fat.transform.position = at;
+				fat.AddComponent<NavMeshAgent>();
+				fat.AddComponent<Animator>();
+				fat.AddComponent<ControllerLOD>();
+				fat.AddComponent<BoxCollider>().size = new Vector3(1, 4, 1);
+				fat.AddComponent<FatZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
+				HitFat hit = fat.AddComponent<HitFat>();
+				hit.explosion = new GameObject("Blast");
+				return hit;
+			}
+			HitFat shot = Fat(new Vector3(0, 0, 12)), near = Fat(new Vector3(6, 0, 12));
+			scene.Fire();
+			scene.Fire();
+			Assert.False(shot);
+			Assert.InRange(near.life, 0, 49);
+			Assert.DoesNotContain(AchievementsManager.BUTTERFLY_EFFECT, GooglePlayManager.instance.unlockedAchievements);
 			LevelScene.NoExceptions();
 		}
 	}

@@ -32,6 +32,14 @@ public class LevelFightTests : EngineTest
 			}
 			Assert.Equal(0.5f, lowest, 3);
 			Assert.Equal(1f, Time.timeScale);
+			// The level's own bullet time trigger, its fade-out as short as its half speed, also ends
+			// back at full speed.
+			scene.Trigger<BulletTimeAction>(new Vector3(0, 1, -10)).fadeOut = 0.5f;
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, -10));
+			LevelScene.StepUntil(() => Time.timeScale < 1, frames: 10);
+			Host.Step(300);
+			Assert.Equal(1f, Time.timeScale);
 			LevelScene.NoExceptions();
 		}
 	}
@@ -47,6 +55,8 @@ public class LevelFightTests : EngineTest
 		{
 			GameObject zombie = scene.Zombie(new Vector3(0, 0, 8));
 			Animator anim = zombie.GetComponent<Animator>();
+			GameObject aside = scene.Zombie(new Vector3(6, 0, -6));
+			aside.GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Frozen);
 			LevelScene.StepUntil(() => anim.GetBool("Attack"), frames: 300);
 			Assert.True(Vector3.Distance(zombie.transform.position, scene.player.transform.position) < 2.9f);
 			Host.Step(15);
@@ -62,7 +72,13 @@ public class LevelFightTests : EngineTest
 				{
 					revived = true;
 					Assert.Equal(0, scene.fps.dyingSource.volume, 1);
-					Host.Step(60);
+					// The zombie standing about 7 m away, beyond the revival's push, is not thrown (nor pulled in).
+					Rigidbody hips = aside.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Hips).GetComponent<Rigidbody>();
+					for (int frame = 0; frame < 60; frame++)
+					{
+						Host.Step();
+						Assert.True(hips.velocity.magnitude < 0.1f);
+					}
 					Assert.False(anim.enabled);
 					zombie = scene.Zombie(scene.player.transform.position + new Vector3(0, -1, 1.5f));
 					Host.Step(15);
@@ -72,6 +88,34 @@ public class LevelFightTests : EngineTest
 			Assert.True(scene.gui.deadWindow.activeSelf);
 			Assert.False(scene.gui.finishWindow.activeSelf);
 			Assert.Equal(0.005f, Time.timeScale);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J37's check: a zombie drawn in body LOD sets of one renderer each shows its nearest set once it
+	// is alive, so it is seen swinging at the player.
+	[Fact]
+	public void AZombieDrawnInLodSetsIsShown()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			// The zombie prefab's LOD is one set for each body cut, the whole body's last.
+			GameObject prefab = scene.zombiePrefab;
+			Object.Destroy(prefab.GetComponent<ControllerLOD>());
+			Host.Step();
+			ZombieLOD lod = prefab.AddComponent<ZombieLOD>();
+			lod.lods = new Extended.CharLOD[8];
+			for (int i = 0; i < 8; i++)
+			{
+				GameObject body = LevelScene.Child(prefab, "Body");
+				body.transform.localPosition = Vector3.up;
+				lod.lods[i] = new Extended.CharLOD { parent = body, lods = new Renderer[] { body.AddComponent<SkinnedMeshRenderer>() } };
+			}
+			GameObject zombie = scene.Zombie(new Vector3(0, 0, 8));
+			Host.Step();
+			Assert.True(zombie.GetComponent<ZombieLOD>().lods[7].lods[0].enabled);
+			LevelScene.StepUntil(() => zombie.GetComponent<Animator>().GetBool("Attack"), frames: 300);
 			LevelScene.NoExceptions();
 		}
 	}
