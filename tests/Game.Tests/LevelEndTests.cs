@@ -85,8 +85,8 @@ public class LevelEndTests : EngineTest
 	}
 
 	// J47: the pause button opens the options and, after its sound, nearly stops time; a second
-	// touch resumes. Paused again, the exit button asks to confirm, and the confirm leaves to the menu
-	// at the button's screen.
+	// touch resumes, even one while the pause sound still plays. Paused again, the exit button asks to
+	// confirm, and the confirm leaves to the menu at the button's screen.
 	[Fact]
 	public void PauseResumesThenExitsToTheMenuOnConfirm()
 	{
@@ -94,6 +94,11 @@ public class LevelEndTests : EngineTest
 		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
 		{
 			scene.exit.scene = 2;
+			LevelScene.Tap(scene.pause);
+			LevelScene.Tap(scene.pause);
+			Host.Step(20);
+			Assert.False(scene.pause.options.activeSelf);
+			Assert.Equal(1, Time.timeScale);
 			LevelScene.Tap(scene.pause);
 			Host.Step(20);
 			Assert.True(scene.pause.options.activeSelf);

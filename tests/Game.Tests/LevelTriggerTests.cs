@@ -206,6 +206,48 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
+	// J43's check: a movie camera turns in place at a turning node, is then put at its path's end
+	// mark, and its next path leads on from that mark.
+	[Fact]
+	public void AMovieCameraTurnsInPlaceAndGoesOnFromItsPathsEndMark()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			GameObject cam = new GameObject("MovieCamera");
+			cam.transform.position = new Vector3(0, 5, 25);
+			cam.AddComponent<Camera>();
+			MovieMaker movie = cam.AddComponent<MovieMaker>();
+			Pathway first = Path(new Vector3(0, 5, 30), new Vector3(0, 5, 30)), second = Path(new Vector3(20, 5, 40));
+			first.nodes[1].rotate = true;
+			first.nodes[1].transform.rotation = Quaternion.Euler(0, 90, 0);
+			first.next = new GameObject("Mark").transform;
+			first.next.position = new Vector3(20, 5, 30);
+			movie.actions = new[] { new MovieMaker.CameraSet { path = first, transition = Mover.Transition.Both }, new MovieMaker.CameraSet { path = second } };
+			scene.Trigger<CameraAction>(new Vector3(0, 1, 10)).director = movie;
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step(60);
+			Assert.InRange(Quaternion.Angle(Quaternion.identity, cam.transform.rotation), 20, 70);
+			Host.Step(60);
+			Assert.Equal(20, cam.transform.position.x, 2);
+			Assert.InRange(cam.transform.position.z, 31, 39);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	static Pathway Path(params Vector3[] at)
+	{
+		Pathway path = new GameObject("Path").AddComponent<Pathway>();
+		path.nodes = new PathNode[at.Length];
+		for (int i = 0; i < at.Length; i++)
+		{
+			path.nodes[i] = LevelScene.Child(path.gameObject, "Node").AddComponent<PathNode>();
+			path.nodes[i].transform.position = at[i];
+		}
+		return path;
+	}
+
 	// J44, zombies in triggers: a ragdoll trigger throws the zombie down, a fire trigger (a one-sided
 	// die) sets it burning, and an erase trigger stops it and removes it.
 	[Fact]
@@ -299,6 +341,56 @@ public class LevelTriggerTests : EngineTest
 			scene.Walk(new Vector3(0, 1, 30));
 			Host.Step();
 			Assert.True(delete.go == null);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J44's check: a trigger given its list of actions, a combiner's among them, runs those (here a
+	// switch on another object) and not its own unlisted message, and fires again for the same player.
+	[Fact]
+	public void ATriggerWithACombinerRunsItsListedActionsEachTime()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver))
+		{
+			CombinerAction combine = scene.Trigger<CombinerAction>(new Vector3(0, 1, 10));
+			combine.combiner = new GameObject("Rooms").AddComponent<MeshCombiner>();
+			combine.gameObject.AddComponent<MessageAction>().message = "Unlisted";
+			ActivateAction lamp = new GameObject("Switch").AddComponent<ActivateAction>();
+			lamp.action = ActivateAction.ActivateState.Switch;
+			lamp.go = new GameObject("Lamp");
+			Trigger trigger = combine.GetComponent<Trigger>();
+			trigger.actions = new TriggerAction[] { combine, lamp };
+			trigger.credits = -1;
+			Host.Step();
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Assert.False(lamp.go.activeSelf);
+			Assert.NotEqual("Unlisted", scene.gui.messageText.Text);
+			scene.Walk(new Vector3(0, 1, 0));
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Assert.True(lamp.go.activeSelf);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J44's check: a trigger that takes the last gun away, walked into with the middle of three guns
+	// in hand, leaves only the first gun up.
+	[Fact]
+	public void TakingTheLastGunAwayLeavesOnlyTheFirstUp()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Load(2, Weapon.WpnType.Revolver, Weapon.WpnType.M4, Weapon.WpnType.Katana))
+		{
+			scene.Trigger<RemoveLastWeapon>(new Vector3(0, 1, 10));
+			scene.Switch(Weapon.WpnType.M4);
+			GameObject m4 = scene.Gun.gameObject;
+			scene.Walk(new Vector3(0, 1, 10));
+			Host.Step();
+			Assert.False(m4.activeSelf);
+			Assert.Equal(Weapon.WpnType.Revolver, scene.Gun.weaponType);
+			Assert.True(scene.Gun.gameObject.activeSelf);
 			LevelScene.NoExceptions();
 		}
 	}

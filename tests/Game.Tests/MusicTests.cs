@@ -68,6 +68,7 @@ public class MusicTests : EngineTest
 		}
 	}
 
+	// A win in the first seconds, while the track still fades in, stops it on both channels.
 	[Fact]
 	public void TheVictoryClipPlaysFromItsHighPoint()
 	{
@@ -78,6 +79,7 @@ public class MusicTests : EngineTest
 			scene.fps.Finish();
 			Host.Step();
 			Assert.NotNull(Playing(music, music.victory, 18.85f, 19));
+			Assert.Null(Playing(music, music.pistas[0].pista, 0, 120));
 		}
 	}
 }
