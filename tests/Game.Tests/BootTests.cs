@@ -29,4 +29,15 @@ public class BootTests : EngineTest
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(10, Restart().loadedServices);
 	}
+
+	// A device with no Google account: the sign-in is cancelled and the game runs on with no save.
+	[Fact]
+	public void AStartOnADeviceWithNoAccountHasNoSaveAndRunsOn()
+	{
+		PluginHost.DeviceAccounts.Clear();
+		Start();
+		Host.Step(3);
+		Assert.Null(Save());
+		Assert.Empty(Host.Exceptions);
+	}
 }

@@ -38,6 +38,36 @@ public class ModesTests : EngineTest
 		}
 	}
 
+	// J51's check: the map's survivors, sent down the door's path as the player finds the spot, fill
+	// the shelter before the door lets anyone out, so the round brings out zombies only; the results
+	// still pay the score's share and 100 for the kills.
+	[Fact]
+	public void AShelterFilledByTheMapsOwnSurvivorsPaysForTheScoreAndTheKills()
+	{
+		Defense defense = null;
+		Start();
+		using (LevelScene scene = LevelScene.Mode(15, s => defense = s.AddDefense(), Weapon.WpnType.M4))
+		{
+			Factory factory = new GameObject("Factory").AddComponent<Factory>();
+			factory.transform.position = new Vector3(12, 0, 0);
+			factory.characters = new[] { scene.survivorPrefab };
+			factory.behaviour = AIController.AIBehaviour.Path;
+			factory.path = defense.points[0].doors[0].path;
+			factory.timeBetween = 0.2f;
+			scene.Trigger<FactoryAction>(new Vector3(-10, 1, 0)).factory = factory;
+			LevelScene.KillZombies();
+			scene.Walk(new Vector3(-10, 1, 0));
+			LevelScene.StepUntil(() => scene.gui.trader.activeSelf);
+			scene.Click(scene.traderExit);
+			int money = scene.Save.GetMoney();
+			Host.FrameStep = 0.1f;
+			LevelScene.StepUntil(() => defense.resumePopUp.activeSelf, kill: true);
+			Assert.Equal(0, defense.SurvivorsSpawned());
+			Assert.Equal(money + Mathf.FloorToInt(scene.level.CalculateScore() * .0005f) + 100, scene.Save.GetMoney());
+			LevelScene.NoExceptions();
+		}
+	}
+
 	// J52: a hit on the first launched zombie scores and gives two lives back, never more than three;
 	// with no more hits each launch takes one, so four more launches end the run.
 	[Fact]
@@ -107,6 +137,22 @@ public class ModesTests : EngineTest
 			scene.Switch(Weapon.WpnType.Katana);
 			for (int i = 0; i < 3; i++) Swipe(scene);
 			LevelScene.StepUntil(() => boss == null);
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J53's check: the boss's blow lands on the player a step in front of it, who sees it.
+	[Fact]
+	public void TheBossBlowInViewHurtsThePlayer()
+	{
+		Fishman boss;
+		using (LevelScene scene = BossFight(out boss))
+		{
+			scene.Walk(new Vector3(0, 1, -1));
+			Assert.True(boss.renderer.isVisible);
+			Host.AnimationEvent(boss.gameObject, "AttackHit", 20f);
+			Host.Step();
+			Assert.True(scene.fps.dyingSource.volume > 0.1f);
 			LevelScene.NoExceptions();
 		}
 	}

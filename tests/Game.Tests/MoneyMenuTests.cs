@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -18,20 +19,30 @@ public class MoneyMenuTests : EngineTest
 		MenuScene.Tap(money.transform.Find(button));
 	}
 
+	// On a device that writes dates day first.
 	[Fact]
 	public void TheDailyRewardPaysOnceAndThenLocks()
 	{
-		SaveGame save = Load(false);
-		Tap("Daily");
-		Tap("Daily");
-		Assert.Equal(400 + SaveGame.DAILY, save.GetMoney());
-		Assert.True(money.lockDaily.activeSelf);
-		Assert.Empty(Host.Exceptions);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+		try
+		{
+			SaveGame save = Load(false);
+			Tap("Daily");
+			Tap("Daily");
+			Assert.Equal(400 + SaveGame.DAILY, save.GetMoney());
+			Assert.True(money.lockDaily.activeSelf);
+			Assert.Empty(Host.Exceptions);
 
-		// The claim is in the save the reward wrote: the next start doesn't pay it again.
-		GameManager gm = Restart();
-		Assert.Equal(400 + SaveGame.DAILY, gm.GetActualSave().GetMoney());
-		Assert.False(gm.CanDaily());
+			// The claim is in the save the reward wrote: the next start doesn't pay it again.
+			GameManager gm = Restart();
+			Assert.Equal(400 + SaveGame.DAILY, gm.GetActualSave().GetMoney());
+			Assert.False(gm.CanDaily());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

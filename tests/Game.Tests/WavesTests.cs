@@ -40,6 +40,27 @@ public class WavesTests : EngineTest
 		}
 	}
 
+	// J48's check: a map whose only zombie is the fat one, which comes out at fat nodes alone, holds
+	// the wave (none lost) while the player sees the fat node, and brings it out there once the wall
+	// hides it.
+	[Fact]
+	public void TheFatZombieWaitsForTheWallToHideItsNode()
+	{
+		Waves waves = null;
+		Start();
+		using (LevelScene scene = LevelScene.Mode(10, s => (waves = s.AddWaves(Waves.WaveType.Normal)).zombies = new[] { s.zombiePrefab }, Weapon.WpnType.M4))
+		{
+			scene.Walk(new Vector3(3, 1, -8));
+			Host.Step(300);
+			Assert.Equal("2 / 2", waves.mission.GetComponentInChildren<EffectManager>().Text);
+			LevelScene.NoExceptions();
+			scene.Walk(new Vector3(0, 1, 0));
+			LevelScene.StepUntil(() => scene.level.GetZombieCount() == 1);
+			Assert.Equal(3, Object.FindObjectOfType<ZombieAI>().transform.position.x, 1);
+			LevelScene.NoExceptions();
+		}
+	}
+
 	// J49: the arena hands out no guns; the trader opens before each wave, from the second one with
 	// the wave's discount; a cleared wave is a victory, not a record; and a melee repair costs the
 	// discounted price it shows.
@@ -70,6 +91,23 @@ public class WavesTests : EngineTest
 			scene.Click(scene.traderBuy);
 			Assert.Equal(100, scene.Save.GetWeaponEndurance(Weapon.WpnType.Katana));
 			Assert.Equal(price, "$" + (money - scene.Save.GetMoney()));
+			LevelScene.NoExceptions();
+		}
+	}
+
+	// J49's check: on an arena map that also holds the defense manager, the katana's slot still
+	// offers its repair.
+	[Fact]
+	public void TheArenaTraderRepairsTheKatanaOnAMapWithTheDefenseManager()
+	{
+		Start();
+		using (LevelScene scene = LevelScene.Mode(14, s => { s.AddDefense(); s.AddWaves(Waves.WaveType.Arena); }, Weapon.WpnType.M4, Weapon.WpnType.Katana))
+		{
+			LevelScene.StepUntil(() => scene.gui.trader.activeSelf, kill: true);
+			Host.Step();
+			scene.Save.DamageWeapon(Weapon.WpnType.Katana, 50);
+			scene.Click(scene.trader.Melee.GetComponentInChildren<TraderRepair>().gameObject);
+			Assert.Equal("Fix", scene.trader.buyText.Text);
 			LevelScene.NoExceptions();
 		}
 	}
