@@ -22,10 +22,10 @@ public class Inventory : MonoBehaviour {
         Waves waves = FindObjectOfType<Waves>();
         // Arena waves start with no guns; levels above 6 below also force an empty loadout.
         int[] selectedWampons = waves && waves.type == Waves.WaveType.Arena ? new int[] { } : GameManager.instance.GetSelectedWeapons();
-        if(FindObjectOfType<Defense>() != null && !GameManager.instance.GetActualSave().WeaponBuyed(Weapon.WpnType.DRS50))
+        if(!(waves && waves.type == Waves.WaveType.Arena) && FindObjectOfType<Defense>() != null && !GameManager.instance.GetActualSave().WeaponBuyed(Weapon.WpnType.DRS50))
         {
-            // In Defense mode without a bought DRS50, one is forced into the loadout: it replaces
-            // the third slot, otherwise it is appended.
+            // In Defense mode without a bought DRS50, one is forced into the loadout, as the trader
+            // sells its ammo (not in an arena): it replaces the third slot, otherwise it is appended.
             if(selectedWampons.Length == 3)
             {
                 selectedWampons[2] = GameManager.instance.GetActualSave().Translate(Weapon.WpnType.DRS50);

@@ -181,13 +181,7 @@ public class LevelTriggerTests : EngineTest
 			Vector3 start = cam.transform.position = new Vector3(0, 5, 25);
 			cam.AddComponent<Camera>();
 			MovieMaker movie = cam.AddComponent<MovieMaker>();
-			Pathway path = new GameObject("Path").AddComponent<Pathway>();
-			path.nodes = new PathNode[2];
-			for (int i = 0; i < 2; i++)
-			{
-				path.nodes[i] = LevelScene.Child(path.gameObject, "Node").AddComponent<PathNode>();
-				path.nodes[i].transform.position = new Vector3(5 * i, 5, 30);
-			}
+			Pathway path = Path(new Vector3(0, 5, 30), new Vector3(5, 5, 30));
 			movie.actions = new[] { new MovieMaker.CameraSet { path = path } };
 			scene.Trigger<CameraAction>(new Vector3(0, 1, 10)).director = movie;
 			Host.Step();

@@ -95,14 +95,15 @@ public class WavesTests : EngineTest
 		}
 	}
 
-	// J49's check: on an arena map that also holds the defense manager, the katana's slot still
-	// offers its repair.
+	// J49's check: on an arena map that also holds the defense manager, no gun is handed out and the
+	// katana's slot still offers its repair.
 	[Fact]
 	public void TheArenaTraderRepairsTheKatanaOnAMapWithTheDefenseManager()
 	{
 		Start();
 		using (LevelScene scene = LevelScene.Mode(14, s => { s.AddDefense(); s.AddWaves(Waves.WaveType.Arena); }, Weapon.WpnType.M4, Weapon.WpnType.Katana))
 		{
+			Assert.Null(scene.Gun);
 			LevelScene.StepUntil(() => scene.gui.trader.activeSelf, kill: true);
 			Host.Step();
 			scene.Save.DamageWeapon(Weapon.WpnType.Katana, 50);
