@@ -20,9 +20,10 @@ public class Inventory : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         Waves waves = FindObjectOfType<Waves>();
+        bool arena = waves && waves.type == Waves.WaveType.Arena;
         // Arena waves start with no guns; levels above 6 below also force an empty loadout.
-        int[] selectedWampons = waves && waves.type == Waves.WaveType.Arena ? new int[] { } : GameManager.instance.GetSelectedWeapons();
-        if(!(waves && waves.type == Waves.WaveType.Arena) && FindObjectOfType<Defense>() != null && !GameManager.instance.GetActualSave().WeaponBuyed(Weapon.WpnType.DRS50))
+        int[] selectedWampons = arena ? new int[] { } : GameManager.instance.GetSelectedWeapons();
+        if(!arena && FindObjectOfType<Defense>() != null && !GameManager.instance.GetActualSave().WeaponBuyed(Weapon.WpnType.DRS50))
         {
             // In Defense mode without a bought DRS50, one is forced into the loadout, as the trader
             // sells its ammo (not in an arena): it replaces the third slot, otherwise it is appended.
