@@ -319,11 +319,11 @@ public class SaveGame
         // The starting pack grants exactly the two item prices plus 400 before buying them. The
         // player therefore keeps 400 coins, and the purchases also pass through the usual
         // achievement and analytics paths.
-        int opal = weapons[(int)Weapon.WpnType.Baseball].GetPrice();
-        int laser = weapons[(int)Weapon.WpnType.Shotgun].GetPrice(Addon.AddType.Barrel);
+        int batPrice = weapons[(int)Weapon.WpnType.Baseball].GetPrice();
+        int barrelPrice = weapons[(int)Weapon.WpnType.Shotgun].GetPrice(Addon.AddType.Barrel);
 
         // This must run before the two purchases, or BuyWeapon and BuyAddon would return NotMoney.
-        money += 400 + opal + laser;
+        money += 400 + batPrice + barrelPrice;
         BuyWeapon(Weapon.WpnType.Baseball);
         BuyAddon(Weapon.WpnType.Shotgun, Addon.AddType.Barrel);
 
@@ -535,9 +535,9 @@ public class SaveGame
         if (avatar != null)
         {
             // LoadImage resizes the 2x2 placeholder to the PNG's real size.
-            Texture2D id = new Texture2D(2, 2);
-            id.LoadImage(avatar);
-            return id;
+            Texture2D texture = new Texture2D(2, 2);
+            texture.LoadImage(avatar);
+            return texture;
         }
         return null;
     }
@@ -566,8 +566,8 @@ public class SaveGame
 
     public void AddMoney(int add)
     {
-        // The lifetime earned total counts every grant, including Buy amounts and the starting
-        // pack.
+        // The lifetime earned total counts every grant, including Buy amounts. The starting pack
+        // is added to money directly and is not counted.
         coinsEarned += add;
         money += add;
 
@@ -730,7 +730,7 @@ public class SaveGame
             //NORMAL
             case 0:
                 // Steps slot A down through the array until it finds a bought weapon that is not
-                // in slot B and is not index 5, index 6 or the Axe. Going below 0 clears the slot
+                // in slot B and is not the Katana, the Baseball or the Axe. Going below 0 clears the slot
                 // instead of wrapping.
                 do
                 {
@@ -740,7 +740,7 @@ public class SaveGame
                         this.slotA = Weapon.WpnType.Nothing;
                         return;
                     }
-                } while (weapA == weapB || weapA == 5 || weapA == 6 || weapA == (int)Weapon.WpnType.Axe || !weapons[weapA].isBuyed());
+                } while (weapA == weapB || weapA == (int)Weapon.WpnType.Katana || weapA == (int)Weapon.WpnType.Baseball || weapA == (int)Weapon.WpnType.Axe || !weapons[weapA].isBuyed());
                 this.slotA = weapons[weapA].GetWpnType();
                 break;
             case 1:
@@ -754,7 +754,7 @@ public class SaveGame
                         this.slotB = Weapon.WpnType.Nothing;
                         return;
                     }
-                } while (weapA == weapB || weapB == 5 || weapB == 6 || weapB == (int)Weapon.WpnType.Axe || !weapons[weapB].isBuyed());
+                } while (weapA == weapB || weapB == (int)Weapon.WpnType.Katana || weapB == (int)Weapon.WpnType.Baseball || weapB == (int)Weapon.WpnType.Axe || !weapons[weapB].isBuyed());
                 this.slotB = weapons[weapB].GetWpnType();
                 break;
             case 2:
@@ -797,28 +797,28 @@ public class SaveGame
                 do
                 {
                     ++weapA;
-                    if (weapA == 11)
+                    if (weapA == (int)Weapon.WpnType.Nothing)
                     {
                         this.slotA = Weapon.WpnType.Nothing;
                         return;
                     }
-                    if (weapA > 11)
+                    if (weapA > (int)Weapon.WpnType.Nothing)
                         weapA = 0;
-                } while (weapA == weapB || weapA == 5 || weapA == 6 || weapA == (int)Weapon.WpnType.Axe || !weapons[weapA].isBuyed());
+                } while (weapA == weapB || weapA == (int)Weapon.WpnType.Katana || weapA == (int)Weapon.WpnType.Baseball || weapA == (int)Weapon.WpnType.Axe || !weapons[weapA].isBuyed());
                 this.slotA = weapons[weapA].GetWpnType();
                 break;
             case 1:
                 do
                 {
                     ++weapB;
-                    if (weapB == 11)
+                    if (weapB == (int)Weapon.WpnType.Nothing)
                     {
                         this.slotB = Weapon.WpnType.Nothing;
                         return;
                     }
-                    if (weapB > 11)
+                    if (weapB > (int)Weapon.WpnType.Nothing)
                         weapB = 0;
-                } while (weapA == weapB || weapB == 5 || weapB == 6 || weapB == (int)Weapon.WpnType.Axe || !weapons[weapB].isBuyed());
+                } while (weapA == weapB || weapB == (int)Weapon.WpnType.Katana || weapB == (int)Weapon.WpnType.Baseball || weapB == (int)Weapon.WpnType.Axe || !weapons[weapB].isBuyed());
                 this.slotB = weapons[weapB].GetWpnType();
                 break;
             case 2:
@@ -1124,7 +1124,7 @@ public class SaveGame
         {
             // The revolvers show their Magazine add-on as "Fast Reload". Every other add-on uses
             // its own description.
-            string desc = ((int)weapons[weaponIndex].GetWpnType() == (int)Weapon.WpnType.Revolver || weapons[weaponIndex].GetWpnType() == Weapon.WpnType.DoubleRevolver) && addons[i].GetType() == Addon.AddType.Magazine ? "Fast Reload" : addons[i].GetDesc(); 
+            string desc = (weapons[weaponIndex].GetWpnType() == Weapon.WpnType.Revolver || weapons[weaponIndex].GetWpnType() == Weapon.WpnType.DoubleRevolver) && addons[i].GetType() == Addon.AddType.Magazine ? "Fast Reload" : addons[i].GetDesc(); 
             addonInventory[i] = new InventoryMenu.AddonInventory(addons[i].GetType(), addons[i].isBuyed(), addons[i].isSelected(), addons[i].GetPrice(), desc);
         }
         
@@ -1142,7 +1142,7 @@ public class SaveGame
 
         for (int i = 0; i < addonInventory.Length; i++)
         {
-            string desc = ((int)weapons[wIndex].GetWpnType() == (int)Weapon.WpnType.Revolver || weapons[wIndex].GetWpnType() == Weapon.WpnType.DoubleRevolver) && addons[i].GetType() == Addon.AddType.Magazine ? "Fast Reload" : addons[i].GetDesc(); 
+            string desc = (weapons[wIndex].GetWpnType() == Weapon.WpnType.Revolver || weapons[wIndex].GetWpnType() == Weapon.WpnType.DoubleRevolver) && addons[i].GetType() == Addon.AddType.Magazine ? "Fast Reload" : addons[i].GetDesc(); 
             addonInventory[i] = new InventoryMenu.AddonInventory(addons[i].GetType(), addons[i].isBuyed(), addons[i].isSelected(), addons[i].GetPrice(), desc);
         }
 
@@ -1199,12 +1199,12 @@ public class SaveGame
     public int Translate(Weapon.WpnType type)
     {
         int wpn = (int)type;
-        bool shield = weapons[wpn].isSelected(Addon.AddType.CCO);
+        bool cco = weapons[wpn].isSelected(Addon.AddType.CCO);
         bool laser = weapons[wpn].isSelected(Addon.AddType.Laser);
         bool launcher = weapons[wpn].isSelected(Addon.AddType.Launcher);
         bool magazine = weapons[wpn].isSelected(Addon.AddType.Magazine);
         bool scope = weapons[wpn].isSelected(Addon.AddType.Zoom);
-        bool biped = weapons[wpn].isSelected(Addon.AddType.Bipod);
+        bool bipod = weapons[wpn].isSelected(Addon.AddType.Bipod);
         bool recoil = weapons[wpn].isSelected(Addon.AddType.Recoil);
         bool barrel = weapons[wpn].isSelected(Addon.AddType.Barrel);
 
@@ -1213,75 +1213,75 @@ public class SaveGame
         switch (type)
         {
             case Weapon.WpnType.Revolver:
-                if (magazine)              weapon = 1;
-                else                       weapon = 0;
+                if (magazine)              weapon = (int)PickupAction.WeaponIndex.Revolver_Magazine;
+                else                       weapon = (int)PickupAction.WeaponIndex.Revolver;
                 break;
 
             case Weapon.WpnType.DoubleRevolver:
-                if (magazine)              weapon = 3;
-                else                       weapon = 2;
+                if (magazine)              weapon = (int)PickupAction.WeaponIndex.DoubleRevolver_Magazine;
+                else                       weapon = (int)PickupAction.WeaponIndex.DoubleRevolver;
                 break;
 
             case Weapon.WpnType.Uzi:
-                          if (laser && magazine)     weapon = 7;
-                     else if (magazine)              weapon = 6;
-                     else if (laser)                 weapon = 5;
-                     else                            weapon = 4;
+                          if (laser && magazine)     weapon = (int)PickupAction.WeaponIndex.Uzi_Laser_Magazine;
+                     else if (magazine)              weapon = (int)PickupAction.WeaponIndex.Uzi_Magazine;
+                     else if (laser)                 weapon = (int)PickupAction.WeaponIndex.Uzi_Laser;
+                     else                            weapon = (int)PickupAction.WeaponIndex.Uzi;
                 break;
 
             case Weapon.WpnType.DoubleUzi:
-                          if (laser && magazine)     weapon = 11;
-                     else if (magazine)              weapon = 10;
-                     else if (laser)                 weapon = 9;
-                     else                            weapon = 8;
+                          if (laser && magazine)     weapon = (int)PickupAction.WeaponIndex.DoubleUzi_Laser_Magazine;
+                     else if (magazine)              weapon = (int)PickupAction.WeaponIndex.DoubleUzi_Magazine;
+                     else if (laser)                 weapon = (int)PickupAction.WeaponIndex.DoubleUzi_Laser;
+                     else                            weapon = (int)PickupAction.WeaponIndex.DoubleUzi;
                 break;
 
             case Weapon.WpnType.RPG:
-                weapon = 12;
+                weapon = (int)PickupAction.WeaponIndex.RPG;
                 break;
 
             case Weapon.WpnType.Katana:
-                weapon = 13;
+                weapon = (int)PickupAction.WeaponIndex.Katana;
                 break;
 
             case Weapon.WpnType.Baseball:
-                weapon = 14;
+                weapon = (int)PickupAction.WeaponIndex.Baseball;
                 break;
 
             case Weapon.WpnType.M4:
                      // M4 variants are grouped by sight. Zoom covers 23–26, CCO covers 19–22 and
                      // no sight covers 15–18, and within each group the Launcher and Laser pick
                      // the offset.
-                     if (scope && laser && launcher) weapon = 26;
-                else if (scope && launcher)          weapon = 25;
-                else if (scope && laser)             weapon = 24;
-                else if (scope)                      weapon = 23;
-                     else if (shield && laser && launcher)   weapon = 22;
-                else if (shield && launcher)                 weapon = 21;
-                else if (shield && laser)                    weapon = 20;
-                else if (shield)                             weapon = 19;
-                     else if (laser && launcher)     weapon = 18;
-                     else if (launcher)              weapon = 17;
-                     else if (laser)                 weapon = 16;
-                     else                            weapon = 15;
+                     if (scope && laser && launcher) weapon = (int)PickupAction.WeaponIndex.M4ZoomLauncherLaser;
+                else if (scope && launcher)          weapon = (int)PickupAction.WeaponIndex.M4ZoomLauncher;
+                else if (scope && laser)             weapon = (int)PickupAction.WeaponIndex.M4ZoomLaser;
+                else if (scope)                      weapon = (int)PickupAction.WeaponIndex.M4Zoom;
+                     else if (cco && laser && launcher)      weapon = (int)PickupAction.WeaponIndex.M4CCOLauncherLaser;
+                else if (cco && launcher)                    weapon = (int)PickupAction.WeaponIndex.M4CCOLauncher;
+                else if (cco && laser)                       weapon = (int)PickupAction.WeaponIndex.M4CCOLaser;
+                else if (cco)                                weapon = (int)PickupAction.WeaponIndex.M4CCO;
+                     else if (laser && launcher)     weapon = (int)PickupAction.WeaponIndex.M4LauncherLaser;
+                     else if (launcher)              weapon = (int)PickupAction.WeaponIndex.M4Launcher;
+                     else if (laser)                 weapon = (int)PickupAction.WeaponIndex.M4Laser;
+                     else                            weapon = (int)PickupAction.WeaponIndex.M4;
                 break;
 
             case Weapon.WpnType.DRS50:
-                       if (laser && biped)    weapon = 30;
-                  else if (biped)             weapon = 29;
-                  else if (laser)             weapon = 28;
-                  else                        weapon = 27;
+                       if (laser && bipod)    weapon = (int)PickupAction.WeaponIndex.DRS50_Laser_Bipod;
+                  else if (bipod)             weapon = (int)PickupAction.WeaponIndex.DRS50_Bipod;
+                  else if (laser)             weapon = (int)PickupAction.WeaponIndex.DRS50_Laser;
+                  else                        weapon = (int)PickupAction.WeaponIndex.DRS50;
                   break;
 
             case Weapon.WpnType.Shotgun:
-                       if (recoil && barrel)  weapon = 34;
-                  else if (barrel)            weapon = 33;
-                  else if (recoil)            weapon = 32;
-                  else                        weapon = 31;
+                       if (recoil && barrel)  weapon = (int)PickupAction.WeaponIndex.Shotgun_Recoil_Barrel;
+                  else if (barrel)            weapon = (int)PickupAction.WeaponIndex.Shotgun_Barrel;
+                  else if (recoil)            weapon = (int)PickupAction.WeaponIndex.Shotgun_Recoil;
+                  else                        weapon = (int)PickupAction.WeaponIndex.Shotgun;
                 break;
 
             case Weapon.WpnType.Axe:
-                weapon = 35;
+                weapon = (int)PickupAction.WeaponIndex.Axe;
                 break;
         }
 
