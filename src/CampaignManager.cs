@@ -30,7 +30,7 @@ public class CampaignManager : MonoBehaviour
 		levelText.Text = names[selectedLevel - 1];
 		back.SetActive(selectedLevel > 1);
 		// There is no next arrow on level 7, the final boss.
-		next.SetActive(selectedLevel < 7);
+		next.SetActive(selectedLevel < SaveGame.LEVELS);
 		if (next.activeSelf)
         {
         	// Next is greyed and untappable at the best level reached, so players can't pass

@@ -13,10 +13,10 @@ public class ExtraLife : MonoBehaviour
 
 	private void OnEnable()
 	{
-		cost.Text = "$" + 100.ToString();
+		cost.Text = "$" + SaveGame.EXTRALIFE.ToString();
 		SaveGame save = GameManager.instance.GetActualSave();
 		// Clears a leftover selection if the player can no longer afford it.
-		if (ok.enabled && save.GetMoney() < 100)
+		if (ok.enabled && save.GetMoney() < SaveGame.EXTRALIFE)
 			ok.enabled = false;
 		wanderer.Set(ok.enabled);
 	}
@@ -28,7 +28,7 @@ public class ExtraLife : MonoBehaviour
     	{
     		SaveGame save = GameManager.instance.GetActualSave();
     		// Too little money plays the negative sound and shakes the cost instead of selecting.
-    		if (save.GetMoney() < 100)
+    		if (save.GetMoney() < SaveGame.EXTRALIFE)
     		{
     			cost.PlayAnimation(0);
     			clip = negative;

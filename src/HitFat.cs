@@ -86,7 +86,7 @@ public class HitFat : HitSurface {
         Destroy(expl, 5);
         float radius = 10;
         Vector3 direction = transform.position - player.transform.position;
-        if (direction.magnitude < 10)
+        if (direction.magnitude < radius)
         {
             // Damage grows as distance shrinks: at 5 units it is (10/5)*50 = 100; at 10 or more
             // there is none.
@@ -98,7 +98,7 @@ public class HitFat : HitSurface {
         {
             direction = transform.position - survivor.transform.position;
             float distance = direction.magnitude;
-            if (distance < 10)
+            if (distance < radius)
             {
                 survivor.OnDamage(direction, (radius / distance) * 50, (radius / distance) * 50);
             }
@@ -110,7 +110,7 @@ public class HitFat : HitSurface {
             // Direction points away from the blast so the impulse below throws bodies outward.
             direction = zombie.transform.position - transform.position;
             float distance = direction.magnitude;
-            if (distance < 10)
+            if (distance < radius)
             {
                 BodyController body = zombie.GetComponent<BodyController>();
                 if (body)

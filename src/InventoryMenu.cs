@@ -65,9 +65,9 @@ public class InventoryMenu : MonoBehaviour
 
 	private void Update()
     {
-        // 11 in every slot counts as a full loadout; any other value leaves the next button active
-        // and this warning target off.
-        bool b = disabled || saveGame.GetSlotA() != 11 || saveGame.GetSlotB() != 11 || saveGame.GetSlotM() != 11;
+        // Nothing in every slot is an empty loadout: this warning target is on and the next button
+        // off; any weapon in a slot leaves the next button active and this warning target off.
+        bool b = disabled || saveGame.GetSlotA() != (int)Weapon.WpnType.Nothing || saveGame.GetSlotB() != (int)Weapon.WpnType.Nothing || saveGame.GetSlotM() != (int)Weapon.WpnType.Nothing;
         GetComponent<BoxCollider2D>().enabled = !b;
         next.GetComponent<BoxCollider2D>().enabled = b;
     }

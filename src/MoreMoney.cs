@@ -29,11 +29,11 @@ public class MoreMoney : MonoBehaviour {
 		// Cut to one decimal: 0.333 becomes 0.3, shown as "$0.3 / SEC".
 		rewardPerSec = Mathf.FloorToInt(10f * rewardPerSec) / 10f;
 		bannerText.Text = "$" + rewardPerSec.ToString() + " / SEC";
-		popUpText.Text = "$" + 100.ToString();
-		videoText.Text = "$" + 500.ToString();
-		giftText.Text = "$" + 750.ToString() + " / Day";
+		popUpText.Text = "$" + SaveGame.POPUP.ToString();
+		videoText.Text = "$" + SaveGame.VIDEO.ToString();
+		giftText.Text = "$" + SaveGame.GIFT.ToString() + " / Day";
 		buyText.Text = "10k - 500k";
-		dailyText.Text = "$" + 250.ToString() + " / Day";
+		dailyText.Text = "$" + SaveGame.DAILY.ToString() + " / Day";
 	}
 	
 	// Update is called once per frame

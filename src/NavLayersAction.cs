@@ -56,20 +56,19 @@ public class NavLayersAction : TriggerAction {
 	}
 
 	protected LevelManager.NavLayers SetLayers(LevelManager.NavLayers navLayers) {
-		// Cast to int compares with None, which is the first enum member and so 0.
-		navLayers.normal = (int)layers.normal == 0 ? navLayers.normal : layers.normal == LayerPair.LayerPairType.Enable;
-		navLayers.notWalkable = (int)layers.notWalkable == 0 ? navLayers.notWalkable : layers.notWalkable == LayerPair.LayerPairType.Enable;
-		navLayers.jump = (int)layers.jump == 0 ? navLayers.jump : layers.jump == LayerPair.LayerPairType.Enable;
-		navLayers.puerta0 = (int)layers.puerta0 == 0 ? navLayers.puerta0 : layers.puerta0 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta1 = (int)layers.puerta1 == 0 ? navLayers.puerta1 : layers.puerta1 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta2 = (int)layers.puerta2 == 0 ? navLayers.puerta2 : layers.puerta2 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta3 = (int)layers.puerta3 == 0 ? navLayers.puerta3 : layers.puerta3 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta4 = (int)layers.puerta4 == 0 ? navLayers.puerta4 : layers.puerta4 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta5 = (int)layers.puerta5 == 0 ? navLayers.puerta5 : layers.puerta5 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta6 = (int)layers.puerta6 == 0 ? navLayers.puerta6 : layers.puerta6 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta7 = (int)layers.puerta7 == 0 ? navLayers.puerta7 : layers.puerta7 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta8 = (int)layers.puerta8 == 0 ? navLayers.puerta8 : layers.puerta8 == LayerPair.LayerPairType.Enable;
-		navLayers.puerta9 = (int)layers.puerta9 == 0 ? navLayers.puerta9 : layers.puerta9 == LayerPair.LayerPairType.Enable;
+		navLayers.normal = layers.normal == LayerPair.LayerPairType.None ? navLayers.normal : layers.normal == LayerPair.LayerPairType.Enable;
+		navLayers.notWalkable = layers.notWalkable == LayerPair.LayerPairType.None ? navLayers.notWalkable : layers.notWalkable == LayerPair.LayerPairType.Enable;
+		navLayers.jump = layers.jump == LayerPair.LayerPairType.None ? navLayers.jump : layers.jump == LayerPair.LayerPairType.Enable;
+		navLayers.puerta0 = layers.puerta0 == LayerPair.LayerPairType.None ? navLayers.puerta0 : layers.puerta0 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta1 = layers.puerta1 == LayerPair.LayerPairType.None ? navLayers.puerta1 : layers.puerta1 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta2 = layers.puerta2 == LayerPair.LayerPairType.None ? navLayers.puerta2 : layers.puerta2 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta3 = layers.puerta3 == LayerPair.LayerPairType.None ? navLayers.puerta3 : layers.puerta3 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta4 = layers.puerta4 == LayerPair.LayerPairType.None ? navLayers.puerta4 : layers.puerta4 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta5 = layers.puerta5 == LayerPair.LayerPairType.None ? navLayers.puerta5 : layers.puerta5 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta6 = layers.puerta6 == LayerPair.LayerPairType.None ? navLayers.puerta6 : layers.puerta6 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta7 = layers.puerta7 == LayerPair.LayerPairType.None ? navLayers.puerta7 : layers.puerta7 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta8 = layers.puerta8 == LayerPair.LayerPairType.None ? navLayers.puerta8 : layers.puerta8 == LayerPair.LayerPairType.Enable;
+		navLayers.puerta9 = layers.puerta9 == LayerPair.LayerPairType.None ? navLayers.puerta9 : layers.puerta9 == LayerPair.LayerPairType.Enable;
 		return navLayers;
 	}
 }

@@ -6,34 +6,34 @@ public class PickupConditionalAction : PickupAction {
 		Weapon.WpnType type = Weapon.WpnType.Nothing;
 		// Ranges follow WeaponIndex order, e.g. 15 to 26 are the M4 variants and 27 to 30 the
 		// DRS50 variants.
-		if (category < 2) {
+		if (category < (int)WeaponIndex.DoubleRevolver) {
 			type = Weapon.WpnType.Revolver;
 		}
-		else if (category < 4) {
+		else if (category < (int)WeaponIndex.Uzi) {
 			type = Weapon.WpnType.DoubleRevolver;
 		}
-		else if (category < 8) {
+		else if (category < (int)WeaponIndex.DoubleUzi) {
 			type = Weapon.WpnType.Uzi;
 		}
-		else if (category < 12) {
+		else if (category < (int)WeaponIndex.RPG) {
 			type = Weapon.WpnType.DoubleUzi;
 		}
-		else if (category < 13) {
+		else if (category < (int)WeaponIndex.Katana) {
 			type = Weapon.WpnType.RPG;
 		}
-		else if (category < 14) {
+		else if (category < (int)WeaponIndex.Baseball) {
 			type = Weapon.WpnType.Katana;
 		}
-		else if (category < 15) {
+		else if (category < (int)WeaponIndex.M4) {
 			type = Weapon.WpnType.Baseball;
 		}
-		else if (category < 27) {
+		else if (category < (int)WeaponIndex.DRS50) {
 			type = Weapon.WpnType.M4;
 		}
-		else if (category < 31) {
+		else if (category < (int)WeaponIndex.Shotgun) {
 			type = Weapon.WpnType.DRS50;
 		}
-		else if (category < 35) {
+		else if (category < (int)WeaponIndex.Axe) {
 			type = Weapon.WpnType.Shotgun;
 		}
 		else if (category < 36) {

@@ -41,7 +41,7 @@ public class PlayMinigame : Button {
 
 				// If the shortfall is more than 100, a video is shown. Otherwise the popup, which
 				// pays $100 here, is enough.
-				if(money + 100 < price) {
+				if(money + SaveGame.POPUP < price) {
 					GameManager.instance.Video();
 				}
 				else {

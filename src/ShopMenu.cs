@@ -145,7 +145,7 @@ public class ShopMenu : MonoBehaviour {
 					float endurance = saveGame.GetWeaponEndurance (wpnType);
 					if (endurance > 0.0f && endurance < 100.0f) {
 						ammoRacks[0].gameObject.SetActive (true);
-						ammoRacks [0].Load (Ammo.AmmoType.Repair, ammos [4]);
+						ammoRacks [0].Load (Ammo.AmmoType.Repair, ammos [(int)Ammo.AmmoType.Repair]);
 					}
 				}
 				break;

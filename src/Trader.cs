@@ -105,8 +105,8 @@ public class Trader : MonoBehaviour {
 			// order must match WpnType and AmmoType.
 			WeaponUp.sprite = weapons[(int)a];
 			if(waveType == Waves.WaveType.Normal) {
-				// Types 1 and 3 also fill the second sprite.
-				if(a == 1 || a == 3) {
+				// The double weapons also fill the second sprite.
+				if(a == (int)Weapon.WpnType.DoubleRevolver || a == (int)Weapon.WpnType.DoubleUzi) {
 					WeaponUp2.sprite = weapons[(int)a];
 				}
 				Ammo[] ammoA = actual.GetRawWeaponByIndex((int)a).GetAmmo();
@@ -150,7 +150,7 @@ public class Trader : MonoBehaviour {
 		if(slotB != Weapon.WpnType.Nothing) {
 			WeaponDown.sprite = weapons[(int)b];
 			if(waveType == Waves.WaveType.Normal) {
-				if(b == 1 || b == 3) {
+				if(b == (int)Weapon.WpnType.DoubleRevolver || b == (int)Weapon.WpnType.DoubleUzi) {
 					WeaponDown2.sprite = weapons[(int)b];
 				}
 
