@@ -284,8 +284,7 @@ public class DoubleManager : MonoBehaviour {
 
 	public int GetMagazineCapacity()
 	{
-		int a = controller.GetSelectedMagazine();
-		return controller.magazines[a].capacity;
+		return controller.magazines[controller.GetSelectedMagazine()].capacity;
 	}
 
 	public float GetRange()

@@ -519,8 +519,7 @@ public class FPSController : MonoBehaviour
 
     protected float GetMoveSens()
     {
-        float gM = GameManager.instance.GetMoveSens();
-        return moveSens*gM;
+        return moveSens*GameManager.instance.GetMoveSens();
     }
 
     protected void Move(Vector2 inputVector)

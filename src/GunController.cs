@@ -596,11 +596,6 @@ public class GunController : MonoBehaviour {
 		
 		for(int i = 0; i < magazines[m].bullets.Length; i ++)
 		{
-			float disp = (aiming ? dispersion * 0.5f : dispersion);
-
-			if(laserActive)
-				disp *= 0.5f;
-
 			GameObject newBullet = (GameObject)Instantiate(magazines[m].bullets[i], exitPoint.position, exitPoint.rotation);
 			newBullet.GetComponent<Bullet>().Init(this);
 		}

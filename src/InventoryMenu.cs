@@ -132,8 +132,7 @@ public class InventoryMenu : MonoBehaviour
         {
             // The addons sprite array is indexed by the AddType value, so its order must match the
             // enum.
-            int indexer = (int)adds[i].type;
-            adds[i].sprite = addons[indexer];
+            adds[i].sprite = addons[(int)adds[i].type];
         }
 
         // A code with no matching prefab leaves the slot unchanged.

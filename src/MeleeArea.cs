@@ -85,8 +85,7 @@ public class MeleeArea : PadArea {
             inputVector = Vector3.zero;
         }
 
-        PackMA packMA = new PackMA(animTrigger, inputVector);
-        return packMA;
+        return new PackMA(animTrigger, inputVector);
     }
 
     protected class PackMA {

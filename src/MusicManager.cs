@@ -83,7 +83,7 @@ public class MusicManager : MonoBehaviour
         if (player.IsWinner())
         {
             // The victory clip starts 18.85 seconds in rather than at its beginning.
-            fin = true; ;
+            fin = true;
             canales[(activo + 1) % canales.Length].Stop();
             canales[activo].Stop();
             canales[activo].volume = GameManager.instance.GetMusicVolume();

@@ -33,12 +33,12 @@ public class PauseButton : ButtonArea {
 			options.SetActive(true);
             yield return new WaitForSeconds(pauseSound.length);
             Time.timeScale = 0.005f;
-            Screen.sleepTimeout = (int)SleepTimeout.SystemSetting;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		} else {
 			audioSource.PlayOneShot(resumeSound, GameManager.instance.GetVolume(1.0f));
 			options.SetActive(false);
 			Time.timeScale = lastTimeScale;
-			Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		}
 	}
 }

@@ -100,10 +100,9 @@ public class ShopMenu : MonoBehaviour {
 		string code = saveGame.WeaponCodeByIndex (ref wpnIndex);
 		InventoryMenu.AddonInventory[] wpnAddons = saveGame.WeaponAddonsByIndex (ref wpnIndex);
 		for(int i = 0; i < wpnAddons.Length; i++) {
-			int j = (int) wpnAddons[i].type;
 			// Add-on sprites are looked up by the add-on type's numeric value, so the addons array
 			// must follow that enum order.
-			wpnAddons[i].sprite = addons[j];
+			wpnAddons[i].sprite = addons[(int) wpnAddons[i].type];
 		}
 		Weapon.WpnType wpnType = saveGame.GetWeaponByIndex (wpnIndex);
 		bool buyed = saveGame.WeaponBuyed (wpnType);
@@ -113,7 +112,7 @@ public class ShopMenu : MonoBehaviour {
 				// An empty pivot is put at the model's render center so the rack spins it around
 				// its visual middle, not its pivot point.
 				loadedWeapon = new GameObject (name + " pivot");
-				GameObject weaponObj = (GameObject) Instantiate (wpn.weapon, weaponRack.position, weaponRack.rotation) as GameObject;
+				GameObject weaponObj = (GameObject) Instantiate (wpn.weapon, weaponRack.position, weaponRack.rotation);
 				Vector3 center = weaponObj.GetComponentInChildren <Renderer> ().bounds.center;
 				loadedWeapon.transform.position = center;
 				weaponObj.transform.parent = loadedWeapon.transform;

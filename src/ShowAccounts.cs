@@ -68,7 +68,6 @@ public class ShowAccounts : MonoBehaviour {
 		instance.transform.parent = transform;
 		instance.transform.localPosition = position;
 		instance.transform.localScale = Vector3.one;
-		SpriteRenderer optionSprite = instance.GetComponent<SpriteRenderer>();
 		Account account = instance.GetComponent<Account>();
 		account.SetAccount(this, user);
 		accountOptions.Add(account);

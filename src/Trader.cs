@@ -103,13 +103,13 @@ public class Trader : MonoBehaviour {
 		if(slotA != Weapon.WpnType.Nothing) {
 			// Weapon and ammo sprite arrays are indexed by the enum's integer value, so their
 			// order must match WpnType and AmmoType.
-			WeaponUp.sprite = weapons[(int)a];
+			WeaponUp.sprite = weapons[a];
 			if(waveType == Waves.WaveType.Normal) {
 				// The double weapons also fill the second sprite.
 				if(a == (int)Weapon.WpnType.DoubleRevolver || a == (int)Weapon.WpnType.DoubleUzi) {
-					WeaponUp2.sprite = weapons[(int)a];
+					WeaponUp2.sprite = weapons[a];
 				}
-				Ammo[] ammoA = actual.GetRawWeaponByIndex((int)a).GetAmmo();
+				Ammo[] ammoA = actual.GetRawWeaponByIndex(a).GetAmmo();
 				// Only as many ammo icons as the weapon has ammo types stay active; the extra ones
 				// are hidden.
 				for(int i=0; i<ammoUp.Length; i++) {
@@ -148,13 +148,13 @@ public class Trader : MonoBehaviour {
 			
 		// Slot B (Down)
 		if(slotB != Weapon.WpnType.Nothing) {
-			WeaponDown.sprite = weapons[(int)b];
+			WeaponDown.sprite = weapons[b];
 			if(waveType == Waves.WaveType.Normal) {
 				if(b == (int)Weapon.WpnType.DoubleRevolver || b == (int)Weapon.WpnType.DoubleUzi) {
-					WeaponDown2.sprite = weapons[(int)b];
+					WeaponDown2.sprite = weapons[b];
 				}
 
-				Ammo[] ammoB = actual.GetRawWeaponByIndex((int)b).GetAmmo();
+				Ammo[] ammoB = actual.GetRawWeaponByIndex(b).GetAmmo();
 				for(int i=0; i<ammoDown.Length; i++) {
 					if(i < ammoB.Length) {
 						Ammo.AmmoType ammoType = ammoB[i].GetAmmoType();
@@ -187,7 +187,7 @@ public class Trader : MonoBehaviour {
 			
 		// Melee (anything but no weapon)
 		if(slotM != Weapon.WpnType.Nothing) {
-			Melee.sprite = weapons[(int)c];
+			Melee.sprite = weapons[c];
 			if(freeMachineGun) {
 				// The Melee repair button becomes an ammo button for the DRS50's first ammo type.
 				Transform tMelee = Melee.GetComponentInChildren<TraderRepair>().transform;
@@ -195,7 +195,7 @@ public class Trader : MonoBehaviour {
 				Destroy(tMelee.GetComponent<TraderRepair>());
 
 				TraderAmmo traderAmmo = tMelee.gameObject.AddComponent<TraderAmmo>();
-				Ammo[] ammoC = actual.GetRawWeaponByIndex((int)c).GetAmmo();
+				Ammo[] ammoC = actual.GetRawWeaponByIndex(c).GetAmmo();
 
 				Ammo.AmmoType ammoType = ammoC[0].GetAmmoType();
 				traderAmmo.trader = this;

@@ -24,7 +24,7 @@ public class WaveMap : MonoBehaviour {
 	public void Last() {
 		maps[index].SetActive(false);
 		// Steps back and wraps from the first map to the last.
-		index = (--index);
+		index--;
 		if(index < 0) {
 			index = maps.Length-1;
 		}
