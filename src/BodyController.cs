@@ -258,18 +258,18 @@ public class BodyController : MonoBehaviour {
 
 		Transform floor = anim.GetBoneTransform(HumanBodyBones.Spine).Find("Floor");
 		// The Spine bone must have a child named Floor.
-		float favor = Quaternion.Angle(floor.rotation, transform.rotation);
+		float tilt = Quaternion.Angle(floor.rotation, transform.rotation);
 
-		float fd = Vector3.Distance(leftFoot.position, rightFoot.position);
+		float feetDistance = Vector3.Distance(leftFoot.position, rightFoot.position);
 
 		// Down means tilted over 45 degrees or feet more than 0.5 apart. While the tilt stays
 		// under 80 degrees the recover timer is held at 2. With both arms gone, being down kills.
-		if (favor > 45 || fd > 0.5f) {
+		if (tilt > 45 || feetDistance > 0.5f) {
 			if (!leftArm && !rightArm) {  
 				Dead(); 
 			}
 
-			if (favor < 80) {
+			if (tilt < 80) {
 				recoverTimer = 2;
 			}
 			
@@ -361,8 +361,8 @@ public class BodyController : MonoBehaviour {
 		// Runs from 1 at Recover down to 0 at ragdollingEndTime. For example, 0.3 seconds into a
 		// 0.6 get-up gives 0.5, half way to the stored pose. Only the hips blend position; every
 		// other bone blends rotation only.
-		float elapsedTime = ragdollingEndTime - Time.time;
-		float lerpValue = elapsedTime / t;
+		float remainingTime = ragdollingEndTime - Time.time;
+		float lerpValue = remainingTime / t;
 		lerpValue = Mathf.Clamp01(lerpValue);
 		
 		foreach (BodyPart b in bodyParts) {
@@ -388,21 +388,21 @@ public class BodyController : MonoBehaviour {
 			// Moves the root so the animated hips land where the ragdolled hips lay, on the
 			// ground, then yaws it so the animated head-to-feet direction matches the ragdoll's
 			// flattened one.
-			Vector3 projectedHipPosition = ragdolledHipPosition - anim.GetBoneTransform(HumanBodyBones.Hips).position;
-			Vector3 newRootPosition = transform.position + projectedHipPosition;
+			Vector3 animatedToRagdolled = ragdolledHipPosition - anim.GetBoneTransform(HumanBodyBones.Hips).position;
+			Vector3 newRootPosition = transform.position + animatedToRagdolled;
 			
 			transform.position = GetFloor(newRootPosition);
 			
-			Vector3 v;
-			v = ragdolledHeadPosition - ragdolledFeetPosition;
-			v.y = 0;
+			Vector3 ragdolledDirection;
+			ragdolledDirection = ragdolledHeadPosition - ragdolledFeetPosition;
+			ragdolledDirection.y = 0;
 			
 			Vector3 centerPosition = 0.5f * (leftFoot.position + rightFoot.position);
 			
-			Vector3 w = anim.GetBoneTransform(HumanBodyBones.Head).position - centerPosition;
-			w.y = 0;
+			Vector3 animatedDirection = anim.GetBoneTransform(HumanBodyBones.Head).position - centerPosition;
+			animatedDirection.y = 0;
 			
-			transform.rotation = transform.rotation * Quaternion.FromToRotation(w.normalized, v.normalized);
+			transform.rotation = transform.rotation * Quaternion.FromToRotation(animatedDirection.normalized, ragdolledDirection.normalized);
 		}
 		
 	}

@@ -139,7 +139,7 @@ public class Fishman : MonoBehaviour {
 
 
 		Vector3 sDir = agent.pathEndPosition - transform.position;
-		float sphere = sDir.magnitude;
+		float distance = sDir.magnitude;
 		Vector3 localTarget = Quaternion.Inverse(transform.rotation) * sDir;
 
 		// Local angle to the path end in degrees, 0 straight ahead; a local offset of (1, 0, 1)
@@ -148,10 +148,10 @@ public class Fishman : MonoBehaviour {
 
 		// The agent turns the body only when it is more than 3 units from the path end; closer
 		// than that, root rotation does.
-		agent.updateRotation = (sphere) > 3;
+		agent.updateRotation = (distance) > 3;
 
 		animator.SetFloat("Angulo", targetAngle);
-		animator.SetFloat("Distancia", sphere);
+		animator.SetFloat("Distancia", distance);
 		animator.SetInteger("State", (int)fishmanState);
 
 	}
@@ -163,7 +163,7 @@ public class Fishman : MonoBehaviour {
 		agent.enabled = !saltando;
 
 		float targetAngle = animator.GetFloat("Angulo");
-		float sphere =  animator.GetFloat("Distancia");
+		float distance =  animator.GetFloat("Distancia");
 
 		vacileTimer -= Time.deltaTime;
 
@@ -184,30 +184,30 @@ public class Fishman : MonoBehaviour {
 				vacileTimer = Random.Range(5.0f, 20.0f);
 			}
 			else {
-				if (targetAngle < 15 && targetAngle > -15 && sphere < 4) {
+				if (targetAngle < 15 && targetAngle > -15 && distance < 4) {
 					// Attacks when a roll falls under 2. At full life, angle 0 and distance 1.6
 					// the range is 20 + 0 + 40 = 60, about a 3% chance per frame; lower life and a
 					// closer target raise it.
-					bool attack = (Random.Range(0.0f, (life + realLife) * 0.1f + Mathf.Abs(targetAngle) + (sphere * 25.0f)) < 2);
+					bool attack = (Random.Range(0.0f, (life + realLife) * 0.1f + Mathf.Abs(targetAngle) + (distance * 25.0f)) < 2);
 					// Ranges are tried nearest first; the first that fits fires and clears attack.
 					// If none fits, a further 25% roll triggers CarreraPatada.
-					if (attack && sphere < Random.Range(1.6f, 1.8f)) {
+					if (attack && distance < Random.Range(1.6f, 1.8f)) {
 						animator.SetTrigger("Directo");
 						attack = false;
 					}
-					if (attack && sphere < Random.Range(1.7f, 1.9f)) {
+					if (attack && distance < Random.Range(1.7f, 1.9f)) {
 						animator.SetTrigger("Atrasado");
 						attack = false;
 					}
-					if (attack && sphere < Random.Range(1.9f, 2.1f)) {
+					if (attack && distance < Random.Range(1.9f, 2.1f)) {
 						animator.SetTrigger("Patada");
 						attack = false;
 					}
-					if (attack && sphere < Random.Range(2.3f, 2.6f)) {
+					if (attack && distance < Random.Range(2.3f, 2.6f)) {
 						animator.SetTrigger("SuperPunyetazo");
 						attack = false;
 					}
-					if (attack && sphere < Random.Range(2.75f, 3.25f)) {
+					if (attack && distance < Random.Range(2.75f, 3.25f)) {
 						animator.SetTrigger("SuperPatada");
 						attack = false;
 					}
@@ -439,10 +439,10 @@ public class Fishman : MonoBehaviour {
 
 	#region Getters
 	/**********************************************************/
-	public bool isMyAttack(string me) {
+	public bool isMyAttack(string attackTag) {
 		AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
 
-		return state.IsTag(me);
+		return state.IsTag(attackTag);
 	}
 	
 	/**********************************************************/

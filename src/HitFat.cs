@@ -129,9 +129,9 @@ public class HitFat : HitSurface {
                     // A zombie without a BodyController is treated as another fat one; the check
                     // against gameObject keeps the blast from hitting itself.
                     HitFat fat = zombie.GetComponent<HitFat>();
-                    float dividedActualDamage = (radius / distance) * 25;
+                    float blastDamage = (radius / distance) * 25;
                     // Counts as a kill when the blast takes its life below zero and it explodes.
-                    if (fat.HitMelee(transform.position,direction.normalized, dividedActualDamage))
+                    if (fat.HitMelee(transform.position,direction.normalized, blastDamage))
                     {
                         kills++;
                         GameManager.instance.achievementsManager.ButterFlyEffect();

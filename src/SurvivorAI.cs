@@ -140,15 +140,15 @@ public class SurvivorAI : AIController
 		else
 			animator.GetBoneTransform(HumanBodyBones.RightLowerLeg).GetComponent<Rigidbody>().AddForce(dir, ForceMode.Impulse);
 
-		var LeftUpLeg = animator.GetBoneTransform(HumanBodyBones.LeftUpperArm);
-		var LeftLoLeg = animator.GetBoneTransform(HumanBodyBones.RightUpperArm);
-		var RightUpLeg = animator.GetBoneTransform(HumanBodyBones.LeftLowerArm);
-		var RightLoLeg = animator.GetBoneTransform(HumanBodyBones.RightLowerArm);
+		var leftUpperArm = animator.GetBoneTransform(HumanBodyBones.LeftUpperArm);
+		var rightUpperArm = animator.GetBoneTransform(HumanBodyBones.RightUpperArm);
+		var leftLowerArm = animator.GetBoneTransform(HumanBodyBones.LeftLowerArm);
+		var rightLowerArm = animator.GetBoneTransform(HumanBodyBones.RightLowerArm);
 
-		LeftUpLeg.GetComponent<Rigidbody>().AddForce(transform.forward*10f + transform.up*5f, ForceMode.Impulse);
-		LeftLoLeg.GetComponent<Rigidbody>().AddForce(transform.forward*10f + transform.up*5f, ForceMode.Impulse);
-		RightUpLeg.GetComponent<Rigidbody>().AddForce(transform.forward*5f + transform.up*2.5f, ForceMode.Impulse);
-		RightLoLeg.GetComponent<Rigidbody>().AddForce(transform.forward*5f + transform.up*2.5f, ForceMode.Impulse);
+		leftUpperArm.GetComponent<Rigidbody>().AddForce(transform.forward*10f + transform.up*5f, ForceMode.Impulse);
+		rightUpperArm.GetComponent<Rigidbody>().AddForce(transform.forward*10f + transform.up*5f, ForceMode.Impulse);
+		leftLowerArm.GetComponent<Rigidbody>().AddForce(transform.forward*5f + transform.up*2.5f, ForceMode.Impulse);
+		rightLowerArm.GetComponent<Rigidbody>().AddForce(transform.forward*5f + transform.up*2.5f, ForceMode.Impulse);
 	}
 
 	public void OnDamage(Vector3 dir, float damage, float force = 0f)

@@ -5,8 +5,8 @@ public class ZombieAI : AIController
 	public AudioSource audioSource;
 	public AudioClip stepClip;
 
-	protected bool chasingSurvivor = false;
-	protected bool seeingSurvivor = false;
+	protected bool chasingTarget = false;
+	protected bool seeingTarget = false;
 	protected Transform target = null;
 	protected float rayTimer = 1f;
 	protected float soundTimer = 5f;
@@ -81,8 +81,8 @@ public class ZombieAI : AIController
 	{
 		animator.SetBool("Attack", false);
 
-		// A hit turns a zombie toward the player only when it is not chasing a survivor.
-		if(!chasingSurvivor) {
+		// A hit turns a zombie toward the player only when it is not already chasing a target.
+		if(!chasingTarget) {
 			if(!target || target == player)
 				SetBehaviour(AIBehaviour.Warned);
 		}
@@ -90,7 +90,7 @@ public class ZombieAI : AIController
 
 	protected override void Warned(float deltaTime)
 	{
-		if(!chasingSurvivor)
+		if(!chasingTarget)
 			SetDestination(player.position, true);
 		else
 			base.Warned(deltaTime);
@@ -117,7 +117,7 @@ public class ZombieAI : AIController
 			target = player;
 
 		if(TargetNear(target, 4f)) {
-			seeingSurvivor = true;
+			seeingTarget = true;
 		}
 		else if(TargetNear(target, 25f) && TargetFaced(target, 90f, true)) {
 			// Line-of-sight raycasts are throttled to once a second; between them the last result
@@ -126,18 +126,18 @@ public class ZombieAI : AIController
 
 			if(rayTimer < 0) {
 				rayTimer = 1f;
-				seeingSurvivor = TargetVisible(target);
+				seeingTarget = TargetVisible(target);
 			}
 
 			// A survivor within 25 units is chased even when the player, the chosen target, is not
 			// visible.
-			if(!seeingSurvivor && closestSurv && survDist < 25f) {
+			if(!seeingTarget && closestSurv && survDist < 25f) {
 				target = closestSurv.transform;
-				seeingSurvivor = true;
+				seeingTarget = true;
 			}
 		}
 		else {
-			seeingSurvivor = false;
+			seeingTarget = false;
 		}
 	}
 
@@ -160,7 +160,7 @@ public class ZombieAI : AIController
 
 			SurvivorTrack();
 
-			if(seeingSurvivor) {
+			if(seeingTarget) {
 				// The player is attacked from farther out (2.9 times stopping distance) than
 				// survivors (1.4 times).
 				float f = target == player ? 2.9f : 1.4f;
@@ -177,15 +177,15 @@ public class ZombieAI : AIController
 				}
 
 				agent.destination = target.position;
-				chasingSurvivor = true;
+				chasingTarget = true;
 			}
 		}
 
-		if(!chasingSurvivor) {
+		if(!chasingTarget) {
 			base.Update();
 		}
 		else if(AgentDone()) {
-			chasingSurvivor = false;
+			chasingTarget = false;
 
 			// When a chase ends, a path follower rejoins at the nearest node rather than the one
 			// it left.

@@ -20,7 +20,7 @@ public class ZombieController : BodyController
 	protected Transform canShootHead;
 	protected Transform canShootHips;
 	protected bool inFlames;
-	protected float moar = 1f;
+	protected float voicePitch = 1f;
 
 	protected override void Start()
 	{
@@ -37,7 +37,7 @@ public class ZombieController : BodyController
 		var min = chica ? 1f : 0.75f;
 		var max = chica ? 1.25f : 1f;
 
-		moar = Random.Range(min, max);
+		voicePitch = Random.Range(min, max);
 	}
 
 	protected override void FixedUpdate()
@@ -65,7 +65,7 @@ public class ZombieController : BodyController
 	protected void GetUp()
 	{
 		if(head) {
-			audioSource.pitch = Random.Range(moar-0.1f, moar+0.1f);
+			audioSource.pitch = Random.Range(voicePitch-0.1f, voicePitch+0.1f);
 			audioSource.PlayOneShot(getUpSound, GameManager.instance.GetVolume(1f));
 		}
 	}
@@ -73,7 +73,7 @@ public class ZombieController : BodyController
 	public void SoundAttack()
 	{
 		if(head) {
-			audioSource.pitch = Random.Range(moar-0.1f, moar+0.1f);
+			audioSource.pitch = Random.Range(voicePitch-0.1f, voicePitch+0.1f);
 			audioSource.PlayOneShot(attackClip, GameManager.instance.GetVolume(1f));
 		}
 	}
@@ -140,7 +140,7 @@ public class ZombieController : BodyController
 		SetAgent(false);
 		
 		if(head) {
-			audioSource.pitch = Random.Range(moar-0.1f, moar+0.1f);
+			audioSource.pitch = Random.Range(voicePitch-0.1f, voicePitch+0.1f);
 			audioSource.PlayOneShot(dieClip, GameManager.instance.GetVolume(1f));
 		}
 
@@ -194,12 +194,12 @@ public class ZombieController : BodyController
 		if(part == anim.GetBoneTransform(HumanBodyBones.Neck) || part == anim.GetBoneTransform(HumanBodyBones.Head)) {
 			// Head loss chance grows with force: force 2.5 gives 50 percent, 5 or more always; a
 			// dead zombie gets a second roll against 0 to 3.
-			var newHead = force > Random.Range(0f, 5f);
+			var cutByForce = force > Random.Range(0f, 5f);
 			if(head) {
-				if(dead && force > Random.Range(0f, 3f) || newHead) {
+				if(dead && force > Random.Range(0f, 3f) || cutByForce) {
 					head = false;
 					idx = 0;
-					borpal = newHead;
+					borpal = cutByForce;
 
 					lvlManager.bulletTime += 50f;
 					GameManager.instance.achievementsManager.HeadOff(dmgType);
@@ -284,41 +284,41 @@ public class ZombieController : BodyController
 		// below, so only that part reacts.
 		var constraint = state == RagdollState.ragdolled && !inFloor && !dead ? RigidbodyConstraints.FreezeAll : RigidbodyConstraints.None;
 
-		var UpLeg = anim.GetBoneTransform(HumanBodyBones.LeftLowerLeg);
-		var LoLeg = anim.GetBoneTransform(HumanBodyBones.RightLowerLeg);
-		var UpArm = anim.GetBoneTransform(HumanBodyBones.LeftUpperLeg);	
-		var LoArm = anim.GetBoneTransform(HumanBodyBones.RightUpperLeg);	
+		var leftLowerLeg = anim.GetBoneTransform(HumanBodyBones.LeftLowerLeg);
+		var rightLowerLeg = anim.GetBoneTransform(HumanBodyBones.RightLowerLeg);
+		var leftUpperLeg = anim.GetBoneTransform(HumanBodyBones.LeftUpperLeg);	
+		var rightUpperLeg = anim.GetBoneTransform(HumanBodyBones.RightUpperLeg);	
 		var body  = anim.GetBoneTransform(HumanBodyBones.Hips);
 
 		body.GetComponent<Rigidbody>().constraints = constraint;
 
-		UpLeg.GetComponent<Rigidbody>().constraints = constraint;
-		LoLeg.GetComponent<Rigidbody>().constraints = constraint;
-		UpArm.GetComponent<Rigidbody>().constraints = constraint;
-		LoArm.GetComponent<Rigidbody>().constraints = constraint;
+		leftLowerLeg.GetComponent<Rigidbody>().constraints = constraint;
+		rightLowerLeg.GetComponent<Rigidbody>().constraints = constraint;
+		leftUpperLeg.GetComponent<Rigidbody>().constraints = constraint;
+		rightUpperLeg.GetComponent<Rigidbody>().constraints = constraint;
 
-		if(part == UpLeg || part == UpArm) {
-			UpLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-			UpArm.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+		if(part == leftLowerLeg || part == leftUpperLeg) {
+			leftLowerLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+			leftUpperLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 		}
-		else if (part == LoLeg || part == LoArm) {
-			LoLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-			LoArm.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+		else if (part == rightLowerLeg || part == rightUpperLeg) {
+			rightLowerLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+			rightUpperLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 		}
 	}
 
 	public override void UnConstraint()
 	{
-		var UpLeg = anim.GetBoneTransform(HumanBodyBones.LeftLowerLeg);
-		var LoLeg = anim.GetBoneTransform(HumanBodyBones.RightLowerLeg);
-		var UpArm = anim.GetBoneTransform(HumanBodyBones.LeftUpperLeg);	
-		var LoArm = anim.GetBoneTransform(HumanBodyBones.RightUpperLeg);	
+		var leftLowerLeg = anim.GetBoneTransform(HumanBodyBones.LeftLowerLeg);
+		var rightLowerLeg = anim.GetBoneTransform(HumanBodyBones.RightLowerLeg);
+		var leftUpperLeg = anim.GetBoneTransform(HumanBodyBones.LeftUpperLeg);	
+		var rightUpperLeg = anim.GetBoneTransform(HumanBodyBones.RightUpperLeg);	
 		var body  = anim.GetBoneTransform(HumanBodyBones.Hips);
 
 		body.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-		UpLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-		LoLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-		UpArm.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-		LoArm.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+		leftLowerLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+		rightLowerLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+		leftUpperLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+		rightUpperLeg.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 	}
 }

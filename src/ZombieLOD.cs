@@ -61,13 +61,13 @@ public class ZombieLOD : ControllerLOD
 												transform.up*size);
 			// Distance at which an object of this size fills the vertical field of view;
 			// distances[] are multiples of it.
-			float maxArea = size * 0.5f / Mathf.Tan(fov * 0.5f * Mathf.Deg2Rad);
+			float fullVisibilityAt = size * 0.5f / Mathf.Tan(fov * 0.5f * Mathf.Deg2Rad);
 			
 			//Go through LODs from near to far			
 			for(int i = 0; i < distances.Length; i++)
 			{
 				// Beyond every threshold no level is chosen, so the previous level stays enabled.
-				if(distToTarget < maxArea * distances[i])
+				if(distToTarget < fullVisibilityAt * distances[i])
 				{
 					lods[selected].Manage(i);
 					break;

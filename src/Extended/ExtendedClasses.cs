@@ -158,9 +158,9 @@ namespace Extended
         {
             if (lods.Length == 0)
                 return;
-            SkinnedMeshRenderer sky = lods[last].GetComponent<SkinnedMeshRenderer>();
-            if (sky)
-                sky.updateWhenOffscreen = b;
+            SkinnedMeshRenderer skinned = lods[last].GetComponent<SkinnedMeshRenderer>();
+            if (skinned)
+                skinned.updateWhenOffscreen = b;
         }
     }
 }
