@@ -110,9 +110,9 @@ public class Ball : MonoBehaviour {
 	// Detectar colisiones
 	protected RaycastHit RayPrediction(Vector3 currentPos, Vector3 nextPos, LayerMask mask, float mag = 1.0f) {
 		
-		Vector3 der = nextPos-currentPos;
+		Vector3 dif = nextPos-currentPos;
 		RaycastHit hit;
-		Physics.Raycast(currentPos, der.normalized, out hit, der.magnitude*mag, mask);
+		Physics.Raycast(currentPos, dif.normalized, out hit, dif.magnitude*mag, mask);
 		return hit;
 	}
 }

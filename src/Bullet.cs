@@ -157,9 +157,9 @@ public class Bullet : MonoBehaviour {
 					// Falloff is the fraction of maxDistance still remaining, with distance
 					// counted as at least 1. After 100 of 400 units, damage and force are scaled
 					// by 0.75.
-					float finalDamage = 1 - Mathf.Max(1, Vector3.Distance(transform.position, initialPosition)) / maxDistance;			
-					bool dead = hit.Hit(hits[i], transform.forward * finalDamage * force, 
-					                     finalDamage * damage, fire, damageType);
+					float falloff = 1 - Mathf.Max(1, Vector3.Distance(transform.position, initialPosition)) / maxDistance;			
+					bool dead = hit.Hit(hits[i], transform.forward * falloff * force, 
+					                     falloff * damage, fire, damageType);
 					if(dead)
 						CheckAchievements();
 				}

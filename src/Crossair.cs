@@ -46,11 +46,11 @@ public class Crossair : MonoBehaviour {
 			fillLeft.transform.localScale = new Vector3(fill, scale, 1);
 			fillRight.transform.localScale = new Vector3(fill, scale, 1);
 			
-			float x = ((size * aspect) - size);
+			float gap = ((size * aspect) - size);
 			// Each bar is centred in the gap between the scope edge and the screen edge, 0.9 units
 			// forward.
-			fillLeft.transform.localPosition = Vector3.left * (size * aspect - x * 0.5f) + Vector3.forward * 0.9f;
-			fillRight.transform.localPosition = Vector3.right * (size * aspect - x * 0.5f) + Vector3.forward * 0.9f;
+			fillLeft.transform.localPosition = Vector3.left * (size * aspect - gap * 0.5f) + Vector3.forward * 0.9f;
+			fillRight.transform.localPosition = Vector3.right * (size * aspect - gap * 0.5f) + Vector3.forward * 0.9f;
 			
 			DisableScope();
 		}

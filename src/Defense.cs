@@ -175,10 +175,10 @@ public class Defense : MonoBehaviour
 	}
 	
 	protected void Win() {
-		FPSController FPSController = GameManager.instance.GetLevelManager().GetPlayerFPSController();
+		FPSController player = GameManager.instance.GetLevelManager().GetPlayerFPSController();
 
 		resumePopUp.SetActive(true);
-		resumePopUp.transform.parent = FPSController.gui.transform;
+		resumePopUp.transform.parent = player.gui.transform;
 		resumePopUp.transform.localPosition = Vector3.zero;
 		resumePopUp.transform.localRotation = Quaternion.identity;
 		resumePopUp.transform.localScale = Vector3.one;

@@ -52,10 +52,10 @@ public class DoubleWeapon : MonoBehaviour {
 			float max = manager.GetRange();
 			
 			RaycastHit hit;
-			bool a = Physics.Raycast(rotatePoint.position, rotatePoint.forward, out hit, max, manager.GetFilter());
+			bool hasHit = Physics.Raycast(rotatePoint.position, rotatePoint.forward, out hit, max, manager.GetFilter());
 			
-			Vector3 position = a ? hit.point : rotatePoint.position + rotatePoint.forward * max;
-			laser.SetLaser(a, position, a ? hit.normal : Vector3.forward);
+			Vector3 position = hasHit ? hit.point : rotatePoint.position + rotatePoint.forward * max;
+			laser.SetLaser(hasHit, position, hasHit ? hit.normal : Vector3.forward);
 		}
 	}
 

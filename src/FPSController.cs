@@ -283,8 +283,8 @@ public class FPSController : MonoBehaviour
         
         Quaternion newAim = Aim();
         
-        float ll = Mathf.Min(moveDirection.x*moveGunRotation.value, moveGunRotation.max);
-        Quaternion newZ = Quaternion.Euler(0, 0, ll);
+        float gunRoll = Mathf.Min(moveDirection.x*moveGunRotation.value, moveGunRotation.max);
+        Quaternion newZ = Quaternion.Euler(0, 0, gunRoll);
         
         gunCamera.transform.localPosition = playerCamera.transform.localPosition;
         if(gun!=null)

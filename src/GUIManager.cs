@@ -339,15 +339,15 @@ public class GUIManager : MonoBehaviour
 	}
 	
 	protected string ToScoreString(float s) {
-		string i = Mathf.RoundToInt(s).ToString();
+		string digits = Mathf.RoundToInt(s).ToString();
 		// Left-pads to six digits, e.g. 42.6 rounds to 43 and becomes "000043"; longer scores are
 		// not truncated.
-		int n = 6 - i.Length;
+		int n = 6 - digits.Length;
 		
 		for (int x = 0; x < n; x++) {
-			i = "0" + i;
+			digits = "0" + digits;
 		}
 		
-		return i;
+		return digits;
 	}
 }

@@ -22,39 +22,39 @@ public class Inventory : MonoBehaviour {
         Waves waves = FindObjectOfType<Waves>();
         bool arena = waves && waves.type == Waves.WaveType.Arena;
         // Arena waves start with no guns; levels above 6 below also force an empty loadout.
-        int[] selectedWampons = arena ? new int[] { } : GameManager.instance.GetSelectedWeapons();
+        int[] selectedWeapons = arena ? new int[] { } : GameManager.instance.GetSelectedWeapons();
         if(!arena && FindObjectOfType<Defense>() != null && !GameManager.instance.GetActualSave().WeaponBuyed(Weapon.WpnType.DRS50))
         {
             // In Defense mode without a bought DRS50, one is forced into the loadout, as the trader
             // sells its ammo (not in an arena): it replaces the third slot, otherwise it is appended.
-            if(selectedWampons.Length == 3)
+            if(selectedWeapons.Length == 3)
             {
-                selectedWampons[2] = GameManager.instance.GetActualSave().Translate(Weapon.WpnType.DRS50);
+                selectedWeapons[2] = GameManager.instance.GetActualSave().Translate(Weapon.WpnType.DRS50);
             }
             else
             {
-                int[] sw = new int[selectedWampons.Length + 1];
-                for(int i = 0; i < selectedWampons.Length; i++)
+                int[] sw = new int[selectedWeapons.Length + 1];
+                for(int i = 0; i < selectedWeapons.Length; i++)
                 {
-                    sw[i] = selectedWampons[i];
+                    sw[i] = selectedWeapons[i];
                 }
-                sw[selectedWampons.Length] = GameManager.instance.GetActualSave().Translate(Weapon.WpnType.DRS50);
-                selectedWampons = sw;
+                sw[selectedWeapons.Length] = GameManager.instance.GetActualSave().Translate(Weapon.WpnType.DRS50);
+                selectedWeapons = sw;
             }
         }
-        if(GameManager.instance.GetSelectedLevel() > 6) { selectedWampons = new int[] { }; }
+        if(GameManager.instance.GetSelectedLevel() > 6) { selectedWeapons = new int[] { }; }
         weapons = new List<GunController>();
         controller = transform.root.GetComponent<FPSController>();
         
-            if (selectedWampons.Length > 0)
+            if (selectedWeapons.Length > 0)
             {
                 
                 weaponNow = 0;
                 weaponTo = weaponNow;
                 // Array order sets each gun's index passed to Init; only the first is left active.
-                for (int i = 0; i < selectedWampons.Length; i++)
+                for (int i = 0; i < selectedWeapons.Length; i++)
                 {
-                    GameObject obj = (GameObject)Instantiate(guns[selectedWampons[i]], transform.position, transform.rotation);
+                    GameObject obj = (GameObject)Instantiate(guns[selectedWeapons[i]], transform.position, transform.rotation);
                     obj.transform.parent = transform;
                     GunController gc = obj.GetComponent<GunController>();
                     weapons.Add(gc);

@@ -29,10 +29,10 @@ public class PlayerRunner : MonoBehaviour {
 		initialPlayerTransform = new Extended.StoredTransform(playerCamera.transform);
 
 		// GUI
-		float h = (float)Screen.width/(float)Screen.height;
+		float aspect = (float)Screen.width/(float)Screen.height;
 		// Stretches the GUI horizontally relative to a 1.6 aspect ratio, e.g. at 16:9 the scale is
 		// about 1.11.
-		guiCamera.transform.localScale = new Vector3(h/1.6f, 1.0f, 1.0f);
+		guiCamera.transform.localScale = new Vector3(aspect/1.6f, 1.0f, 1.0f);
 	}
 	
 	// Update is called once per frame

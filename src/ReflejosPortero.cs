@@ -9,8 +9,8 @@ public class ReflejosPortero : MonoBehaviour {
 	void OnTriggerEnter (Collider other) {
 		if(other.name.Contains("Pelota")) {
 			// Dives toward the target with up to one unit of random offset on each axis.
-			Vector3 dir = target.position + Vector3.forward*Random.Range(-1.0f, 1.0f) + Vector3.up*Random.Range(-1.0f, 1.0f) + Vector3.right*Random.Range(-1.0f, 1.0f);
-			manager.Portero(dir, 0.15f);
+			Vector3 targetPosition = target.position + Vector3.forward*Random.Range(-1.0f, 1.0f) + Vector3.up*Random.Range(-1.0f, 1.0f) + Vector3.right*Random.Range(-1.0f, 1.0f);
+			manager.Portero(targetPosition, 0.15f);
 		}
 	}
 }

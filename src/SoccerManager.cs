@@ -99,10 +99,10 @@ public class SoccerManager : MonoBehaviour
 			{
 			Animator porteroAnim = portero.GetComponent<Animator>();
 			Rigidbody hips = porteroAnim.GetBoneTransform (HumanBodyBones.Hips).GetComponent<Rigidbody> ();
-			Rigidbody leftUpperArm = porteroAnim.GetBoneTransform (HumanBodyBones.LeftUpperArm).GetComponent<Rigidbody> ();;
-			Rigidbody rightUpperArm = porteroAnim.GetBoneTransform (HumanBodyBones.RightUpperArm).GetComponent<Rigidbody> ();;
-			Rigidbody leftLowerArm = porteroAnim.GetBoneTransform (HumanBodyBones.LeftLowerArm).GetComponent<Rigidbody> ();;
-			Rigidbody rightLowerArm = porteroAnim.GetBoneTransform (HumanBodyBones.RightLowerArm).GetComponent<Rigidbody> ();;
+			Rigidbody leftUpperArm = porteroAnim.GetBoneTransform (HumanBodyBones.LeftUpperArm).GetComponent<Rigidbody> ();
+			Rigidbody rightUpperArm = porteroAnim.GetBoneTransform (HumanBodyBones.RightUpperArm).GetComponent<Rigidbody> ();
+			Rigidbody leftLowerArm = porteroAnim.GetBoneTransform (HumanBodyBones.LeftLowerArm).GetComponent<Rigidbody> ();
+			Rigidbody rightLowerArm = porteroAnim.GetBoneTransform (HumanBodyBones.RightLowerArm).GetComponent<Rigidbody> ();
 
 			Rigidbody pelotaRb = pelota.GetComponentInChildren<Rigidbody> ();
 

@@ -85,7 +85,7 @@ public class Weapon
         }
     }
 
-    protected void Setup(string name, int price, int capacity, int bullet, Addon.AddType[] addTypes, Ammo.AmmoType[] ammoTypes)
+    protected void Setup(string name, int price, int capacity, int bulletPrice, Addon.AddType[] addTypes, Ammo.AmmoType[] ammoTypes)
     {
         this.name = name;
         this.price = price;
@@ -95,7 +95,7 @@ public class Weapon
             addons[i] = new Addon(addTypes[i], ADDON_PRICES[(int)addTypes[i]], ADDON_DESCS[(int)addTypes[i]]);
         ammo = new Ammo[ammoTypes.Length];
         for (int i = 0; i < ammoTypes.Length; i++)
-            ammo[i] = new Ammo(ammoTypes[i], bullet * ((int)ammoTypes[i] + 1));
+            ammo[i] = new Ammo(ammoTypes[i], bulletPrice * ((int)ammoTypes[i] + 1));
     }
 
     protected Addon FindAddon(Addon.AddType addType)
