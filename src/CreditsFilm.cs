@@ -12,7 +12,7 @@ public class CreditsFilm : MonoBehaviour
 	public float end;
 	public AudioSource menuMusic;
 	
-	protected float segment;
+	protected float scrollSpeed;
 
 	void OnEnable()
 	{
@@ -21,7 +21,7 @@ public class CreditsFilm : MonoBehaviour
 		au.time = 0; 
 		// Speed in units per second, e.g. a 20-unit scroll over a 40-second clip moves 0.5 per
 		// second.
-		segment = (end - start) / au.clip.length;
+		scrollSpeed = (end - start) / au.clip.length;
 		cinta.transform.localPosition =  Vector3.zero + Vector3.up * start;
 		background.color = Color.white;
 		logo.color = new Color(1,1,1,.25f);
@@ -37,7 +37,7 @@ public class CreditsFilm : MonoBehaviour
 
 	void Update()
 	{
-		cinta.transform.localPosition += Vector3.up * segment * Time.deltaTime;
+		cinta.transform.localPosition += Vector3.up * scrollSpeed * Time.deltaTime;
 		// Within one unit of the end the strip snaps to the end and the background and logo fade
 		// to full.
 		if (cinta.transform.localPosition.y > end - 1)

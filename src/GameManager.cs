@@ -135,7 +135,7 @@ public class GameManager : MonoBehaviour {
 
 		GoogleMobileAd.StartInterstitialAd();
 
-		GoogleMobileAd.OnInterstitialOpened += OnInterstisialsOpen;
+		GoogleMobileAd.OnInterstitialOpened += OnInterstitialOpened;
 		GoogleMobileAd.OnInterstitialClosed += OnInterstitialClosed;
 		GoogleMobileAd.OnInterstitialLoaded += OnInterstitialLoaded;
 		GoogleMobileAd.OnInterstitialLeftApplication += OnInterstitialLeftApplication;
@@ -376,14 +376,14 @@ public class GameManager : MonoBehaviour {
 
 					if(saveData != null){
 
-						long quantum = GetTotalTimePlayed();
+						long playedTime = GetTotalTimePlayed();
 
 						GoogleAnalytics.Client.SendEventHit("Google Play", "Events", "SaveCloudGame", -1);
 
 						// Subscribed per upload; ActionGameSaveResult unsubscribes itself once the
 						// result arrives.
 						GooglePlaySavedGamesManager.ActionGameSaveResult += ActionGameSaveResult;
-						GooglePlaySavedGamesManager.instance.CreateNewSnapshot("DWZ_gplay", saveDescription, saveShot, saveData, quantum);
+						GooglePlaySavedGamesManager.instance.CreateNewSnapshot("DWZ_gplay", saveDescription, saveShot, saveData, playedTime);
 					}
 					else Debug.Log("SaveCloudGame: saveData is null");
 				}
@@ -826,7 +826,7 @@ public class GameManager : MonoBehaviour {
 		GoogleAnalytics.Client.SendEventHit("Advertisement", "Admob", "PopUp Loaded", -1);
 	}
 
-	void OnInterstisialsOpen(){
+	void OnInterstitialOpened(){
 		GetActualSave().PopUp();
 
 		waitingForPopUp = true;

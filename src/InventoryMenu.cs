@@ -67,9 +67,9 @@ public class InventoryMenu : MonoBehaviour
     {
         // Nothing in every slot is an empty loadout: this warning target is on and the next button
         // off; any weapon in a slot leaves the next button active and this warning target off.
-        bool b = disabled || saveGame.GetSlotA() != (int)Weapon.WpnType.Nothing || saveGame.GetSlotB() != (int)Weapon.WpnType.Nothing || saveGame.GetSlotM() != (int)Weapon.WpnType.Nothing;
-        GetComponent<BoxCollider2D>().enabled = !b;
-        next.GetComponent<BoxCollider2D>().enabled = b;
+        bool canGoNext = disabled || saveGame.GetSlotA() != (int)Weapon.WpnType.Nothing || saveGame.GetSlotB() != (int)Weapon.WpnType.Nothing || saveGame.GetSlotM() != (int)Weapon.WpnType.Nothing;
+        GetComponent<BoxCollider2D>().enabled = !canGoNext;
+        next.GetComponent<BoxCollider2D>().enabled = canGoNext;
     }
 
     void OnMouseDown()
@@ -81,20 +81,20 @@ public class InventoryMenu : MonoBehaviour
         // flashes the next button.
         audioSource.PlayOneShot(wrongSound, GameManager.instance.GetVolume());
 
-        FadeOut[] m = warningPopUp.GetComponentsInChildren<FadeOut>();
-        foreach (FadeOut f in m)
+        FadeOut[] fadeOuts = warningPopUp.GetComponentsInChildren<FadeOut>();
+        foreach (FadeOut f in fadeOuts)
             f.On();
 
-        ParticleSystem[] p = warningPopUp.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem ps in p)
+        ParticleSystem[] particles = warningPopUp.GetComponentsInChildren<ParticleSystem>();
+        foreach (ParticleSystem ps in particles)
             ps.Play();
 
-        FadeIn[] f1 = next.GetComponentsInChildren<FadeIn>();
-        foreach (FadeIn fi in f1)
+        FadeIn[] fadeIns = next.GetComponentsInChildren<FadeIn>();
+        foreach (FadeIn fi in fadeIns)
             fi.Off();
 
-        EffectManager[] e = next.GetComponentsInChildren<EffectManager>();
-        foreach (EffectManager em in e)
+        EffectManager[] effects = next.GetComponentsInChildren<EffectManager>();
+        foreach (EffectManager em in effects)
             em.PlayAnimation(0);
     }
 

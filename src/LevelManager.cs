@@ -26,25 +26,25 @@ public class LevelManager : MonoBehaviour
             // Builds a binary string with puerta9 as the most significant bit and normal as bit 0,
             // so the result is a 13-bit area mask; e.g. only normal and jump set gives
             // "0000000000101" = 5.
-            string bonario = string.Empty;
+            string binario = string.Empty;
 
-            bonario += (puerta9) ? "1" : "0";
-            bonario += (puerta8) ? "1" : "0";
-            bonario += (puerta7) ? "1" : "0";
-            bonario += (puerta6) ? "1" : "0";
-            bonario += (puerta5) ? "1" : "0";
-            bonario += (puerta4) ? "1" : "0";
-            bonario += (puerta3) ? "1" : "0";
-            bonario += (puerta2) ? "1" : "0";
-            bonario += (puerta1) ? "1" : "0";
-            bonario += (puerta0) ? "1" : "0";
+            binario += (puerta9) ? "1" : "0";
+            binario += (puerta8) ? "1" : "0";
+            binario += (puerta7) ? "1" : "0";
+            binario += (puerta6) ? "1" : "0";
+            binario += (puerta5) ? "1" : "0";
+            binario += (puerta4) ? "1" : "0";
+            binario += (puerta3) ? "1" : "0";
+            binario += (puerta2) ? "1" : "0";
+            binario += (puerta1) ? "1" : "0";
+            binario += (puerta0) ? "1" : "0";
 
-            bonario += (jump) ? "1" : "0";
-            bonario += (notWalkable) ? "1" : "0";
-            bonario += (normal) ? "1" : "0";
+            binario += (jump) ? "1" : "0";
+            binario += (notWalkable) ? "1" : "0";
+            binario += (normal) ? "1" : "0";
 
             // Thirteen characters of '0'/'1' always parse, so this never overflows an int.
-            return Convert.ToInt32(bonario, 2);
+            return Convert.ToInt32(binario, 2);
         }
     }
 

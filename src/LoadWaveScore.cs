@@ -11,8 +11,8 @@ public class LoadWaveScore : MonoBehaviour
 	private void OnEnable()
 	{
 		int level = map - 9;
-		int[] t = GameManager.instance.GetActualSave().GetWaveData(level);
-		waveText.Text = t[0].ToString();
-		scoreText.Text = "Best Score: " + t[1].ToString();
+		int[] waveData = GameManager.instance.GetActualSave().GetWaveData(level);
+		waveText.Text = waveData[0].ToString();
+		scoreText.Text = "Best Score: " + waveData[1].ToString();
 	}
 }

@@ -13,8 +13,8 @@ public class Minigames : MonoBehaviour {
 	/// <summary>
 	/// Request the specified mini
 	/// </summary>
-	public void Request(PlayMinigame t) {
-		target = t;
+	public void Request(PlayMinigame minigame) {
+		target = minigame;
 	}
 
 	/// <summary>

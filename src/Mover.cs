@@ -96,16 +96,16 @@ public class Mover : MonoBehaviour
 			// The node's wait has to run out before the path moves on.
 			if (path.getWaitTime (gameObject, Time.deltaTime) < 0.0f) {
 				if (!path.Next (gameObject)) {
-					Transform pathWay = path.Finish (gameObject);
+					Transform next = path.Finish (gameObject);
 					
-					if (pathWay) {
+					if (next) {
 						// Change positions and rotations
-						Pathway newPath = pathWay.GetComponent <Pathway> ();
+						Pathway newPath = next.GetComponent <Pathway> ();
 						
 						if (!newPath) {
 							if (!path.destroyOnFinish) {
-								transform.position = pathWay.position;
-								transform.rotation = pathWay.rotation;
+								transform.position = next.position;
+								transform.rotation = next.rotation;
 								path = null;
 							} else {
 								Destroy (gameObject);

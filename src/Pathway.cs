@@ -75,12 +75,12 @@ public class Pathway : MonoBehaviour
 		 
 	// --------
 
-	public float getWaitTime(GameObject go, float sup = 0f)
+	public float getWaitTime(GameObject go, float elapsed = 0f)
 	{
 		var user = getUser(go);
-		// Each call subtracts sup, so passing a frame delta counts the wait down; calling with the
-		// default 0 only reads it.
-		user.waiting -= sup;
+		// Each call subtracts elapsed, so passing a frame delta counts the wait down; calling with
+		// the default 0 only reads it.
+		user.waiting -= elapsed;
 		return user.waiting;
 	}
 

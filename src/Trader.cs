@@ -213,15 +213,15 @@ public class Trader : MonoBehaviour {
 	// Helper
 	protected string ToCashString(int cash) {
 		// Groups digits in threes with dots, e.g. 1234567 gives "$1.234.567".
-		string zero = cash.ToString();
+		string digits = cash.ToString();
 		string value = string.Empty;
-		int mod = 0;
-		for(int i=zero.Length-1; i>=0; i--) {
-			if(mod > 0 && mod%3 == 0) {
+		int counter = 0;
+		for(int i=digits.Length-1; i>=0; i--) {
+			if(counter > 0 && counter%3 == 0) {
 				value = "." + value;
 			}
-			value = zero[i] + value;
-			mod++;
+			value = digits[i] + value;
+			counter++;
 		}
 		return "$" + value;
 	}

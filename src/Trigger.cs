@@ -75,8 +75,8 @@ public class Trigger : MonoBehaviour {
 
 	protected bool Condition(Collider other, TriggerType phase) {
 		// Tests whether the collider's layer bit is set in the interact mask.
-		int layer = (interact & 1 << other.gameObject.layer);
-		bool interacted = layer != 0;
+		int layerBit = (interact & 1 << other.gameObject.layer);
+		bool interacted = layerBit != 0;
 		bool good_counter = credits != 0;
 		bool good_timer = timerBetween > timeBetween;
 

@@ -12,15 +12,15 @@ public class UpdateCash : MonoBehaviour {
 	}
 
 	protected string ToCashString() {
-		string zero = GameManager.instance.GetActualSave().GetMoney().ToString();
+		string digits = GameManager.instance.GetActualSave().GetMoney().ToString();
 		string value = string.Empty;
-		int mod = 0;
-		for(int i=zero.Length-1; i>=0; i--) {
-			if(mod > 0 && mod%3 == 0) {
+		int counter = 0;
+		for(int i=digits.Length-1; i>=0; i--) {
+			if(counter > 0 && counter%3 == 0) {
 				value = "." + value;
 			}
-			value = zero[i] + value;
-			mod++;
+			value = digits[i] + value;
+			counter++;
 		}
 		return "$" + value;
 	}

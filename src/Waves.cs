@@ -42,7 +42,7 @@ public class Waves : MonoBehaviour
     protected float timeBetweenZombies;
     
     protected float nodeTimer = 1;
-    protected int iN;
+    protected int nodeIndex;
     protected int lastTrader;
     protected int lastCash;
     protected float traderTimer;
@@ -257,27 +257,27 @@ public class Waves : MonoBehaviour
 
     protected void CheckNode()
     {
-        bool isValid = nodes[iN].Check(player.transform);
-        if (isValid && !validNodes.Contains(nodes[iN]))
+        bool isValid = nodes[nodeIndex].Check(player.transform);
+        if (isValid && !validNodes.Contains(nodes[nodeIndex]))
         {
-            validNodes.Add(nodes[iN]);
-            if (nodes[iN].node.tag == "WaveFat" && !validFats.Contains(nodes[iN]))
+            validNodes.Add(nodes[nodeIndex]);
+            if (nodes[nodeIndex].node.tag == "WaveFat" && !validFats.Contains(nodes[nodeIndex]))
             {
-                validFats.Add(nodes[iN]);
+                validFats.Add(nodes[nodeIndex]);
             }
         }
-        else if (!isValid && validNodes.Contains(nodes[iN]))
+        else if (!isValid && validNodes.Contains(nodes[nodeIndex]))
         {
-            validNodes.Remove(nodes[iN]);
-            if (nodes[iN].node.tag == "WaveFat" && validFats.Contains(nodes[iN]))
+            validNodes.Remove(nodes[nodeIndex]);
+            if (nodes[nodeIndex].node.tag == "WaveFat" && validFats.Contains(nodes[nodeIndex]))
             {
-                validFats.Remove(nodes[iN]);
+                validFats.Remove(nodes[nodeIndex]);
             }
         }
         // One node is rechecked per call, round robin, and FixedUpdate calls this about once a
         // second. A change in a node's visibility can therefore take up to nodes.Length seconds to
         // be noticed.
-        iN = (iN + 1) % nodes.Length;
+        nodeIndex = (nodeIndex + 1) % nodes.Length;
         nodeTimer = 0;
     }
 
@@ -314,15 +314,15 @@ public class Waves : MonoBehaviour
         int z=Random.Range(0,zombies.Length);
         // The last prefab in zombies is spawned only at WaveFat nodes. Every other prefab can use
         // any valid node, fat nodes included. With no such node yet, the spawn waits for a later try.
-        List<WaveNode> nod = z == zombies.Length - 1 ? validFats : validNodes;
-        if (nod.Count == 0)
+        List<WaveNode> spawnNodes = z == zombies.Length - 1 ? validFats : validNodes;
+        if (spawnNodes.Count == 0)
             yield break;
         // The count drops when the spawn starts, so a spawn that is in progress is no longer
         // counted as pending.
         zombieWave--;
-        int t=Random.Range(0,nod.Count);
+        int t=Random.Range(0,spawnNodes.Count);
 
-        GameObject zombie = (GameObject)Instantiate(zombies[z], nod[t].node.position, nod[t].node.rotation);
+        GameObject zombie = (GameObject)Instantiate(zombies[z], spawnNodes[t].node.position, spawnNodes[t].node.rotation);
         // The new instance is configured only after the end of the frame.
         yield return new WaitForEndOfFrame();
         zombie.GetComponent<ZombieAI>().SetBehaviour(AIController.AIBehaviour.Player);
