@@ -19,7 +19,7 @@ public class ActivateAction : TriggerAction
     /// <summary>
     /// Acts only on the assigned object; the entering collider is ignored.
     /// </summary>
-    protected override void Action(Collider other, Trigger.TriggerType ttt) 
+    protected override void Action(Collider other, Trigger.TriggerType triggerType) 
     {
         switch(action)
         {

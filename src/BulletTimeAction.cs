@@ -11,7 +11,7 @@ public class BulletTimeAction : TriggerAction
     /// <summary>
     /// Passes the inspector values straight to the time manager on every trigger.
     /// </summary>
-    protected override void Action(Collider other, Trigger.TriggerType ttt) 
+    protected override void Action(Collider other, Trigger.TriggerType triggerType) 
     {
 	    GameManager.instance.timeManager.BulletTime(timeScale, duration, fadeIn, fadeOut);
     }

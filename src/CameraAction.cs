@@ -8,7 +8,7 @@ public class CameraAction : TriggerAction
     /// <summary>
     /// Starts the assigned camera sequence each time the trigger fires.
     /// </summary>
-    protected override void Action(Collider other, Trigger.TriggerType ttt) 
+    protected override void Action(Collider other, Trigger.TriggerType triggerType) 
     {
         director.Init();
     }

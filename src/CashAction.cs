@@ -17,7 +17,7 @@ public class CashAction : TriggerAction
 	    GetComponentInChildren<EffectManager>().Text = cash + "";
     }
     
-    protected override void Action(Collider other, Trigger.TriggerType ttt) 
+    protected override void Action(Collider other, Trigger.TriggerType triggerType) 
     {
 	    // Money goes to the wave system when one is set, otherwise straight to the save.
 	    if(waves)

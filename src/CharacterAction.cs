@@ -6,7 +6,7 @@ public class CharacterAction : TriggerAction
     public Factory factory;
     public AIController.AIBehaviour behaviour;
     
-    protected override void Action(Collider other, Trigger.TriggerType ttt) 
+    protected override void Action(Collider other, Trigger.TriggerType triggerType) 
     {
 	    // With no factory, sets the behaviour of whatever AI entered; with one, the factory gets
 	    // it instead.

@@ -20,7 +20,7 @@ public class CombinerAction : TriggerAction
         combined = combiner.GetCombined();
     }
     
-    protected override void Action(Collider other, Trigger.TriggerType ttt) 
+    protected override void Action(Collider other, Trigger.TriggerType triggerType) 
     {
         foreach(GameObject go in combined)
         {

@@ -88,7 +88,7 @@ public class DefenseDoorAction : TriggerAction {
 		ai.SetPath(path);
 	}
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Matches on the root tag so hits on child colliders count for the whole character.
 		switch(other.transform.root.tag) {
 		case "Zombie":

@@ -3,7 +3,7 @@ using UnityEngine;
 public class DeleteAction : TriggerAction {
 	public GameObject go;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Destroys the assigned object, not the collider that fired the trigger.
 		Destroy(go);
 	}

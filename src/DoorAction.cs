@@ -10,19 +10,19 @@ public class DoorAction : TriggerAction {
 	public DoorState action;
 	public float speedModifier = 1;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		switch(action) {
 		case DoorState.Open:
 			// Every trigger type except OnStay passes true here, OnStay alone passes false.
-			door.Set(true, ttt != Trigger.TriggerType.OnStay, speedModifier);
+			door.Set(true, triggerType != Trigger.TriggerType.OnStay, speedModifier);
 			break;
 		case DoorState.Close:
-			door.Set(false, ttt != Trigger.TriggerType.OnStay, speedModifier);
+			door.Set(false, triggerType != Trigger.TriggerType.OnStay, speedModifier);
 			break;
 		case DoorState.Switch:
 			// Toggles relative to the door's current open flag at the moment the action runs,
 			// after any delay.
-			door.Set(!door.open, ttt != Trigger.TriggerType.OnStay, speedModifier);
+			door.Set(!door.open, triggerType != Trigger.TriggerType.OnStay, speedModifier);
 			break;
 		}
 	}

@@ -10,7 +10,7 @@ public class FactoryAction : TriggerAction {
 	public FactoryState action;
 	public Factory factory;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		switch(action) {
 		case FactoryState.Play:
 			factory.Play();

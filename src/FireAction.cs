@@ -3,7 +3,7 @@ using UnityEngine;
 public class FireAction : TriggerAction {
 	public int dice = 20;
 	
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Transform.root is never null, so the fallback branch does not run.
 		Transform t = other.transform.root ? other.transform.root : other.transform;
 		ZombieController zc = t.GetComponent<ZombieController>();

@@ -3,7 +3,7 @@ using UnityEngine;
 public class InventoryAction : TriggerAction {
 	private bool finish = false;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Grants the selected weapons once; later entries do nothing.
 		if (!finish) {
 			Inventory inventory = other.GetComponentInChildren<Inventory>();

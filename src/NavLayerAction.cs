@@ -16,7 +16,7 @@ public class NavLayerAction : TriggerAction {
 		manager = GameManager.instance.GetLevelManager();
 	}
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Replaces the whole layer set; Both and any other value apply it to survivors and
 		// zombies.
 		switch (type) {

@@ -32,7 +32,7 @@ public class NavLayersAction : TriggerAction {
 		manager = GameManager.instance.GetLevelManager();
 	}
 	
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Only fields whose LayerPairType is not None are changed; others keep their current
 		// value.
 		LevelManager.NavLayers navLayers = null;

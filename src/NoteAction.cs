@@ -3,7 +3,7 @@ using UnityEngine;
 public class NoteAction : TriggerAction {
 	public GameObject note;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		FPSController fps = other.transform.root.GetComponent<FPSController>();
 		if (fps) {
 			// Bullet time is ended first so the near-freeze below is not overridden by it.

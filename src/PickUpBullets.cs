@@ -5,7 +5,7 @@ public class PickUpBullets : TriggerAction {
 	public Ammo.AmmoType ammoType;
 	public int ammount = 1;
 	
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Ammo is added to the save data, not to the live weapon.
 		GameManager.instance.GetActualSave().AddAmmo(weaponType, ammoType, ammount);
 		FPSController fps = GameManager.instance.GetLevelManager().GetPlayerFPSController();

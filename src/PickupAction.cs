@@ -46,7 +46,7 @@ public class PickupAction : TriggerAction {
 	public WeaponIndex pickUp;
 	private bool finish = false;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		// Gives the weapon at most once per component instance.
 		if (!finish) {
 			Inventory inventory = other.GetComponentInChildren<Inventory>();

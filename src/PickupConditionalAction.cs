@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class PickupConditionalAction : PickupAction {
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		int category = (int)pickUp;
 		Weapon.WpnType type = Weapon.WpnType.Nothing;
 		// Ranges follow WeaponIndex order, e.g. 15 to 26 are the M4 variants and 27 to 30 the
@@ -42,7 +42,7 @@ public class PickupConditionalAction : PickupAction {
 
 		// The pickup is granted only if that weapon type has been bought in the current save.
 		if (GameManager.instance.GetActualSave().WeaponBuyed(type)) {
-			base.Action(other, ttt);
+			base.Action(other, triggerType);
 		}
 	}
 }

@@ -5,7 +5,7 @@ public class RagdollAction : TriggerAction {
 	public Transform[] points;
 	public float force = 1;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		BodyController body = other.transform.GetComponentInParent<BodyController>();
 		if (body) {
 			body.Ragdoll(body.GetBone(bone), force);

@@ -10,7 +10,7 @@ public class TraderAction : TriggerAction {
 		this.manager = manager;
 	}
 	
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		manager.ShowTrader();
 	}
 }

@@ -8,14 +8,14 @@ public class TriggerAction : MonoBehaviour {
 	/// <summary>
 	/// Every action waits its own delay seconds in scaled time before running.
 	/// </summary>
-	public void StartAction(Collider other, Trigger.TriggerType ttt) {
-		StartCoroutine(DelayAction(other, ttt));
+	public void StartAction(Collider other, Trigger.TriggerType triggerType) {
+		StartCoroutine(DelayAction(other, triggerType));
 	}
 
-	protected IEnumerator DelayAction(Collider other, Trigger.TriggerType ttt) {
+	protected IEnumerator DelayAction(Collider other, Trigger.TriggerType triggerType) {
 		yield return new WaitForSeconds(delay);
-		Action (other, ttt);
+		Action (other, triggerType);
 	}
 
-	protected virtual void Action(Collider other, Trigger.TriggerType ttt) {}
+	protected virtual void Action(Collider other, Trigger.TriggerType triggerType) {}
 }

@@ -5,7 +5,7 @@ public class TutorialAction : TriggerAction {
 	public GameObject guiPanel;
 	public float duration = 3;
 
-	protected override void Action(Collider other, Trigger.TriggerType ttt) {
+	protected override void Action(Collider other, Trigger.TriggerType triggerType) {
 		FPSController fps = other.transform.root.GetComponent<FPSController>();
 		if (fps) {
 			guiPanel.SetActive(true);
