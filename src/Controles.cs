@@ -22,7 +22,7 @@ public class Controles : MonoBehaviour {
 		player.lookSens = GUI.HorizontalSlider(r, player.lookSens, 5, 30);
 		
 		if (GUI.Button(new Rect(Screen.width * 0.01f, Screen.height * 0.425f, Screen.width * 0.1f, Screen.height * 0.05f), Application.loadedLevelName)) {
-			// Scene 0 goes to 1 and any other scene goes to 0.
+			// An even scene goes to 1 and an odd one to 0.
 			Application.LoadLevel((Application.loadedLevel + 1) % 2);
 		}
 	}

@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /********************************************************************/
+/// <summary>
+/// Base LOD: every hook is empty. isVisible always returns true, so corpses are never culled
+/// early and get-ups always play.
+/// </summary>
 public class ControllerLOD : MonoBehaviour {
 
 	#region Declarations
-	/// <summary>
-	/// Base LOD: every hook is empty. isVisible always returns true, so corpses are never culled
-	/// early and get-ups always play.
-	/// </summary>
 	public float[] distances;
 	protected int selected;
 	protected Camera cam;

@@ -495,8 +495,8 @@ public class FPSController : MonoBehaviour
 
     public void LookTo(Vector3 direction, float delta)
     {
-        // Direction components are swapped: direction.y is yaw and direction.x is pitch, matching
-        // LookAt's swapped arguments.
+        // Through LookAt's swapped arguments, direction.x becomes the yaw and direction.y the
+        // pitch, each lerped from the other axis's current value.
         float xx = Mathf.Lerp(rotation.x, direction.y, delta);
         float yy = Mathf.Lerp(rotation.y, direction.x, delta);
         

@@ -52,8 +52,7 @@ public class SocialShow : MonoBehaviour {
                 }
             }
 
-            // Fades in the links already out plus the one moving; float keeps the i < end
-            // comparison valid.
+            // Fades in the links already out plus the one moving.
             float end = Mathf.Min (index + 1, links.Length);
             for (int i = 0; i < end; i++) links[i].color = Color.Lerp (links[i].color, Color.white, Time.deltaTime * 10f);
 

@@ -15,7 +15,7 @@ public class Trigger : MonoBehaviour {
 	public TriggerType type;
 	public bool directional;
 	/// <summary>
-	/// Number of qualifying hits swallowed before the actions run; 1 fires on the first hit.
+	/// Number of qualifying hits needed before the actions run; 1 fires on the first hit.
 	/// </summary>
 	public int counter = 1;
 	/// <summary>

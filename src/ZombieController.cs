@@ -95,8 +95,8 @@ public class ZombieController : BodyController
 		if(corpse)
 			return false;
 
-		// Bullet time and score grow by the raw damage, even when damage is negative or exceeds
-		// remaining health.
+		// Bullet time grows by the raw damage, even when damage is negative or exceeds remaining
+		// health.
 		lvlManager.bulletTime += damage;
 
 		// A zombie lying on the floor and not in active ragdoll takes its whole remaining health

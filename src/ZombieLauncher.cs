@@ -54,8 +54,8 @@ public class ZombieLauncher : MonoBehaviour
 	/// </summary>
 	void Start ()
 	{
-		// With the default frequency of 10 the timer starts at 0, so the first warning comes after
-		// 10 seconds; a larger frequency shortens that first wait.
+		// The timer starts 10 seconds short of the frequency, so the first warning always comes
+		// after 10 seconds.
 		timer = frequency - 10.0f;
 		audioSource = GetComponent<AudioSource> ();
 	}
@@ -155,7 +155,7 @@ public class ZombieLauncher : MonoBehaviour
 	/// </summary>
 	public int GetDificulty ()
 	{
-		// The range moves up with the launch count and widens with each life the player holds; for
+		// The range moves up with the launch count and with each life the player holds; for
 		// example, 5 launched and 2 lifes give Random.Range(4, 7), so 4 to 6, clamped to a valid
 		// zombie index.
 		return Mathf.Clamp (Random.Range (launched - (3 - lifes), launched + lifes), 0, zombies.Length - 1);
