@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1: the start, from scene 0 to the main menu, through the example's scenes, off- and online.
+// The start, from scene 0 to the main menu, through the example's scenes, off- and online.
 public class BootTests : EngineTest
 {
 	[Fact]

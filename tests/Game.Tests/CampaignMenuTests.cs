@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J7-J10: the campaign map, the loadout, the extra life and the start of the selected level, run from
+// The campaign map, the loadout, the extra life and the start of the selected level, run from
 // their buttons; levels are scenes 2 to 8 (selected level + 1).
 public class CampaignMenuTests : EngineTest
 {

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J57 and J58: the cloud save: when nothing is sent (the stand-in itself takes nothing signed out);
+// The cloud save: when nothing is sent (the stand-in itself takes nothing signed out);
 // how the next sign-in merges the cloud copy with a local save that went on without it; deleting it.
 public class CloudSaveTests : EngineTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J59: the debug helpers, dropped on the menu: the money and save buttons, the ragdoll key, the katana
+// The debug helpers, dropped on the menu: the money and save buttons, the ragdoll key, the katana
 // prototype's mouse and the frame-time readout; in a level, the OnGUI controls and the touch-area
 // viewer; and the screenshot key.
 public class DebugToolsTests : EngineTest

@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// J26-J35: the player's in-level controls, each from a finger on its HUD control through
+// The player's in-level controls, each from a finger on its HUD control through
 // AreaManager, InputManager and the player's gun, with the clip events the gun's model would send.
 public class LevelControlsTests : EngineTest
 {
-	// J26: a finger dragged on the move pad walks the player; held by the pad, it steers on as it slides
+	// A finger dragged on the move pad walks the player; held by the pad, it steers on as it slides
 	// onto the fire button, which does not fire; lifted, the player stops.
 	[Fact]
 	public void AFingerDraggedOnTheMovePadWalksThePlayerAndDoesNotFireOnTheButtonItCrosses()
@@ -30,7 +30,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J26's check: the move pad's full push is divided by the gun's weight, and by 1.5 more while aiming.
+	// The move pad's full push is divided by the gun's weight, and by 1.5 more while aiming.
 	[Fact]
 	public void AimingSlowsTheMovePad()
 	{
@@ -49,7 +49,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J26's ladder: walked into a ladder's trigger, the player climbs it at the ladder speed while the
+	// The ladder: walked into a ladder's trigger, the player climbs it at the ladder speed while the
 	// move pad is pushed forward, and leaves it past the top.
 	[Fact]
 	public void TheMovePadClimbsALadderAndThePlayerLeavesItPastTheTop()
@@ -73,7 +73,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J27: the look pad turns the view; the pitch stops at 75 degrees.
+	// The look pad turns the view; the pitch stops at 75 degrees.
 	[Fact]
 	public void TheLookPadTurnsTheViewWithThePitchClamped()
 	{
@@ -91,7 +91,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J28: the fire button shoots; the bullet the shot clip launches hurts the zombie in the line of
+	// The fire button shoots; the bullet the shot clip launches hurts the zombie in the line of
 	// fire and the one behind it, but stops there, and the round is spent from the magazine filled
 	// from the save's pool. The hurt zombie comes for the player.
 	[Fact]
@@ -128,7 +128,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J28's check: a fat zombie shot twice bursts; its blast hurts another fat zombie 6 m away, which
+	// A fat zombie shot twice bursts; its blast hurts another fat zombie 6 m away, which
 	// lives on, so Google Play hears of no kill by the blast.
 	[Fact]
 	public void AFatZombieShotBurstsAndTheNeighbourItHurtsIsNoKill()
@@ -159,7 +159,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J28's check: with the magazine and the pool empty, the fire button does nothing.
+	// With the magazine and the pool empty, the fire button does nothing.
 	[Fact]
 	public void AnEmptyGunDoesNotShoot()
 	{
@@ -176,7 +176,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J28's check: the sparks of a shot face out of the wall it strikes, back at the shooter: the
+	// The sparks of a shot face out of the wall it strikes, back at the shooter: the
 	// wall's own hit effect, and the bullet's spray on the plain wall behind it.
 	[Fact]
 	public void ImpactEffectsFaceOutOfTheStruckWall()
@@ -202,7 +202,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J29: the aim button raises a scoped gun to the eye and opens the scope, which swaps the pads for
+	// The aim button raises a scoped gun to the eye and opens the scope, which swaps the pads for
 	// the sniper area; spreading two fingers on it zooms in.
 	[Fact]
 	public void AimingAScopedGunOpensTheScopeAndAPinchZooms()
@@ -229,7 +229,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J30: the reload button refills a part-spent magazine from the pool; an ammo button returns the
+	// The reload button refills a part-spent magazine from the pool; an ammo button returns the
 	// loaded rounds to the pool and loads the other kind.
 	[Fact]
 	public void ReloadRefillsTheMagazineAndAnAmmoButtonLoadsAnotherKind()
@@ -254,7 +254,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J30's checks: a full magazine is not reloaded, and no ammo switch is taken while reloading.
+	// A full magazine is not reloaded, and no ammo switch is taken while reloading.
 	[Fact]
 	public void AFullMagazineIsNotReloadedAndAmmoIsNotSwitchedWhileReloading()
 	{
@@ -271,7 +271,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J30's check: with the gun's standard magazine endless, an ammo button whose kind has no rounds
+	// With the gun's standard magazine endless, an ammo button whose kind has no rounds
 	// left, loaded or in the pool, is refused.
 	[Fact]
 	public void AnAmmoKindWithNoRoundsIsNotLoadedOverAnEndlessMagazine()
@@ -288,7 +288,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J31: the weapon wheel's button packs the gun in hand and raises the next one.
+	// The weapon wheel's button packs the gun in hand and raises the next one.
 	[Fact]
 	public void TheWeaponButtonSwitchesToTheNextGun()
 	{
@@ -301,7 +301,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J31's check: a gun that is not idle (here, shooting) is not packed.
+	// A gun that is not idle (here, shooting) is not packed.
 	[Fact]
 	public void TheWeaponIsNotSwitchedWhileShooting()
 	{
@@ -317,7 +317,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J32: the laser button, shown for a gun with the laser fitted, turns its laser on; a gun without
+	// The laser button, shown for a gun with the laser fitted, turns its laser on; a gun without
 	// it fitted (even bought) shows no button.
 	[Fact]
 	public void TheLaserButtonTurnsTheFittedLaserOn()
@@ -338,7 +338,7 @@ public class LevelControlsTests : EngineTest
 			Assert.False(scene.laser.gameObject.activeSelf);
 	}
 
-	// J33: the grenade launcher fires once its 50 s cooldown is over, and the grenade's blast kills
+	// The grenade launcher fires once its 50 s cooldown is over, and the grenade's blast kills
 	// the zombie where it lands; before that the button does nothing.
 	[Fact]
 	public void TheGrenadeLauncherFiresAfterItsCooldown()
@@ -364,7 +364,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J34: a swipe on the melee pad swings the bat, which hurts the zombie the swing carries it into
+	// A swipe on the melee pad swings the bat, which hurts the zombie the swing carries it into
 	// and wears the bat in the save; worn out, it breaks, leaves the loadout and must be bought again,
 	// new. Holding the swipe in one direction swings once.
 	[Fact]
@@ -398,7 +398,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J35: 30 s into the level the double revolver's aim button shows; it starts double mode (the
+	// 30 s into the level the double revolver's aim button shows; it starts double mode (the
 	// aim pads replace move and look, no pause, bullet time), a tap on a zombie queues a shot that a
 	// hand fires at it, and after a quiet spell the mode ends and gives the pads back.
 	[Fact]
@@ -434,7 +434,7 @@ public class LevelControlsTests : EngineTest
 		}
 	}
 
-	// J35's check: in the double uzi's mode with its laser on, a hand's beam ends on the zombie
+	// In the double uzi's mode with its laser on, a hand's beam ends on the zombie
 	// in front instead of running the gun's full range.
 	[Fact]
 	public void TheDoubleUziLaserEndsOnTheZombieInFront()

@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// J45-J47: ending a run of a campaign level: the finish trigger and its results window, the dead
+// Ending a run of a campaign level: the finish trigger and its results window, the dead
 // window's replay and back-to-menu, and the pause panel with its confirmed exit.
 public class LevelEndTests : EngineTest
 {
-	// J45: the finish trigger shows the results: the level's record and the reward are kept; a tap
+	// The finish trigger shows the results: the level's record and the reward are kept; a tap
 	// after 4 s (not before) unlocks the next level, selects it, saves and opens the menu at the
 	// window's screen.
 	[Fact]
@@ -42,7 +42,7 @@ public class LevelEndTests : EngineTest
 		}
 	}
 
-	// J46: a failed level's dead window replays it: the level is built again and time runs. The tap goes
+	// A failed level's dead window replays it: the level is built again and time runs. The tap goes
 	// to the HUD, drawn over the zombie standing in front of the player.
 	[Fact]
 	public void AFailedLevelIsReplayedFromTheDeadWindow()
@@ -66,7 +66,7 @@ public class LevelEndTests : EngineTest
 		}
 	}
 
-	// J46: after a death, the back key on the dead window opens the menu at its first screen.
+	// After a death, the back key on the dead window opens the menu at its first screen.
 	[Fact]
 	public void ADeadPlayerGoesBackToTheMenu()
 	{
@@ -84,7 +84,7 @@ public class LevelEndTests : EngineTest
 		}
 	}
 
-	// J47: the pause button opens the options and, after its sound, nearly stops time; a second
+	// The pause button opens the options and, after its sound, nearly stops time; a second
 	// touch resumes, even one while the pause sound still plays. Paused again, the exit button asks to
 	// confirm, and the confirm leaves to the menu at the button's screen.
 	[Fact]
@@ -119,7 +119,7 @@ public class LevelEndTests : EngineTest
 		}
 	}
 
-	// J47's check: while time runs slowed (bullet time), the pause button takes no touch.
+	// While time runs slowed (bullet time), the pause button takes no touch.
 	[Fact]
 	public void PauseIsRefusedDuringBulletTime()
 	{

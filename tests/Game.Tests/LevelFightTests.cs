@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-// J36-J38: the fight with the level's zombies: bullet time from the damage dealt, zombies that
+// The fight with the level's zombies: bullet time from the damage dealt, zombies that
 // chase and hit the player (the attack clip's event sent as the clip would), and a survivor whose
 // death fails the level.
 public class LevelFightTests : EngineTest
 {
-	// J36: damage dealt charges the level's bullet time; kept over the limit, it slows the game (and its
+	// Damage dealt charges the level's bullet time; kept over the limit, it slows the game (and its
 	// physics step) down to half speed through GameManager's TimeManager, then brings it back.
 	[Fact]
 	public void DamageDealtStartsBulletTime()
@@ -44,7 +44,7 @@ public class LevelFightTests : EngineTest
 		}
 	}
 
-	// J37: a zombie chases the player and its attack hurts; the extra life revives the player once
+	// A zombie chases the player and its attack hurts; the extra life revives the player once
 	// (full health, the zombies near thrown off), and the next death shows the dead window.
 	[Fact]
 	public void AZombieHitsThePlayerWhoRevivesOnceThenDies()
@@ -92,7 +92,7 @@ public class LevelFightTests : EngineTest
 		}
 	}
 
-	// J37's check: a zombie drawn in body LOD sets of one renderer each shows its nearest set once it
+	// A zombie drawn in body LOD sets of one renderer each shows its nearest set once it
 	// is alive, so it is seen swinging at the player.
 	[Fact]
 	public void AZombieDrawnInLodSetsIsShown()
@@ -120,7 +120,7 @@ public class LevelFightTests : EngineTest
 		}
 	}
 
-	// J38: a survivor that must not die is killed by a zombie; a second later the level is failed.
+	// A survivor that must not die is killed by a zombie; a second later the level is failed.
 	[Fact]
 	public void ASurvivorKilledByAZombieFailsTheLevel()
 	{

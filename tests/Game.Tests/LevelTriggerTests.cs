@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// J39-J44: the level's triggers, each run by the player (or a zombie) entering its box: pickups,
+// The level's triggers, each run by the player (or a zombie) entering its box: pickups,
 // notes, missions, tutorial and messages, a cinematic, and the scripted world's actions.
 public class LevelTriggerTests : EngineTest
 {
-	// J39: a weapon pickup adds the gun and raises it; a conditional one gives nothing for a weapon
+	// A weapon pickup adds the gun and raises it; a conditional one gives nothing for a weapon
 	// not owned; bullets go to the save's pool and cash to the save's money.
 	[Fact]
 	public void PickupsGiveAGunAmmoAndCashButNotAWeaponNotOwned()
@@ -37,7 +37,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J40: a note found nearly stops time and shows its first page on the HUD; its arrow turns the
+	// A note found nearly stops time and shows its first page on the HUD; its arrow turns the
 	// page (the arrows hide at the ends) and its close button brings time back and hides it.
 	[Fact]
 	public void ANoteFoundIsShownPagedAndClosed()
@@ -90,7 +90,7 @@ public class LevelTriggerTests : EngineTest
 		return go;
 	}
 
-	// J41: event triggers walked into: a start event shows its missions stacked from the HUD's mission
+	// Event triggers walked into: a start event shows its missions stacked from the HUD's mission
 	// place; an end event shows its message, wipes its mission away and restacks the others; a trigger
 	// gated on that event fires only after it, and the event "LOSE" fails the level.
 	[Fact]
@@ -141,7 +141,7 @@ public class LevelTriggerTests : EngineTest
 		return banner.AddComponent<MissionAnimation>();
 	}
 
-	// J42: a tutorial panel nearly stops time for its duration in real seconds; a message trigger
+	// A tutorial panel nearly stops time for its duration in real seconds; a message trigger
 	// writes its message on the HUD.
 	[Fact]
 	public void ATutorialPanelPausesForItsDurationAndAMessageIsShown()
@@ -169,7 +169,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J43: a camera trigger plays its movie: the player's cameras and pads stop, the movie camera
+	// A camera trigger plays its movie: the player's cameras and pads stop, the movie camera
 	// follows its path, and at the end goes back and gives the player control again.
 	[Fact]
 	public void ACinematicStopsThePlayerThenGivesControlBack()
@@ -200,7 +200,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J43's check: a movie camera turns in place at a turning node, is then put at its path's end
+	// A movie camera turns in place at a turning node, is then put at its path's end
 	// mark, and its next path leads on from that mark.
 	[Fact]
 	public void AMovieCameraTurnsInPlaceAndGoesOnFromItsPathsEndMark()
@@ -242,7 +242,7 @@ public class LevelTriggerTests : EngineTest
 		return path;
 	}
 
-	// J44, zombies in triggers: a ragdoll trigger throws the zombie down, a fire trigger (a one-sided
+	// Zombies in triggers: a ragdoll trigger throws the zombie down, a fire trigger (a one-sided
 	// die) sets it burning, and an erase trigger stops it and removes it.
 	[Fact]
 	public void ZombiesEnteringTriggersAreRagdolledSetOnFireAndErased()
@@ -269,7 +269,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J44, navigation layers: a nav layer trigger sets the zombies' area mask; a nav layers trigger
+	// Navigation layers: a nav layer trigger sets the zombies' area mask; a nav layers trigger
 	// turns single layers of the survivors' mask on, keeping the others.
 	[Fact]
 	public void NavLayerTriggersChangeTheAgentsAreaMasks()
@@ -296,7 +296,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J44, the player's triggers: a transmission trigger runs another trigger, here a teleport; a
+	// The player's triggers: a transmission trigger runs another trigger, here a teleport; a
 	// trigger with a reset action fires again for the same player (here switching an object on, then
 	// off) and plays its sound; a delete trigger removes its object.
 	[Fact]
@@ -339,7 +339,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J44's check: a trigger given its list of actions, a combiner's among them, runs those (here a
+	// A trigger given its list of actions, a combiner's among them, runs those (here a
 	// switch on another object) and not its own unlisted message, and fires again for the same player.
 	[Fact]
 	public void ATriggerWithACombinerRunsItsListedActionsEachTime()
@@ -369,7 +369,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J44's check: a trigger that takes the last gun away, walked into with the middle of three guns
+	// A trigger that takes the last gun away, walked into with the middle of three guns
 	// in hand, leaves only the first gun up.
 	[Fact]
 	public void TakingTheLastGunAwayLeavesOnlyTheFirstUp()
@@ -389,7 +389,7 @@ public class LevelTriggerTests : EngineTest
 		}
 	}
 
-	// J44, doors and factories: the player's trigger opens its door and starts its factory, whose
+	// Doors and factories: the player's trigger opens its door and starts its factory, whose
 	// zombies come for the player.
 	[Fact]
 	public void ATriggerOpensADoorAndStartsAFactorysZombies()

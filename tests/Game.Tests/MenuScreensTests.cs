@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J2-J6 and J21-J23: the menu's accounts, screens, options, tips, difficulty, Google Play screens,
+// The menu's accounts, screens, options, tips, difficulty, Google Play screens,
 // social links and credits, each run from its button with a touch (or the back key).
 public class MenuScreensTests : EngineTest
 {

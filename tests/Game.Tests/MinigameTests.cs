@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J54-J55: the soccer and runner minigames, from their managers' start.
+// The soccer and runner minigames, from their managers' start.
 public class MinigameTests : EngineTest
 {
 	/// <summary>Waits for the next kicker at the spot, lets its bars run some frames, then taps three
@@ -19,7 +19,7 @@ public class MinigameTests : EngineTest
 		return Object.FindObjectOfType<SoccerPlayer>();
 	}
 
-	// J54: taps at once lock a straight shot that scores; a shot whose first tap waits for the bar's
+	// Taps at once lock a straight shot that scores; a shot whose first tap waits for the bar's
 	// end goes wide, and the miss is forgiven once (a new kick without the extra shot); the second
 	// miss ends the game.
 	[Fact]
@@ -59,7 +59,7 @@ public class MinigameTests : EngineTest
 		LevelScene.Release();
 	}
 
-	// J55: obstacles bring a zombie whose bite leaves the player dying; the first-aid kit comes, and
+	// Obstacles bring a zombie whose bite leaves the player dying; the first-aid kit comes, and
 	// the left Uzi, aimed on the left pad, shoots it and heals; the pads turn each Uzi only within its
 	// side's limits; two more bites end the run, whose distance is shown and sent.
 	[Fact]

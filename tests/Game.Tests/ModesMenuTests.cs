@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J24 and J25: the survival map choice (scenes 9 to 13) and a minigame (scene 14) started from the menu,
+// The survival map choice (scenes 9 to 13) and a minigame (scene 14) started from the menu,
 // paid from the money or, online, through an ad.
 public class ModesMenuTests : EngineTest
 {

@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// J51-J53: defense, the zombie launcher and the final boss, each from its manager's start.
+// Defense, the zombie launcher and the final boss, each from its manager's start.
 public class ModesTests : EngineTest
 {
-	// J51: the spot is found, the trader opens and the door lets survivors in while the player kills
+	// The spot is found, the trader opens and the door lets survivors in while the player kills
 	// the zombies; after the round the full shelter wins, the results pay their reward, a tap in the
 	// first 4 s is ignored and a later one goes back to the menu screen set.
 	[Fact]
@@ -38,7 +38,7 @@ public class ModesTests : EngineTest
 		}
 	}
 
-	// J51's check: the map's survivors, sent down the door's path as the player finds the spot, fill
+	// The map's survivors, sent down the door's path as the player finds the spot, fill
 	// the shelter before the door lets anyone out, so the round brings out zombies only; the results
 	// still pay the score's share and 100 for the kills.
 	[Fact]
@@ -68,7 +68,7 @@ public class ModesTests : EngineTest
 		}
 	}
 
-	// J52: a hit on the first launched zombie scores and gives two lives back, never more than three;
+	// A hit on the first launched zombie scores and gives two lives back, never more than three;
 	// with no more hits each launch takes one, so four more launches end the run.
 	[Fact]
 	public void LauncherHitsScoreAndGiveLivesAndTheRunEndsAtNoLives()
@@ -121,7 +121,7 @@ public class ModesTests : EngineTest
 		return scene;
 	}
 
-	// J53: katana blows (1 to 15 each) bring the boss's life of 5 below zero, an RPG hit then stuns
+	// Katana blows (1 to 15 each) bring the boss's life of 5 below zero, an RPG hit then stuns
 	// it and lets FishmanManager's zombies out, and blows (2 to 5) while it suffers kill it.
 	[Fact]
 	public void TheBossFallsIsStunnedByTheRpgIntoZombieTimeAndDies()
@@ -141,7 +141,7 @@ public class ModesTests : EngineTest
 		}
 	}
 
-	// J53's check: the boss's blow lands on the player a step in front of it, who sees it.
+	// The boss's blow lands on the player a step in front of it, who sees it.
 	[Fact]
 	public void TheBossBlowInViewHurtsThePlayer()
 	{
@@ -157,7 +157,7 @@ public class ModesTests : EngineTest
 		}
 	}
 
-	// J53's check: an RPG hit on a standing boss only raises its guard.
+	// An RPG hit on a standing boss only raises its guard.
 	[Fact]
 	public void AnRpgHitOnAStandingBossOnlyBlocks()
 	{

@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// J15-J20: the "more money" screen's buttons, each a ButtonGeneric sending its name to MoreMoney, on a
+// The "more money" screen's buttons, each a ButtonGeneric sending its name to MoreMoney, on a
 // new save ($400); online the game is signed in to Google Play.
 public class MoneyMenuTests : EngineTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J60: the menu music loops; a level's music follows how many zombies are near, and ends with the
+// The menu music loops; a level's music follows how many zombies are near, and ends with the
 // death or the victory clip.
 public class MusicTests : EngineTest
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The rules of J8-J14, J45 and J48 in SaveGame as GameManager hands it out, and J56: the local save
-// round trip through PlayerPrefs DWZ_gplay.
+// The rules of the loadout, extra life, level start, shop, level results and waves in SaveGame as
+// GameManager hands it out, and the local save round trip through PlayerPrefs DWZ_gplay.
 public class SaveGameTests : EngineTest
 {
 	// What a buy charges: ShopMenuTests, and with a discount the trader's WavesTests.

@@ -1,9 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-// J16, J19 and the achievements: the game's glue to Google Play and Unity Ads, from GameManager's
-// start on the device's one account (a new save with $400). The money packs: MoneyMenuTests; a video
-// for a minigame: ModesMenuTests; the cloud save: CloudSaveTests.
+// The daily gift, the rewarded video and the achievements: the game's glue to Google Play and Unity
+// Ads, from GameManager's start on the device's one account (a new save with $400). The money packs:
+// MoneyMenuTests; a video for a minigame: ModesMenuTests; the cloud save: CloudSaveTests.
 public class ServicesTests : EngineTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J11-J14: the weapon shop run from its buttons, on a new save ($400) that opens on the Revolver ($300).
+// The weapon shop run from its buttons, on a new save ($400) that opens on the Revolver ($300).
 public class ShopMenuTests : EngineTest
 {
 	ShopMenu shop;

@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J48-J50: survival waves, the melee arena and the trader, from the Waves manager's start.
+// Survival waves, the melee arena and the trader, from the Waves manager's start.
 public class WavesTests : EngineTest
 {
-	// J48: wave 1's two zombies come out at the nodes the wall hides (never at the one in the open);
+	// Wave 1's two zombies come out at the nodes the wall hides (never at the one in the open);
 	// the cleared wave is announced and saved as the map's record, wave 2 follows, and the cash
 	// pickup pays what it shows.
 	[Fact]
@@ -40,7 +40,7 @@ public class WavesTests : EngineTest
 		}
 	}
 
-	// J48's check: a map whose only zombie is the fat one, which comes out at fat nodes alone, holds
+	// A map whose only zombie is the fat one, which comes out at fat nodes alone, holds
 	// the wave (none lost) while the player sees the fat node, and brings it out there once the wall
 	// hides it.
 	[Fact]
@@ -61,7 +61,7 @@ public class WavesTests : EngineTest
 		}
 	}
 
-	// J49: the arena hands out no guns; the trader opens before each wave, from the second one with
+	// The arena hands out no guns; the trader opens before each wave, from the second one with
 	// the wave's discount; a cleared wave is a victory, not a record; and a melee repair costs the
 	// discounted price it shows.
 	[Fact]
@@ -95,7 +95,7 @@ public class WavesTests : EngineTest
 		}
 	}
 
-	// J49's check: on an arena map that also holds the defense manager, no gun is handed out and the
+	// On an arena map that also holds the defense manager, no gun is handed out and the
 	// katana's slot still offers its repair.
 	[Fact]
 	public void TheArenaTraderRepairsTheKatanaOnAMapWithTheDefenseManager()
@@ -125,7 +125,7 @@ public class WavesTests : EngineTest
 		return scene;
 	}
 
-	// J50: walking into the trader opens it in slow time; a magazine costs the discounted price shown;
+	// Walking into the trader opens it in slow time; a magazine costs the discounted price shown;
 	// more cash swaps to its panel and back; the exit closes it and time runs again.
 	[Fact]
 	public void TheTraderSellsAMagazineAtItsShownPrice()
@@ -149,7 +149,7 @@ public class WavesTests : EngineTest
 		}
 	}
 
-	// J50's check: a magazine the money can't pay for is refused.
+	// A magazine the money can't pay for is refused.
 	[Fact]
 	public void TheTraderRefusesAMagazineTheMoneyCannotPay()
 	{
